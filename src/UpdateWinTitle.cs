@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members and does nothing when attached.
+/// </summary>
+public class UpdateWinTitle : MonoBehaviour
+{
+}

@@ -22,7 +22,7 @@ public class BallDescriptor : MonoBehaviour
 
     public int ballIndex = c_InvalidIndex;
 
-    public BallRenderer.BallType ballID = BallRenderer.BallType.Simple;
+    public BallRenderer.BallType ballID = BallRenderer.BallType.Ball1;
 
     float meshScale = 1.4f;
 

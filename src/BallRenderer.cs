@@ -526,7 +526,7 @@ public class BallRenderer : MarbleAtlas
 	
 	public bool IsBallTypeValid(BallType ballType)
 	{
-		return (ballType >= 0) && (ballType < (0 + GameState.Instance.GetNumBallTypes()));
+		return (ballType >= 0) && ((int)ballType < (0 + GameState.Instance.GetNumBallTypes()));
 	}	
 	
 	public BallType GetBallType( int index )

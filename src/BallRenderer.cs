@@ -1,6 +1,7 @@
 using System;
 
 using UnityEngine;
+using MasterBlaster;
 #pragma warning disable 219
 
 public class BallRenderer : MarbleAtlas

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MasterBlaster;
 
 public class GameDB : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MasterBlaster;
 using System;
 using System.IO;
 using System.Collections.Generic;

@@ -1,3 +1,5 @@
+using MasterBlaster;
+
 /// <summary>
 /// Holds all on-screen text in one Database, split into one sub-database per language code ("en",
 /// "fr").

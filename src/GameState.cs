@@ -1576,6 +1576,7 @@ public class GameState : MonoBehaviour
 		Grabber.Create();
 		LightningBlaster.Create();
 		PeachTree.Create();
+		Charger.Create();
 
 		// Store items are added below, so a Store must exist by the time Start runs.
 		Utils.Assert( Store.Instance != null, "Where is the store?" );

@@ -107,6 +107,7 @@ namespace UnityEngine
 		public Mesh() { }
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get; set; } = new int[0];
 		public void RecalculateBounds() { }
 		public void RecalculateNormals() { }
@@ -178,8 +179,10 @@ namespace UnityEngine
 		bool m_Playing;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
+		public int priority { get; set; } = 128;
 		public bool isPlaying { get { return m_Playing; } }
 		public void Play() { m_Playing = true; }
+		public void Stop() { m_Playing = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 }

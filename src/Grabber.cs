@@ -1,0 +1,13 @@
+//---------------------------------------------------------------------------------
+// Grabber
+//
+// Grab 5 special marbles with the power wheel.
+//
+//---------------------------------------------------------------------------------
+
+public class Grabber : AchievementSingleton<Grabber>
+{
+	public Grabber() : base("Grabber", "grabberaward", "grabber", 5)
+	{
+	}
+}

@@ -1,0 +1,13 @@
+//---------------------------------------------------------------------------------
+// LightningBlaster
+//
+// Use 4 lightning blasts in the game.
+//
+//---------------------------------------------------------------------------------
+
+public class LightningBlaster : AchievementSingleton<LightningBlaster>
+{
+	public LightningBlaster() : base("LightningBlaster", "lightningaward", "lightning", 4)
+	{
+	}
+}

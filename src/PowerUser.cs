@@ -1,0 +1,13 @@
+//---------------------------------------------------------------------------------
+// PowerUser
+//
+// Use the power wheel 10 times.
+//
+//---------------------------------------------------------------------------------
+
+public class PowerUser : AchievementSingleton<PowerUser>
+{
+	public PowerUser() : base("PowerUser", "poweruseraward", "poweruser", 10)
+	{
+	}
+}

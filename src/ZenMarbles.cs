@@ -1,0 +1,13 @@
+//---------------------------------------------------------------------------------
+// ZenMarbles
+//
+// Complete 20 levels without the power wheel.
+//
+//---------------------------------------------------------------------------------
+
+public class ZenMarbles : AchievementSingleton<ZenMarbles>
+{
+	public ZenMarbles() : base("ZenMarbles", "zenmarblesaward", "zenmarbles", 20)
+	{
+	}
+}

@@ -6,31 +6,21 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Builds a test's scene as the editor would and runs it: a fresh engine for each test.</summary>
+	/// <summary>A fresh engine and data folder for each test; helpers build its scene as the editor would.</summary>
 	public abstract class Scene : System.IDisposable
 	{
 		protected Scene()
 		{
 			EngineHost.Reset();
 			EngineHost.SetDataFolder(Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N")));
-			EngineHost.ResourcesFolder = Path.Combine(Root, "src", "Resources");
-			EngineHost.SetLevels("splash", "mainmenu", "newgame", "map 1", "simplebowl", "endgame");
+			EngineHost.ResourcesFolder = Path.Combine(FirstScene.Root, "src", "Resources");
+			EngineHost.SetLevels(FirstScene.Levels);
 		}
 
-		public void Dispose()
+		public virtual void Dispose()
 		{
-			Assert.Empty(EngineHost.Exceptions);
 			Directory.Delete(EngineHost.DataFolder, true);
-		}
-
-		protected static string Root
-		{
-			get
-			{
-				string dir = System.AppContext.BaseDirectory;
-				while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-				return dir;
-			}
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		/// <summary>An inactive object with these components, to be wired and then activated.</summary>
@@ -53,6 +43,14 @@ namespace Game.Tests
 		protected static void Frames(int count, float dt = 0.02f)
 		{
 			for (int i = 0; i < count; i++) EngineHost.Step(dt);
+		}
+
+		/// <summary>The persistent managers as the splash makes them: GameDB, GameState, the store and the GUI camera.</summary>
+		protected static GameObject Managers()
+		{
+			GameObject managers = Object.Instantiate(FirstScene.ManagersPrefab()) as GameObject;
+			Frames(1);
+			return managers;
 		}
 	}
 }

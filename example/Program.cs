@@ -1,0 +1,82 @@
+// The start: does the Unity player's part for the game's first scene, and no more. It names the
+// folders and the level list, builds the splash scene from the game's classes, and runs frames
+// until the game has loaded the main menu.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class FirstScene
+{
+	public static readonly string[] Levels = { "splash", "mainmenu", "newgame", "map 1", "simplebowl", "endgame" };
+
+	/// <summary>The folder holding Game.sln, found upwards from here.</summary>
+	public static string Root
+	{
+		get
+		{
+			string dir = AppContext.BaseDirectory;
+			while (dir != null && !File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+			return dir ?? Directory.GetCurrentDirectory();
+		}
+	}
+
+	/// <summary>The prefab of the persistent managers: GameDB with its default database, GameState, the store, and the main camera with the GuiManager.</summary>
+	public static GameObject ManagersPrefab()
+	{
+		GameObject managers = new GameObject("Managers");
+		EngineHost.MarkPrefab(managers);
+		GameDB db = managers.AddComponent<GameDB>();
+		db.defaultDB = Resources.Load("DefaultDB") as TextAsset;
+		managers.AddComponent<GameState>();
+		managers.AddComponent<Store>();
+
+		GameObject camera = new GameObject("Main Camera");
+		camera.transform.parent = managers.transform;
+		camera.transform.position = new Vector3(0, 0, -50);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>().orthographic = true;
+		camera.AddComponent<GuiManager>();
+		return managers;
+	}
+
+	/// <summary>The splash: JOMLoadGame with its progress bar and the managers' prefab to make.</summary>
+	public static JOMLoadGame Build()
+	{
+		EngineHost.ResourcesFolder = Path.Combine(Root, "src", "Resources");
+		EngineHost.SetLevels(Levels);
+
+		GameObject splash = new GameObject("Splash");
+		splash.active = false;
+		JOMLoadGame loader = splash.AddComponent<JOMLoadGame>();
+		loader.prefabList = new GameObject[] { ManagersPrefab() };
+		GameObject bar = new GameObject("Progress Bar");
+		bar.transform.parent = splash.transform;
+		bar.active = false;
+		loader.progressBar = bar.AddComponent<ProgressBarMesh>();
+		bar.active = true;
+		splash.active = true;
+		return loader;
+	}
+}
+
+public static class Program
+{
+	public static int Main()
+	{
+		EngineHost.SetDataFolder(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MarbleJar"));
+		FirstScene.Build();
+		for (int frame = 0; frame < 2000 && Application.loadedLevelName != "mainmenu"; frame++)
+			EngineHost.Step(1f / 30f);
+
+		if (Application.loadedLevelName != "mainmenu" || !GameDB.Instance || !GameState.Instance)
+		{
+			Console.Error.WriteLine("The game did not reach the main menu.");
+			return 1;
+		}
+		Console.WriteLine("Loaded: " + Application.loadedLevelName + " after " + Time.realtimeSinceStartup.ToString("0.0") + " s");
+		Console.WriteLine("Puzzles: " + GameDB.Instance.NumPuzzles + ", next level: " + GameDB.Instance.NextLevelIndex
+			+ ", new player: " + GameDB.Instance.ShowFirstStoryPage + ", coins: " + GameState.Coins);
+		GameDB.Instance.SaveDatabase();
+		return EngineHost.Exceptions.Count == 0 ? 0 : 1;
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StartTests : Scene
+	{
+		[Fact]
+		public void SplashMakesTheManagersAndLoadsTheMainMenu()
+		{
+			FirstScene.Build();
+			for (int i = 0; i < 500 && Application.loadedLevelName != "mainmenu"; i++) Frames(1, 0.05f);
+
+			Assert.Equal("mainmenu", Application.loadedLevelName);
+			Assert.True(GameDB.Instance);
+			Assert.True(GameState.Instance);
+			Assert.Equal(4, GameDB.Instance.NumPuzzles);
+
+			// the main menu scene validates the store's in-app items
+			Assert.False(Store.Instance.FindStoreItem("unlock").Validated);
+			Build("Main Menu", typeof(MainMenu)).active = true;
+			Frames(1);
+			Assert.True(Store.Instance.FindStoreItem("unlock").Validated);
+		}
+	}
+}

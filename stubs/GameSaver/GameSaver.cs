@@ -62,8 +62,11 @@ public class GameSaver
 		Deliver();
 	}
 	
+	// A callback whose object was destroyed (a game that quit) no longer listens.
 	void Deliver()
 	{
+		if (restore != null && restore.Target is Object && !(Object)restore.Target)
+			restore = null;
 		if (pending == null || restore == null)
 			return;
 		string data = pending;

@@ -19,7 +19,11 @@ namespace UnityEngine
 		/// <summary>Empties the scene and brings time, input, screen, random and level state back to a fresh start.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Scene.s_Objects) go.m_Destroyed = true;
+			foreach (GameObject go in Scene.s_Objects)
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true;
+			}
 			Scene.s_Objects.Clear();
 			Scene.s_Pending.Clear();
 			Scene.s_PendingLevel = -1;

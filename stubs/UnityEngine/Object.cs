@@ -69,6 +69,7 @@ namespace UnityEngine
 			GameObject go = original as GameObject;
 			Component c = original as Component;
 			if (c != null) go = c.gameObject;
+			if (go == null) return Instantiate(original);
 			GameObject copy = Clone(go, null, position, rotation);
 			if (c == null) return copy;
 			return copy.m_Components[go.m_Components.IndexOf(c)];
@@ -87,12 +88,10 @@ namespace UnityEngine
 				Component from = pair.Key as Component;
 				if (from != null && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
 			}
-			root.m_Prefab = false;
-			foreach (KeyValuePair<Object, Object> pair in map)
-			{
-				GameObject g = pair.Value as GameObject;
-				if (g != null && g.active) g.Activate();
-			}
+			foreach (Object o in map.Values)
+				if (o is GameObject) ((GameObject)o).m_Prefab = false;
+			foreach (Object o in map.Values)
+				if (o is GameObject) ((GameObject)o).Activate();
 			return root;
 		}
 

@@ -14,14 +14,14 @@ namespace UnityEngine
 		internal static AsyncOperation s_PendingOp;
 		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
 
-		static MethodInfo Method(Type t, string name)
+		static MethodInfo Method(Type t, string name, int arity)
 		{
-			string key = t.FullName + ":" + name;
+			string key = t.FullName + ":" + name + ":" + arity;
 			MethodInfo m;
 			if (s_Methods.TryGetValue(key, out m)) return m;
 			for (Type b = t; m == null && b != null && b != typeof(MonoBehaviour); b = b.BaseType)
 				foreach (MethodInfo mi in b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; break; }
+					if (mi.Name == name && mi.GetParameters().Length == arity) { m = mi; break; }
 			s_Methods[key] = m;
 			return m;
 		}
@@ -29,11 +29,11 @@ namespace UnityEngine
 		/// <summary>Calls a message by name; an exception is logged and kept, as the engine goes on with the frame.</summary>
 		internal static void Send(MonoBehaviour b, string name, object arg = null)
 		{
-			MethodInfo m = Method(b.GetType(), name);
+			MethodInfo m = Method(b.GetType(), name, arg == null ? 0 : 1);
 			if (m == null) return;
 			try
 			{
-				m.Invoke(b, m.GetParameters().Length == 0 ? null : new object[] { arg });
+				m.Invoke(b, arg == null ? null : new object[] { arg });
 			}
 			catch (TargetInvocationException e)
 			{

@@ -20,21 +20,41 @@ public static class FirstScene
 		}
 	}
 
-	/// <summary>The prefab of the persistent managers: GameDB with its default database, GameState, the store, and the main camera with the GuiManager.</summary>
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+
+	/// <summary>
+	/// The prefab of the persistent managers: GameDB with its default database, GameState with its
+	/// notification dialog, the store, the render targets, and the main camera with the GuiManager
+	/// (it does not see layer 10, the virtual windows' layer).
+	/// </summary>
 	public static GameObject ManagersPrefab()
 	{
 		GameObject managers = new GameObject("Managers");
 		EngineHost.MarkPrefab(managers);
 		GameDB db = managers.AddComponent<GameDB>();
 		db.defaultDB = Resources.Load("DefaultDB") as TextAsset;
-		managers.AddComponent<GameState>();
+		GameState state = managers.AddComponent<GameState>();
 		managers.AddComponent<Store>();
+		managers.AddComponent<JOMRenderTargetManager>();
 
-		GameObject camera = new GameObject("Main Camera");
-		camera.transform.parent = managers.transform;
+		GameObject notification = new GameObject("Notification");
+		EngineHost.MarkPrefab(notification);
+		NotificationDialogController dialog = notification.AddComponent<NotificationDialogController>();
+		dialog.titleText = Child(notification, "Title").AddComponent<LocalizeText>();
+		dialog.description = Child(notification, "Description").AddComponent<LocalizeText>();
+		state.notificationPrefab = notification;
+
+		GameObject camera = Child(managers, "Main Camera");
 		camera.transform.position = new Vector3(0, 0, -50);
 		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>().orthographic = true;
+		Camera view = camera.AddComponent<Camera>();
+		view.orthographic = true;
+		view.cullingMask = ~(1 << 10);
 		camera.AddComponent<GuiManager>();
 		return managers;
 	}
@@ -49,8 +69,7 @@ public static class FirstScene
 		splash.active = false;
 		JOMLoadGame loader = splash.AddComponent<JOMLoadGame>();
 		loader.prefabList = new GameObject[] { ManagersPrefab() };
-		GameObject bar = new GameObject("Progress Bar");
-		bar.transform.parent = splash.transform;
+		GameObject bar = Child(splash, "Progress Bar");
 		bar.active = false;
 		loader.progressBar = bar.AddComponent<ProgressBarMesh>();
 		bar.active = true;

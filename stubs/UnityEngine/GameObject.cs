@@ -112,6 +112,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_GameObject;
+		/// <summary>Called on a copy made by Instantiate, once its fields are copied.</summary>
+		internal virtual void Cloned() { }
 		internal override string GetName() { return m_GameObject != null ? m_GameObject.name : ""; }
 		internal override void SetName(string value) { if (m_GameObject != null) m_GameObject.name = value; }
 

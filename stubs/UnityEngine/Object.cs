@@ -123,17 +123,22 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Copies what the engine serializes: public fields of plain values, engine objects and arrays or lists of them.
+		// Copies what the engine serializes: an engine component's whole state, and a script's public fields
+		// of plain values, engine objects and arrays or lists of them, with its enabled flag.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
-			for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+			bool script = from is MonoBehaviour;
+			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
 			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				if (t == typeof(MonoBehaviour)) continue;
+				bool all = !script || t == typeof(Behaviour);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || !f.IsPublic || !Serialized(f.FieldType)) continue;
+					if (!all && (f.IsInitOnly || !f.IsPublic || !Serialized(f.FieldType))) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 			}
+			to.Cloned();
 		}
 
 		static bool Serialized(Type t)

@@ -68,6 +68,7 @@ namespace UnityEngine
 	{
 		Material m_Shared, m_Instance;
 		public bool enabled { get; set; } = true;
+		internal override void Cloned() { m_Instance = null; }
 		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Instance = null; } }
 		/// <summary>The renderer's own copy of its shared material, made on first use (a blank one when there is none).</summary>
 		public Material material

@@ -45,6 +45,37 @@ namespace Game.Tests
 			for (int i = 0; i < count; i++) EngineHost.Step(dt);
 		}
 
+		protected static GameObject Child(GameObject parent, string name, params System.Type[] components)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = parent.transform;
+			foreach (System.Type t in components) child.AddComponent(t);
+			return child;
+		}
+
+		/// <summary>Where a world point shows on the screen of an orthographic camera facing +z, w by h pixels.</summary>
+		protected static Vector3 ScreenPoint(Camera camera, Vector3 world, float w, float h)
+		{
+			Vector3 d = world - camera.transform.position;
+			return new Vector3((d.x / (camera.orthographicSize * camera.aspect) + 1) * 0.5f * w, (d.y / camera.orthographicSize + 1) * 0.5f * h, 0);
+		}
+
+		/// <summary>The player moves the mouse to a screen point, presses and releases.</summary>
+		protected static void Click(Vector3 screen)
+		{
+			EngineHost.SetMouse(screen, false);
+			Frames(1);
+			EngineHost.SetMouse(screen, true);
+			Frames(1);
+			EngineHost.SetMouse(screen, false);
+			Frames(1);
+		}
+
+		protected static void Click(GameObject button)
+		{
+			Click(ScreenPoint(Camera.mainCamera, button.transform.position, Screen.width, Screen.height));
+		}
+
 		/// <summary>The persistent managers as the splash makes them: GameDB, GameState, the store and the GUI camera.</summary>
 		protected static GameObject Managers()
 		{

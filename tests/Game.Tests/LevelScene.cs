@@ -1,0 +1,98 @@
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>The game level ("simplebowl") as its scene holds it, built for GameDB's current level.</summary>
+	public abstract class LevelScene : Scene
+	{
+		protected BallRenderer marbles;
+		protected LevelState level;
+		protected DropController drop;
+		protected GameObject playField;
+
+		/// <summary>Loads the level from the map's choice of puzzle and level.</summary>
+		protected void Play(string puzzle, int index)
+		{
+			if (!GameDB.Instance) Managers();
+			GameDB.Instance.SetPuzzle(puzzle);
+			GameDB.Instance.SetLevelDB(index);
+			Application.LoadLevel("simplebowl");
+			Frames(1);
+
+			GameObject marble = Prefab("Marble", typeof(BallDescriptor), typeof(Rigidbody), typeof(MeshCollider));
+			GameObject renderer = Build("Ball Renderer", typeof(BallRenderer));
+			marbles = renderer.GetComponent<BallRenderer>();
+			marbles.ballObject = marble;
+			marbles.forwardMarbleLayerRenderer = Child(renderer, "Forward Marbles", typeof(BallRendererAssistant)).GetComponent<BallRendererAssistant>();
+			renderer.active = true;
+			Build("Effects", typeof(EffectRenderer)).active = true;
+
+			GameObject levelObject = Build("Level", typeof(LevelState));
+			level = levelObject.GetComponent<LevelState>();
+			level.JarPrefabs = new GameObject[] { Prefab("Jar"), Prefab("Jar") };
+			level.JarColliderPrefabs = new GameObject[] { Prefab("Jar Collider"), Prefab("Jar Collider") };
+			level.PuzzlePrefabs = new GameObject[] { Prefab("Puzzle Image") };
+			level.puzzleCenter = Child(levelObject, "Puzzle Center");
+			GameObject achievement = Prefab("Achievement", typeof(ShowAchievement));
+			achievement.GetComponent<ShowAchievement>().text = Child(achievement, "Title", typeof(TextMesh), typeof(LocalizeText)).GetComponent<LocalizeText>();
+			achievement.GetComponent<ShowAchievement>().sprite = Child(achievement, "Icon", typeof(MeshRenderer));
+			level.showAchievementPrefab = achievement;
+			levelObject.active = true;
+
+			GameObject dropObject = Build("Drop Controller", typeof(DropController));
+			drop = dropObject.GetComponent<DropController>();
+			playField = Build("Play Field", typeof(MeshCollider));
+			playField.transform.position = new Vector3(0, 3, 0);
+			playField.transform.localScale = new Vector3(10, 4, 1);
+			playField.active = true;
+			drop.playField = playField;
+			drop.nextDropPos = new GameObject("Next Marble");
+			drop.nextDropPos.transform.position = new Vector3(6, -3, 0);
+			drop.gameCenterObject = dropObject;
+			drop.timeUpLosePrefab = Prefab("Time Up");
+			drop.scoresheetPrefab = Prefab("Scoresheet");
+			dropObject.active = true;
+
+			GameObject touch = Build("Touch Effect", typeof(MultiTouchEffect));
+			touch.GetComponent<MultiTouchEffect>().playField = playField;
+			touch.active = true;
+			GameObject power = Build("Power Area", typeof(PowerArea));
+			PowerArea area = power.GetComponent<PowerArea>();
+			area.powerAreaObject = Child(power, "Power Wheel");
+			area.bombObject = Child(power, "Bomb");
+			area.fireObject = Child(power, "Fire");
+			area.hourglassObject = Child(power, "Hourglass");
+			area.lightningObject = Child(power, "Lightning");
+			power.active = true;
+			GameObject puzzleObject = Build("Puzzle", typeof(PuzzleMgr));
+			puzzleObject.GetComponent<PuzzleMgr>().pieces = new GameObject[0];
+			puzzleObject.active = true;
+			Frames(1);
+		}
+
+		/// <summary>A marble of that type placed in the jar at pos.</summary>
+		protected BallDescriptor Marble(BallRenderer.BallType type, Vector3 pos)
+		{
+			BallDescriptor ball = marbles.AllocateBall(type, pos, BallRenderer.BallState.Active);
+			Frames(1);
+			return ball;
+		}
+
+		/// <summary>The engine's part: the marble touches another, and each is told.</summary>
+		protected static void Touch(BallDescriptor a, BallDescriptor b)
+		{
+			EngineHost.SendPhysicsMessage(a.gameObject, "OnCollisionEnter", b.gameObject);
+			EngineHost.SendPhysicsMessage(b.gameObject, "OnCollisionEnter", a.gameObject);
+			Frames(1);
+		}
+
+		/// <summary>count marbles of a type in a touching row, matched by the last one's landing.</summary>
+		protected BallDescriptor[] Row(BallRenderer.BallType type, int count, Vector3 start)
+		{
+			BallDescriptor[] row = new BallDescriptor[count];
+			for (int i = 0; i < count; i++) row[i] = Marble(type, start + Vector3.right * (1.9f * i));
+			Touch(row[count - 1], row[count - 2]);
+			return row;
+		}
+	}
+}

@@ -14,7 +14,7 @@ namespace Game.Tests
 			Assert.Equal("mainmenu", Application.loadedLevelName);
 			Assert.True(GameDB.Instance);
 			Assert.True(GameState.Instance);
-			Assert.Equal(4, GameDB.Instance.NumPuzzles);
+			Assert.Equal(12, GameDB.Instance.NumPuzzles);
 
 			// the main menu scene validates the store's in-app items
 			Assert.False(Store.Instance.FindStoreItem("unlock").Validated);

@@ -1,0 +1,91 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MainMenuTests : Scene
+	{
+		GameObject play, options, reset, exit;
+
+		static GameObject Button(string name, System.Type type, float x)
+		{
+			GameObject go = Build(name, typeof(MeshCollider), type);
+			go.transform.position = new Vector3(x, -3, 0);
+			return go;
+		}
+
+		/// <summary>The main menu scene: Play, Options, Reset (with its confirmation) and Exit.</summary>
+		void MainMenu()
+		{
+			Application.LoadLevel("mainmenu");
+			Frames(1);
+			GameObject menu = Build("Main Menu", typeof(MainMenu));
+			play = Button("Play", typeof(PlayButton), -4.5f);
+			options = Button("Options", typeof(PlayOptions), -1.5f);
+			options.GetComponent<PlayOptions>().optionsPrefab = Prefab("Options Dialog", typeof(DialogController));
+			reset = Button("Reset", typeof(ButtonResetGameConfirm), 1.5f);
+			reset.transform.parent = menu.transform;
+			GameObject confirm = Prefab("Confirm Reset", typeof(DialogController));
+			GameObject yes = Child(confirm, "Yes", typeof(MeshCollider), typeof(ButtonResetGame));
+			yes.transform.localPosition = new Vector3(0, 2, 0);
+			yes.GetComponent<ButtonResetGame>().controller = confirm.GetComponent<DialogController>();
+			reset.GetComponent<ButtonResetGameConfirm>().confirmPrefab = confirm;
+			exit = Button("Exit", typeof(ExitButton), 4.5f);
+			foreach (GameObject go in new[] { menu, play, options, reset, exit }) go.active = true;
+			Frames(1);
+		}
+
+		[Fact]
+		public void PlayTellsTheStoryToANewPlayerAndGoesToTheMapAfterEscapeQuits()
+		{
+			Managers();
+			MainMenu();
+			Click(play);
+			Assert.Equal("newgame", Application.loadedLevelName);
+
+			// the story page's Play
+			GameObject storyPlay = Build("Play", typeof(MeshCollider), typeof(PlayButtonStoryPage));
+			storyPlay.active = true;
+			Frames(1);
+			Click(storyPlay);
+			Assert.Equal("map 1", Application.loadedLevelName);
+			Assert.False(GameDB.Instance.ShowFirstStoryPage);
+
+			MainMenu();
+			Click(play);
+			Assert.Equal("map 1", Application.loadedLevelName);
+
+			MainMenu();
+			EngineHost.SetKey(KeyCode.Escape, true);
+			Frames(1);
+			EngineHost.SetKey(KeyCode.Escape, false);
+			Frames(1);
+			Assert.True(EngineHost.QuitRequested);
+		}
+
+		[Fact]
+		public void OptionsOpenResetAsksFirstAndExitQuits()
+		{
+			Managers();
+			GameDB.Instance.ShowFirstStoryPage = false;
+			GameState.PowerupFire = 2;
+			MainMenu();
+			Click(options);
+			Assert.NotNull(Object.FindObjectOfType(typeof(DialogController)));
+			Object.Destroy(((DialogController)Object.FindObjectOfType(typeof(DialogController))).gameObject);
+			Frames(1);
+
+			Click(reset);
+			Assert.False(GameDB.Instance.ShowFirstStoryPage);
+			Frames(50);
+			Click(((ButtonResetGame)Object.FindObjectOfType(typeof(ButtonResetGame))).gameObject);
+			Assert.True(GameDB.Instance.ShowFirstStoryPage);
+			Assert.Equal(0, GameDB.Instance.GetDBInt("Stingray", 0).Value);
+			Assert.Equal("mainmenu", Application.loadedLevelName);
+
+			MainMenu();
+			Click(exit);
+			Assert.True(EngineHost.QuitRequested);
+		}
+	}
+}

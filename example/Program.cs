@@ -29,7 +29,7 @@ public static class FirstScene
 
 	/// <summary>
 	/// The prefab of the persistent managers: GameDB with its default database, GameState with its
-	/// notification dialog, the store, the render targets, and the main camera with the GuiManager
+	/// notification dialog (closed by its OK button), the store, the render targets, and the main camera with the GuiManager
 	/// (it does not see layer 10, the virtual windows' layer).
 	/// </summary>
 	public static GameObject ManagersPrefab()
@@ -47,6 +47,10 @@ public static class FirstScene
 		NotificationDialogController dialog = notification.AddComponent<NotificationDialogController>();
 		dialog.titleText = Child(notification, "Title").AddComponent<LocalizeText>();
 		dialog.description = Child(notification, "Description").AddComponent<LocalizeText>();
+		GameObject ok = Child(notification, "OK");
+		ok.transform.localPosition = new Vector3(0, -2, -1);
+		ok.AddComponent<MeshCollider>();
+		ok.AddComponent<ButtonCloseDialog>().controller = dialog;
 		state.notificationPrefab = notification;
 
 		GameObject camera = Child(managers, "Main Camera");

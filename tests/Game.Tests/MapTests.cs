@@ -1,0 +1,197 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MapTests : Scene
+	{
+		MapSelector map;
+		GameObject playButton;
+
+		/// <summary>The map scene: 72 stones, 36 on each half, the companions, the freestyle stones, Play and the upsell.</summary>
+		void Map()
+		{
+			Application.LoadLevel("map 1");
+			Frames(1);
+			GameObject root = Build("Map", typeof(MapSelector), typeof(MapStoryline));
+			map = root.GetComponent<MapSelector>();
+			map.map1 = Child(root, "Map 1");
+			map.map2 = Child(root, "Map 2");
+			map.stones = new SteppingStone[72];
+			map.monkeyPositions = new Vector3[72];
+			map.pigPositions = new Vector3[72];
+			map.sandyPositions = new Vector3[72];
+			for (int i = 0; i < 72; i++)
+			{
+				GameObject stone = Child(i < 36 ? map.map1 : map.map2, "Stone " + i, typeof(MeshCollider), typeof(SteppingStone));
+				stone.transform.localPosition = new Vector3(-5.5f + i % 12, 2 - 2 * (i % 36 / 12), 0);
+				stone.transform.localScale = new Vector3(0.8f, 0.8f, 1);
+				map.stones[i] = stone.GetComponent<SteppingStone>();
+				map.monkeyPositions[i] = map.pigPositions[i] = map.sandyPositions[i] = stone.transform.localPosition;
+			}
+			map.monkWalkObject = Child(root, "Monk");
+			map.monkRideObject = Child(root, "Monk on Horse");
+			map.monkeyKingObject = Child(root, "Monkey King");
+			map.pigletObject = Child(root, "Piglet");
+			map.sandyObject = Child(root, "Sandy");
+			map.canoeObject = Child(root, "Canoe");
+			map.fullCanoeObject = Child(root, "Full Canoe");
+			map.puzzleCenter = Child(root, "Puzzle");
+			map.puzzlePrefabs = new GameObject[12];
+			for (int i = 0; i < 12; i++)
+			{
+				map.puzzlePrefabs[i] = Prefab("Puzzle " + i, typeof(PuzzleMgrMap));
+				map.puzzlePrefabs[i].GetComponent<PuzzleMgrMap>().pieces = new GameObject[0];
+			}
+			map.mapHintPrefab = Prefab("Missed Hint");
+			Child(map.mapHintPrefab, "Label", typeof(TextMesh), typeof(LocalizeText));
+			map.upsellImage = Child(root, "Upsell");
+			map.demoImage = Child(root, "Demo");
+			map.upsellImage.active = map.demoImage.active = false;
+			GameObject[] freestyle = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				freestyle[i] = Child(root, "Freestyle " + i, typeof(MeshCollider), typeof(FreestyleStone));
+				freestyle[i].transform.localPosition = new Vector3(-4 + 4 * i, -4, -11);
+				freestyle[i].GetComponent<FreestyleStone>().difficultyIndex = i;
+			}
+			map.easyButton = freestyle[0];
+			map.mediumButton = freestyle[1];
+			map.hardButton = freestyle[2];
+			map.freeStyleEasyHintPrefab = map.freeStyleMediumHintPrefab = map.freeStyleHardHintPrefab = Prefab("Freestyle Hint");
+			GameObject loading = Prefab("Loading", typeof(LevelLoader));
+			loading.GetComponent<LevelLoader>().progressBar = Child(loading, "Bar", typeof(ProgressBarMesh)).GetComponent<ProgressBarMesh>();
+			map.loadGamePrefab = loading;
+
+			MapStoryline story = root.GetComponent<MapStoryline>();
+			story.monkeyKingPrefab = Prefab("Monkey Story");
+			story.dragonPresentPrefab = Prefab("Dragon Story");
+			story.pigletPrefab = Prefab("Piglet Story");
+			story.sandyPrefab = Prefab("Sandy Story");
+			story.canoePrefab = Prefab("Canoe Story");
+
+			playButton = Child(root, "Play", typeof(MeshCollider), typeof(PlayButtonMap));
+			playButton.transform.localPosition = new Vector3(6, -4.5f, -11);
+			root.active = true;
+			Frames(1);
+		}
+
+		static void Complete(int absolute)
+		{
+			GameDB.Instance.SetPuzzle(GameDB.Instance.GetPuzzleName(absolute / 6));
+			GameDB.Instance.SetLevelDB(absolute % 6);
+			GameDB.Instance.CurrentLevelIndexAbsolute = absolute;
+			GameDB.Instance.LevelCompleted = true;
+			GameState.Instance.MoveCharacterPieces = false;
+		}
+
+		[Fact]
+		public void StonesFollowTheSavedProgressAndPlayLoadsTheChosenLevel()
+		{
+			Managers();
+			for (int i = 0; i < 3; i++) Complete(i);
+			Assert.Equal(3, GameDB.Instance.NextLevelIndex);
+			Map();
+
+			Assert.Equal(3, map.CurrentLevelIndex);
+			Assert.True(map.stones[3].isNext && map.stones[3].isVisited);
+			Assert.False(map.stones[4].isVisited || map.stones[4].IsActive);
+			Assert.True(map.stones[1].isMissing);
+			Assert.False(map.stones[0].isMissing);
+			Assert.True(map.stones[5].isMilestone);
+			Assert.Equal("Koi", GameDB.Instance.LevelDB);
+			Assert.Null(map.mapHintObject);
+
+			// a won level with its bomb missed shows the hint
+			Click(map.stones[1].gameObject);
+			Frames(60);
+			Assert.Equal(1, map.CurrentLevelIndex);
+			Assert.Equal(1, GameDB.Instance.CurrentLevelIndexAbsolute);
+			Assert.Equal("BombMissed", map.mapHintObject.GetComponentInChildren<LocalizeText>().textID);
+			Assert.Equal(Localize.GetString("bombmissed"), map.mapHintObject.GetComponentInChildren<LocalizeText>().Text);
+
+			// a stone not reached yet does nothing
+			Click(map.stones[4].gameObject);
+			Assert.Equal(1, map.CurrentLevelIndex);
+
+			Click(playButton);
+			Frames(1);
+			Assert.Equal("simplebowl", Application.loadedLevelName);
+			Assert.Equal(1, GameDB.Instance.NextLevelIndex);
+			Assert.Equal(1, GameDB.Instance.CurrentLevelIndex);
+		}
+
+		[Fact]
+		public void AfterAWonLevelTheCompanionsWalkOnAndItsStoryShowsOnce()
+		{
+			Managers();
+			for (int i = 0; i < 6; i++) Complete(i);
+			Assert.Equal("Monkey", GameDB.Instance.StoryElement);
+			GameState.Instance.MoveCharacterPieces = true;
+			Map();
+
+			Assert.Equal(1, Stories());
+			Assert.Equal("", GameDB.Instance.StoryElement);
+			Assert.True(map.monkeyKingObject.active);
+			Assert.Equal(5, map.CurrentLevelIndex);
+			Frames(120);
+			Assert.Equal(6, map.CurrentLevelIndex);
+			Assert.False(GameState.Instance.MoveCharacterPieces);
+			Assert.Equal(map.stones[6].transform.localPosition + map.monkWalkOffset, map.monkWalkObject.transform.localPosition);
+
+			Map();
+			Assert.Equal(0, Stories());
+		}
+
+		static int Stories()
+		{
+			return System.Array.FindAll((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Monkey Story(Clone)").Length;
+		}
+
+		[Fact]
+		public void AFreestyleStonePicksALevelOfItsDifficulty()
+		{
+			Managers();
+			Map();
+			Click(map.mediumButton);
+			Assert.True(GameDB.Instance.IsFreeStylePlay);
+			Assert.Equal(1, GameDB.Instance.CurrentFreestyleIndex);
+			Assert.Equal(5, GameDB.Instance.NumBallTypes);
+			Click(playButton);
+			Frames(1);
+			Assert.Equal("simplebowl", Application.loadedLevelName);
+			Assert.Equal(0, GameDB.Instance.NextLevelIndex);
+		}
+
+		[Fact]
+		public void FromStoneNineteenTheUnlockIsOfferedAndPlayIsOff()
+		{
+			Managers();
+			GameDB.Instance.NextLevelIndex = 19;
+			Map();
+			Assert.True(map.upsellImage.active);
+			Assert.False(map.demoImage.active);
+			Click(playButton);
+			Assert.Equal("map 1", Application.loadedLevelName);
+
+			GameObject buy = Build("Buy", typeof(MeshCollider), typeof(ButtonMapPurchase));
+			buy.transform.position = new Vector3(-3, -3, -20);
+			GameObject menu = Build("Main Menu", typeof(MeshCollider), typeof(ButtonMapPurchase));
+			menu.transform.position = new Vector3(3, -3, -20);
+			menu.GetComponent<ButtonMapPurchase>().buttonState = ButtonMapPurchase.State.MainMenu;
+			buy.active = menu.active = true;
+			Frames(1);
+			Click(buy);
+			RENVEVIATestStore.Instance.SucceedTheCall();
+			Frames(50);
+			Assert.False(GameState.IsPremium.Value);
+			Assert.Equal("map 1", Application.loadedLevelName);
+			Assert.NotNull(Object.FindObjectOfType(typeof(NotificationDialogController)));
+			Click(((ButtonCloseDialog)Object.FindObjectOfType(typeof(ButtonCloseDialog))).gameObject);
+			Frames(50);
+			Assert.Null(Object.FindObjectOfType(typeof(NotificationDialogController)));
+			Click(menu);
+			Assert.Equal("mainmenu", Application.loadedLevelName);
+		}
+	}
+}

@@ -143,6 +143,37 @@ namespace Game.Tests
 			Assert.Equal(0, Stories());
 		}
 
+		[Fact]
+		public void TheHalvesSwapAndTheStoryTellerTellsSandysEarlyStory()
+		{
+			Managers();
+			GameDB.Instance.NextLevelIndex = 40;
+			GameState.IsPremium.Value = true;
+			Map();
+			Assert.Equal(Vector3.zero, map.map2.transform.localPosition);
+			Assert.Equal(100, map.map1.transform.localPosition.x);
+
+			GameObject toMap1 = Build("To Map 1", typeof(MeshCollider), typeof(ButtonSwitchMap));
+			toMap1.transform.position = new Vector3(-6, -4.5f, -20);
+			toMap1.GetComponent<ButtonSwitchMap>().activateMap = map.map1;
+			toMap1.GetComponent<ButtonSwitchMap>().deactivateMap = map.map2;
+			GameObject teller = Build("Story", typeof(MeshCollider), typeof(StoryTeller));
+			teller.transform.position = new Vector3(-3, -4.5f, -20);
+			teller.GetComponent<StoryTeller>().storyPrefab = Prefab("Story");
+			teller.GetComponent<StoryTeller>().sandyEarlyPrefab = Prefab("Sandy Early");
+			toMap1.active = teller.active = true;
+			Frames(1);
+			Click(toMap1);
+			Assert.Equal(Vector3.zero, map.map1.transform.localPosition);
+			Assert.Equal(100, map.monkWalkObject.transform.localPosition.x);
+
+			Click(teller);
+			Assert.NotNull(System.Array.Find((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Sandy Early(Clone)"));
+			GameDB.Instance.SetCompanion(2, true);
+			Click(teller);
+			Assert.NotNull(System.Array.Find((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Story(Clone)"));
+		}
+
 		static int Stories()
 		{
 			return System.Array.FindAll((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Monkey Story(Clone)").Length;

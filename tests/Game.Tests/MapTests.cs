@@ -221,6 +221,20 @@ namespace Game.Tests
 			Click(((ButtonCloseDialog)Object.FindObjectOfType(typeof(ButtonCloseDialog))).gameObject);
 			Frames(50);
 			Assert.Null(Object.FindObjectOfType(typeof(NotificationDialogController)));
+			GameObject restore = Build("Restore", typeof(MeshCollider), typeof(ButtonMapPurchase));
+			restore.transform.position = new Vector3(0, -3, -20);
+			restore.GetComponent<ButtonMapPurchase>().buttonState = ButtonMapPurchase.State.Restore;
+			restore.GetComponent<ButtonMapPurchase>().text = Child(restore, "Label", typeof(TextMesh), typeof(LocalizeText)).GetComponent<LocalizeText>();
+			restore.active = true;
+			Frames(1);
+			Assert.Equal("Restore purchase", restore.GetComponent<ButtonMapPurchase>().text.Text);
+			Click(restore);
+			RENVEVIATestStore.Instance.RestoreTheCall();
+			Frames(1);
+			Assert.False(GameState.IsPremium.Value);
+			Object.Destroy(((NotificationDialogController)Object.FindObjectOfType(typeof(NotificationDialogController))).gameObject);
+			Frames(1);
+
 			Click(menu);
 			Assert.Equal("mainmenu", Application.loadedLevelName);
 		}

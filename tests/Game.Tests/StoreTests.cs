@@ -119,7 +119,7 @@ namespace Game.Tests
 		public void TheUnlockGoesToTheAppStoreAndAnsweredUnpaidGrantsNothing()
 		{
 			OpenStore();
-			foreach (TestStoreButton.State answer in new[] { TestStoreButton.State.Success, TestStoreButton.State.Cancel })
+			foreach (TestStoreButton.State answer in System.Enum.GetValues(typeof(TestStoreButton.State)))
 			{
 				Buy("unlock");
 				Frames(50);
@@ -131,13 +131,10 @@ namespace Game.Tests
 				NotificationDialogController notice = Object.FindObjectOfType(typeof(NotificationDialogController)) as NotificationDialogController;
 				Assert.Equal(answer == TestStoreButton.State.Cancel ? "PurchaseCancelled" : "PurchaseFailed", notice.titleText.textID);
 				Object.Destroy(notice.gameObject);
-				if (answer == TestStoreButton.State.Success)
-				{
-					// the store closed for the purchase; open it again
-					Click(((ButtonOpenStore)Object.FindObjectOfType(typeof(ButtonOpenStore))).gameObject);
-					Frames(50);
-					store = Object.FindObjectOfType(typeof(StoreManager)) as StoreManager;
-				}
+				// the store closed for the purchase; open it again
+				Click(((ButtonOpenStore)Object.FindObjectOfType(typeof(ButtonOpenStore))).gameObject);
+				Frames(50);
+				store = Object.FindObjectOfType(typeof(StoreManager)) as StoreManager;
 			}
 		}
 	}

@@ -12,9 +12,11 @@ using System.Text;
 public static class Utils
 {
 	// Places a copy of the prefab at localPos under parent (at localPos in the world without one),
-	// keeping the prefab's own rotation and scale.
+	// keeping the prefab's own rotation and scale. Without a prefab there is nothing: null.
 	public static GameObject InstantiateAsChild(GameObject prefab, Vector3 localPos, GameObject parent)
 	{
+		if (prefab == null)
+			return null;
 		GameObject obj = Object.Instantiate(prefab) as GameObject;
 		if (parent != null)
 		{

@@ -59,7 +59,8 @@ namespace UnityEngine
 			GameObject go = original as GameObject;
 			Component c = original as Component;
 			if (c != null) go = c.gameObject;
-			if (go == null) return original == null ? null : (Object)original.MemberwiseClone();
+			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (go == null) return (Object)original.MemberwiseClone();
 			GameObject copy = Clone(go, null, go.transform.position, go.transform.rotation);
 			if (c == null) return copy;
 			return copy.m_Components[go.m_Components.IndexOf(c)];

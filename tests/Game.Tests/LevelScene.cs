@@ -70,6 +70,25 @@ namespace Game.Tests
 			Frames(1);
 		}
 
+		/// <summary>The two dragons that drop the level's marbles into the jar, left and right, in their sliders.</summary>
+		protected BallEmitter[] Dragons()
+		{
+			BallEmitter[] dragons = new BallEmitter[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject go = Build(i == 0 ? "Left Dragon" : "Right Dragon", typeof(BallEmitter));
+				go.transform.position = new Vector3(i == 0 ? -8 : 8, 10, 0);
+				dragons[i] = go.GetComponent<BallEmitter>();
+				dragons[i].leftSide = i == 0;
+				dragons[i].dropPoint = new Vector3(i == 0 ? -4 : 4, 12, 0);
+				dragons[i].dragonSlider = new GameObject("Slider");
+				dragons[i].smokeEmitObject = Child(go, "Smoke");
+				go.active = true;
+			}
+			Frames(1);
+			return dragons;
+		}
+
 		/// <summary>A marble of that type placed in the jar at pos.</summary>
 		protected BallDescriptor Marble(BallRenderer.BallType type, Vector3 pos)
 		{

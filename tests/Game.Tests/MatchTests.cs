@@ -57,5 +57,24 @@ namespace Game.Tests
 			Assert.Equal(BallRenderer.BallState.Active, frozen[2].State);
 			Assert.Equal(BallRenderer.BallState.Particle, row[0].State);
 		}
+
+		[Fact]
+		public void MatchedPowerUpsGoToTheStockAndARedropRefillsTheJar()
+		{
+			Play("Koi", 1);
+			BallEmitter[] dragons = Dragons();
+			Frames(120, 0.02f);
+			int inJar = marbles.GetNumActiveBalls();
+			Assert.Equal(1, GameDB.Instance.NumBombPieces);
+
+			Row(BallRenderer.BallType.Bomb, 3, new Vector3(-4, -6, 0));
+			Assert.Equal(1, GameState.PowerupBombs);
+			Assert.Equal(0, GameDB.Instance.NumBombPieces);
+
+			Row(BallRenderer.BallType.BallDrop, 3, new Vector3(-4, -9, 0));
+			Frames(300, 0.02f);
+			Assert.True(marbles.GetNumActiveBalls() > inJar);
+			Assert.All(dragons, d => Assert.Equal(2, d.dropWave));
+		}
 	}
 }

@@ -1,0 +1,79 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DropTests : LevelScene
+	{
+		Vector3 Field(float u)
+		{
+			Vector3 world = playField.transform.position + new Vector3((u - 0.5f) * playField.transform.localScale.x, 0, 0);
+			return ScreenPoint(Camera.mainCamera, world, Screen.width, Screen.height);
+		}
+
+		[Fact]
+		public void TheFirstDropStartsTheGameWhereTheMouseAims()
+		{
+			Play("Koi", 0);
+			Dragons();
+			EngineHost.SetMouse(Field(0.7f), false);
+			Frames(500, 0.02f);
+			Assert.NotNull(drop.dropBall);
+			Assert.NotNull(drop.nextBall);
+			Assert.False(level.IsGameStarted);
+
+			// Swap exchanges the marble to drop with the next one
+			BallDescriptor first = drop.dropBall, second = drop.nextBall;
+			GameObject swap = Build("Swap", typeof(MeshCollider), typeof(ButtonSwapMarbles));
+			swap.transform.position = new Vector3(-6, -4.5f, -20);
+			swap.active = true;
+			Frames(1);
+			Click(swap);
+			Assert.Same(second, drop.dropBall);
+			Assert.Same(first, drop.nextBall);
+
+			// a release over the play field drops it at the aimed spot and starts the game
+			Frames(60, 0.02f);
+			Click(Field(0.7f));
+			Assert.True(level.IsGameStarted);
+			Assert.Equal(1, level.DropCount);
+			Assert.Equal(6f, second.transform.position.x, 3);
+			Assert.Equal(Vector3.down * 10, second.rigidbody.velocity);
+			Assert.NotSame(second, drop.dropBall);
+
+			// Space drops the next one while the mouse is over the field
+			Frames(120, 0.02f);
+			EngineHost.SetKey(KeyCode.Space, true);
+			Frames(1);
+			EngineHost.SetKey(KeyCode.Space, false);
+			Frames(1);
+			Assert.Equal(2, level.DropCount);
+		}
+
+		[Fact]
+		public void AMarbleLostFromTheJarCostsTenPointsAndTimeInARace()
+		{
+			Play("Koi", 0);
+			GameObject below = Build("Below the Jar", typeof(MeshCollider), typeof(BallDestroyer));
+			GameObject text = Prefab("Lost", typeof(TextMesh), typeof(CCText), typeof(ScoreChing));
+			below.GetComponent<BallDestroyer>().scoreDropText = text;
+			below.active = true;
+			BallDescriptor lost = Marble(BallRenderer.BallType.Ball1, new Vector3(0, -20, 0));
+			BallDescriptor bomb = Marble(BallRenderer.BallType.Bomb, new Vector3(2, -20, 0));
+			level.BeginNewGame();
+			Frames(1);
+
+			EngineHost.SendPhysicsMessage(below, "OnCollisionEnter", lost.gameObject);
+			EngineHost.SendPhysicsMessage(below, "OnCollisionEnter", bomb.gameObject);
+			Frames(1);
+			Assert.Equal(-10, level.Score);
+			Assert.Equal(BallRenderer.BallState.Free, lost.State);
+			Assert.Equal(GameState.GamePlayMode.Race, GameState.Instance.GetPlayMode());
+			Assert.InRange(level.GameTime, 10f, 10.1f);
+			Assert.Equal("-0:10", ((CCText)Object.FindObjectOfType(typeof(CCText))).Text);
+			// a special marble is put back in the jar
+			Assert.Equal(new Vector3(0, 20, 0), bomb.transform.position);
+			Assert.Equal(BallRenderer.BallState.Active, bomb.State);
+		}
+	}
+}

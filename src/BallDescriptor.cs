@@ -140,13 +140,13 @@ public class BallDescriptor : MonoBehaviour
     }
 
     /// <summary>
-    /// Free, Frozen, Locked and Locked2 count as active; Particle and any other state do not.
+    /// Active, Frozen, Locked and Locked2 count as active; Free and Particle do not.
     /// </summary>
     public bool IsActive
     {
         get 
         {
-            return state == BallRenderer.BallState.Free 
+            return state == BallRenderer.BallState.Active 
                 || state == BallRenderer.BallState.Frozen
                 || state == BallRenderer.BallState.Locked
                 || state == BallRenderer.BallState.Locked2;

@@ -37,7 +37,7 @@ public class ButtonPowerWheel : PushButton {
             
 			// If a power-up ball is picked, up to 3 balls of its type are zapped, the matching
 			// power-up is awarded after they are gone, and the normal zap and pebble pass are
-			// skipped.
+			// skipped. A grab is a use of the wheel, and counts for the Grabber achievement.
 			if(ball.IsPowerUp){
                 BallDescriptor[] similarBalls = BallRenderer.Instance.GetAllBallsOfType(ball.BallType);
                 int similarNum = 0;
@@ -55,6 +55,8 @@ public class ButtonPowerWheel : PushButton {
 				
 				LevelState.Instance.AddTimedEvent(delay, new EventCallback( ZapIncrementPowerUp ), ball);
 				LevelState.Instance.PowerWheelCharges = 0;
+				LevelState.Instance.UsePowerWheel();
+				Grabber.Instance.Count++;
 				GameAudio.PlaySoundEffect(GameAudio.SoundEffect.PowerWheelGrabPower, 1f, AudioManager.AudioPriority.High);
 				
 				return;

@@ -54,7 +54,9 @@ namespace Game.Tests
 			dropObject.active = true;
 
 			GameObject touch = Build("Touch Effect", typeof(MultiTouchEffect));
-			touch.GetComponent<MultiTouchEffect>().playField = playField;
+			MultiTouchEffect effect = touch.GetComponent<MultiTouchEffect>();
+			effect.playField = playField;
+			effect.bombNotifyPrefab = effect.fireNotifyPrefab = effect.lightningNotifyPrefab = Prefab("Tap a Marble");
 			touch.active = true;
 			GameObject power = Build("Power Area", typeof(PowerArea));
 			PowerArea area = power.GetComponent<PowerArea>();
@@ -64,6 +66,7 @@ namespace Game.Tests
 			area.hourglassObject = Child(power, "Hourglass");
 			area.lightningObject = Child(power, "Lightning");
 			power.active = true;
+			Build("Lightning", typeof(LightningEffect)).active = true;
 			GameObject puzzleObject = Build("Puzzle", typeof(PuzzleMgr));
 			puzzleObject.GetComponent<PuzzleMgr>().pieces = new GameObject[0];
 			puzzleObject.active = true;

@@ -50,7 +50,14 @@ namespace Game.Tests
 			drop.nextDropPos.transform.position = new Vector3(6, -3, 0);
 			drop.gameCenterObject = dropObject;
 			drop.timeUpLosePrefab = Prefab("Time Up");
-			drop.scoresheetPrefab = Prefab("Scoresheet");
+			drop.scoresheetPrefab = Prefab("Scoresheet", typeof(Scoresheet));
+			Scoresheet sheet = drop.scoresheetPrefab.GetComponent<Scoresheet>();
+			sheet.finalButton = Child(drop.scoresheetPrefab, "Finish Puzzle", typeof(MeshCollider), typeof(ButtonFinishPuzzle));
+			sheet.mapButton = Child(drop.scoresheetPrefab, "Map", typeof(MeshCollider), typeof(ButtonMap));
+			foreach (string label in new[] { "scorenumber", "timebonus", "powerwheelbonus", "totalscore" })
+				Child(drop.scoresheetPrefab, label, typeof(TextMesh), typeof(LocalizeText)).GetComponent<LocalizeText>().textID = label;
+			drop.InGameMenu = Prefab("In-Game Menu", typeof(DialogController), typeof(PauseGame));
+			Child(drop.InGameMenu, "Resume", typeof(MeshCollider), typeof(ButtonCloseDialog)).GetComponent<ButtonCloseDialog>().controller = drop.InGameMenu.GetComponent<DialogController>();
 			dropObject.active = true;
 
 			GameObject touch = Build("Touch Effect", typeof(MultiTouchEffect));

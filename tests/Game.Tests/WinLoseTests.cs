@@ -1,0 +1,147 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class WinLoseTests : LevelScene
+	{
+		/// <summary>The level as the map starts it, played until the game may end (eleven seconds in).</summary>
+		void Start(string puzzle, int index, int absolute)
+		{
+			Managers();
+			GameDB.Instance.CurrentLevelIndexAbsolute = absolute;
+			Play(puzzle, index);
+		}
+
+		static string Label(string id)
+		{
+			return System.Array.Find((LocalizeText[])Object.FindObjectsOfType(typeof(LocalizeText)), t => t.textID == id).Text;
+		}
+
+		[Fact]
+		public void ThePuzzleMarblesFinishAPieceAndWinTheLevel()
+		{
+			Start("Koi", 5, 5);
+			GameObject piece = Build("Piece 11", typeof(MeshFilter), typeof(MeshRenderer), typeof(PuzzleFlyIn));
+			piece.GetComponent<MeshFilter>().mesh.vertices = new[] { new Vector3(-1, -1, 0), new Vector3(1, -1, 0), new Vector3(1, 1, 0), new Vector3(-1, 1, 0) };
+			piece.transform.position = new Vector3(5, 4, 0);
+			piece.GetComponent<PuzzleFlyIn>().index = GameDB.Instance.GetPuzzlePiece(0) - 1;
+			piece.GetComponent<PuzzleFlyIn>().controlPoints = new Vector3[0];
+			piece.active = true;
+			PuzzleMgr.Instance.pieces = new[] { piece };
+			Frames(1);
+			Assert.False(piece.active);
+
+			Marble(BallRenderer.BallType.Ball1, new Vector3(6, -4, 0));
+			BallDescriptor[] puzzle = { Marble(BallRenderer.BallType.Puzzle, new Vector3(-4, 0, 0)), Marble(BallRenderer.BallType.Puzzle, new Vector3(-2.1f, 0, 0)), Marble(BallRenderer.BallType.Puzzle, new Vector3(-0.2f, 0, 0)) };
+			Frames(11, 1f);
+			drop.IsGameRunning = true;
+			level.PowerWheelCharges = 2;
+			level.PowerWheelTrueCharge = 2;
+			Frames(10, 1f);
+			Touch(puzzle[2], puzzle[1]);
+			// the matched marbles fade out, then the game sees none left
+			Frames(60);
+
+			// won: the level is marked, its companion joins, the next level is open, and it is saved
+			Assert.True(GameDB.Instance.LevelCompleted);
+			Assert.True(GameDB.Instance.HasCompanion(0));
+			Assert.Equal(6, GameDB.Instance.NextLevelIndex);
+			Assert.True(GameState.Instance.MoveCharacterPieces);
+			Frames(1);
+			Assert.Contains("Monkey = true", PlayerPrefs.GetString("defaultProfile", ""));
+			Assert.Equal((int)(240 - level.GameTime) * 10, level.TimeBonus);
+			Assert.InRange(level.TimeBonus, 2200, 2300);
+			Assert.Equal(2 * 250, level.PowerWheelBonus);
+			Assert.Equal(30 + level.TimeBonus + 500, GameDB.Instance.LevelScore);
+
+			// the piece flies to its place in the frame, and the scoresheet comes
+			Frames(300);
+			Assert.True(piece.active);
+			Assert.Equal(new Vector3(5, 4, -5), piece.transform.position);
+			Scoresheet sheet = (Scoresheet)Object.FindObjectOfType(typeof(Scoresheet));
+			Assert.True(sheet.finalButton.active);
+			Assert.False(sheet.mapButton.active);
+			Assert.Equal(Utils.FormatValue(30 + level.TimeBonus + 500, ","), Label("totalscore"));
+			Assert.Equal(Utils.FormatValue(level.TimeBonus, ","), Label("timebonus"));
+			Assert.Equal("500", Label("powerwheelbonus"));
+		}
+
+		[Fact]
+		public void TheClockRunsDownCountsDownAndLosesAtTimeUp()
+		{
+			Start("Koi", 0, 0);
+			Marble(BallRenderer.BallType.Ball1, new Vector3(6, -4, 0));
+			Marble(BallRenderer.BallType.Puzzle, new Vector3(-4, 0, 0));
+			Frames(11, 1f);
+			drop.IsGameRunning = true;
+			Frames(225, 1f);
+			Assert.Equal(15f, level.GameTimeRemaining, 3);
+			AudioSource countdown = System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.clip.name == "TimeCountDown");
+			Assert.True(countdown == null || !countdown.isPlaying);
+			Frames(7, 1f);
+			countdown = System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.clip.name == "TimeCountDown");
+			Assert.True(countdown.isPlaying);
+			Frames(10, 1f);
+			Assert.True(drop.IsGameOver());
+			Assert.False(countdown.isPlaying);
+			Assert.NotNull(System.Array.Find((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Time Up(Clone)"));
+			Assert.False(GameDB.Instance.LevelCompleted);
+		}
+
+		[Fact]
+		public void AnEmptyJarWinsFreestyleWithoutTouchingTheMap()
+		{
+			Managers();
+			GameDB.Instance.SetFreestylePlay(0);
+			Play("Koi", 0);
+			GameDB.Instance.SetFreestylePlay(0);
+			BallDescriptor[] row = { Marble(BallRenderer.BallType.Ball1, new Vector3(-4, 0, 0)), Marble(BallRenderer.BallType.Ball1, new Vector3(-2.1f, 0, 0)), Marble(BallRenderer.BallType.Ball1, new Vector3(-0.2f, 0, 0)) };
+			Frames(11, 1f);
+			drop.IsGameRunning = true;
+			Touch(row[2], row[1]);
+			Frames(200);
+			Assert.NotNull(Object.FindObjectOfType(typeof(Scoresheet)));
+			Assert.True(drop.IsGameOver());
+			Assert.Equal(0, GameDB.Instance.NextLevelIndex);
+			Assert.False(GameState.Instance.MoveCharacterPieces);
+		}
+
+		[Fact]
+		public void RestartEscapeAndTheMenuButtonWork()
+		{
+			Start("Koi", 0, 0);
+			Frames(100);
+			EngineHost.SetKey(KeyCode.Escape, true);
+			Frames(1);
+			EngineHost.SetKey(KeyCode.Escape, false);
+			Frames(1);
+			Assert.NotNull(drop.CurrentInGameMenu);
+			Assert.True(GameState.IsGamePaused);
+			Frames(50);
+			EngineHost.SetKey(KeyCode.Escape, true);
+			Frames(1);
+			EngineHost.SetKey(KeyCode.Escape, false);
+			Frames(50);
+			Assert.False(drop.CurrentInGameMenu);
+			Assert.False(GameState.IsGamePaused);
+
+			GameObject menuButton = Build("Menu", typeof(MeshCollider), typeof(ButtonGameMenu));
+			menuButton.transform.position = new Vector3(6, 4.5f, -20);
+			menuButton.GetComponent<ButtonGameMenu>().Prefab = drop.InGameMenu;
+			GameObject restart = Build("Restart", typeof(MeshCollider), typeof(RestartButton));
+			restart.transform.position = new Vector3(-6, 4.5f, -20);
+			menuButton.active = restart.active = true;
+			Frames(1);
+			Click(menuButton);
+			Assert.True(GameState.IsGamePaused);
+			Object.Destroy(((DialogController)Object.FindObjectOfType(typeof(DialogController))).gameObject);
+			Frames(1);
+			Assert.False(GameState.IsGamePaused);
+
+			Click(restart);
+			Assert.Equal("simplebowl", Application.loadedLevelName);
+			Assert.False(drop);
+		}
+	}
+}

@@ -8,6 +8,7 @@ public class RENVEVIATestStore
 {
 	static RENVEVIATestStore s_Instance;
 	bool answerPaid;
+	bool unavailable;
 	bool restoring;
 	List<StoreItem> pending = new List<StoreItem>();
 	List<string> sold = new List<string>();
@@ -28,9 +29,15 @@ public class RENVEVIATestStore
 		answerPaid = paid;
 	}
 	
+	/// <summary>For tests only: a device without the app store supports none of its features.</summary>
+	public void SetAvailable(bool available)
+	{
+		unavailable = !available;
+	}
+	
 	public bool CanSupportFeature(Store.StoreCapabilities cap)
 	{
-		return cap != Store.StoreCapabilities.PromotionalCurrency;
+		return !unavailable && cap != Store.StoreCapabilities.PromotionalCurrency;
 	}
 	
 	public bool IsKnownProduct(string productID)

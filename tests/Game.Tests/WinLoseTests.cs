@@ -143,5 +143,68 @@ namespace Game.Tests
 			Assert.Equal("simplebowl", Application.loadedLevelName);
 			Assert.False(drop);
 		}
+
+		[Fact]
+		public void TheLastPuzzlesScrollsLeadToTheEndGame()
+		{
+			Managers();
+			for (int i = 0; i < 71; i++)
+			{
+				GameDB.Instance.SetPuzzle(GameDB.Instance.GetPuzzleName(i / 6));
+				GameDB.Instance.SetLevelDB(i % 6);
+				GameDB.Instance.CurrentLevelIndexAbsolute = i;
+				GameDB.Instance.LevelCompleted = true;
+			}
+			Start("Temple", 5, 71);
+			GameObject scrolls = Prefab("Puzzle Scrolls", typeof(PuzzleScrollBuilder));
+			PuzzleScrollBuilder builder = scrolls.GetComponent<PuzzleScrollBuilder>();
+			builder.puzzleList = new GameObject[12];
+			for (int i = 0; i < 12; i++) builder.puzzleList[i] = Child(scrolls, "Scroll " + i, typeof(MeshRenderer), typeof(BSplineFollowObject));
+			builder.button = Child(scrolls, "Map", typeof(ButtonMap)).GetComponent<ButtonMap>();
+			builder.finalScroll = Child(scrolls, "Final Scroll", typeof(MeshRenderer));
+			builder.goldenScrolls = Child(scrolls, "Golden Scrolls", typeof(MeshRenderer));
+			builder.fadeOutObject = Child(scrolls, "Fade Out", typeof(MeshRenderer));
+			ButtonFinishPuzzle finish = ((Scoresheet)drop.scoresheetPrefab.GetComponent(typeof(Scoresheet))).finalButton.GetComponent<ButtonFinishPuzzle>();
+			finish.finishPuzzlePrefab = scrolls;
+
+			BallDescriptor[] puzzle = { Marble(BallRenderer.BallType.Puzzle, new Vector3(-4, 0, 0)), Marble(BallRenderer.BallType.Puzzle, new Vector3(-2.1f, 0, 0)), Marble(BallRenderer.BallType.Puzzle, new Vector3(-0.2f, 0, 0)) };
+			Frames(11, 1f);
+			drop.IsGameRunning = true;
+			Touch(puzzle[2], puzzle[1]);
+			Frames(400);
+			Scoresheet sheet = (Scoresheet)Object.FindObjectOfType(typeof(Scoresheet));
+			Click(sheet.finalButton);
+			Frames(1);
+			Assert.NotNull(Object.FindObjectOfType(typeof(PuzzleScrollBuilder)));
+			Assert.Equal(0, GameDB.Instance.NextLevelIndex);
+			Frames(900);
+			Assert.Equal("endgame", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void WithoutStandardMarblesOrAStoreTheLevelIsLostAndThePowerUpsComeBack()
+		{
+			RENVEVIATestStore.Instance.SetAvailable(false);
+			try
+			{
+				Start("Koi", 0, 0);
+				GameState.PowerupBombs = 2;
+				Marble(BallRenderer.BallType.Puzzle, new Vector3(-4, 0, 0));
+				Frames(11, 1f);
+				drop.IsGameRunning = true;
+				GameState.PowerupBombs = 1;
+				Frames(5, 1f);
+				Assert.False(drop.IsGameOver());
+				Frames(5, 1f);
+				Assert.True(drop.IsGameOver());
+				Assert.Equal(2, GameState.PowerupBombs);
+				Assert.NotNull(System.Array.Find((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Time Up(Clone)"));
+				Assert.False(GameDB.Instance.LevelCompleted);
+			}
+			finally
+			{
+				RENVEVIATestStore.Instance.SetAvailable(true);
+			}
+		}
 	}
 }

@@ -1120,7 +1120,7 @@ public class BallRenderer : MarbleAtlas
 
     void BuildLaser()
     {
-        if (!laserPointer || !GameState.Instance.IsUsingLaserPointer()) {
+        if (!laserPointer || !GameState.Instance.UseLaserPointer) {
             return;
 		}
 

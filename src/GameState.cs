@@ -1527,6 +1527,13 @@ public class GameState : MonoBehaviour
 		themeBackground = (ThemeBackground)PlayerPrefs.GetInt("BackgroundTheme", (int)ThemeBackground.ZenDay );
 		themeMarbles = (ThemeMarbles)PlayerPrefs.GetInt("MarblesTheme", (int)ThemeMarbles.Standard );
 		
+		// The sound and speed options are read back as the option dialogs saved them.
+		musicVolume = PlayerPrefs.GetFloat( c_MusicVolume, musicVolume );
+		soundFXVolume = PlayerPrefs.GetFloat( c_SoundFXVolume, soundFXVolume );
+		inGameMusic = PlayerPrefs.GetInt( c_MusicEnabled, 1 ) == 1;
+		soundFXEnabled = PlayerPrefs.GetInt( c_SoundFXEnabled, 1 ) == 1;
+		SetGameSpeed( PlayerPrefs.GetFloat( c_Gravity, 0 ) );
+		
 		// The match array is built here with c_MaxMatchCount slots. Match methods called before
 		// Awake would find it null.
 		numMatches = new int[c_MaxMatchCount];
@@ -1556,6 +1563,7 @@ public class GameState : MonoBehaviour
 		
 		useLaserPointer = new PersistentBool("Damsel", false);
 		lockOrientation = new PersistentBool("Tang", false);
+		LockOrientation = LockOrientation;
 		
 		// New players begin with 500 coins, and each power-up count begins at 0.
 		numCoins	= new PersistentInt("FireAngel", 500);

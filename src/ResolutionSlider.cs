@@ -63,8 +63,8 @@ public class ResolutionSlider : SliderBar {
 		int index;
 		float pct;
 		array.Interpolate(Percentage, out index, out pct);
-		// Snaps to the index position, e.g. 5 resolutions and index 2 give 0.5.
-		pct = index / (float)(Screen.resolutions.Length - 1);
+		// Snaps to the index position, e.g. 5 resolutions and index 2 give 0.4.
+		pct = index / (float)(Screen.resolutions.Length);
 		IsQuietUpdate = true;
 		Percentage = pct;
 		IsQuietUpdate = false;

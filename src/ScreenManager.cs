@@ -95,6 +95,9 @@ public class ScreenManager
                 if (Instance == null)
                     return DisplayStyle.Landscape43;
                 
+                if (Instance.DidScreenChange)
+                    Instance.ComputeAspectRatio();
+                
                 // Check if we are simulating a particular layout
                 if (Instance.simulateStyle != DisplayStyle.None)
                     return Instance.simulateStyle;
@@ -108,6 +111,8 @@ public class ScreenManager
         {
             get
             {
+                if (DidScreenChange)
+                    ComputeAspectRatio();
                 return trueAspect >= 1.0f;
             }
         }
@@ -124,12 +129,14 @@ public class ScreenManager
     }
     
     /// <summary>
-    /// Must be called after the screen size changes; nothing here does so by itself.
+    /// Called by GetDisplayStyle and IsLandscape whenever the screen size has changed.
     /// </summary>
     public void ComputeAspectRatio()
     {
         int index = 0;
         float bestAspect = float.MaxValue;
+        width = Screen.width;
+        height = Screen.height;
         
         trueAspect = (float)Screen.width / (float)Screen.height;
         // Takes the larger of both ratios so portrait and landscape compare against the same list.
@@ -165,8 +172,6 @@ public class ScreenManager
         
         // From here aspect holds the snapped list value, not the measured ratio.
         aspect = aspectList[index];
-        width = Screen.width;
-        height = Screen.height;
         
         Utils.Log("The screen size is now: "+width+"x"+height+"  Aspect: "+trueAspect+" Normalized: "+aspect+" display: "+currentDisplay);
     }

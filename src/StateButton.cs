@@ -99,12 +99,10 @@ public class StateButton : GuiObject
 	{		
 		PressedState = false;
 		
-		// Every release toggles the checked state, even when released outside the button, but only
-		// a release over it runs DoButtonAction.
-		clickState = !clickState;
-	
+		// Only a release over the button toggles the checked state and runs DoButtonAction.
 		if (releasedOverObject)
 		{
+			clickState = !clickState;
 			DoButtonAction();			
 		}
 		ResolveMaterial();

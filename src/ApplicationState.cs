@@ -2,7 +2,8 @@
 // ApplicationState
 //
 // The build's flags, fixed when the game is built: this is a freemium release, so
-// the full game is unlocked by purchase.
+// the full game is unlocked by purchase. Nothing in the game sets them; tests may,
+// to reach a branch.
 //
 //---------------------------------------------------------------------------------
 
@@ -20,28 +21,18 @@ public class ApplicationState
 		}
 	}
 	
-	public bool IsFreemium
+	ApplicationState()
 	{
-		get { return true; }
+		IsFreemium = true;
 	}
 	
-	public bool IsFreeToPlay
-	{
-		get { return false; }
-	}
+	public bool IsFreemium { get; internal set; }
 	
-	public bool IsDemoBuild
-	{
-		get { return false; }
-	}
+	public bool IsFreeToPlay { get; internal set; }
 	
-	public bool IsPreRelease
-	{
-		get { return false; }
-	}
+	public bool IsDemoBuild { get; internal set; }
 	
-	public bool IsGameFree
-	{
-		get { return false; }
-	}
+	public bool IsPreRelease { get; internal set; }
+	
+	public bool IsGameFree { get; internal set; }
 }

@@ -5,8 +5,9 @@ using MasterBlaster;
 // Localize
 //
 // Looks text up in the string tables of JOMLocalizeText.DB: one sub-database per
-// language code, keys in lower case. A key the current language lacks comes from
-// the English table, which holds every key; a key no table holds gives "".
+// language code, keys in lower case, and within it a sub-database per context
+// whose keys override the language's own. A key the current language lacks comes
+// from the English table, which holds every key; a key no table holds gives "".
 //
 //---------------------------------------------------------------------------------
 
@@ -69,18 +70,23 @@ public class Localize
 		return table;
 	}
 	
-	// Null when neither the current language nor English holds the key.
+	// Null when no table holds the key: the current language's, in its context and then plain,
+	// then English's the same way.
 	static string Find(string key, string context)
 	{
 		key = key.ToLower();
-		Database table = Table(Instance.LanguageToLanguageCode(Instance.CurrentLanguage), context);
-		string s = (table != null) ? table.GetStringValue(key, null) : null;
-		if (s == null)
+		string[] codes = { Instance.LanguageToLanguageCode(Instance.CurrentLanguage), "en" };
+		foreach (string code in codes)
 		{
-			table = Table("en", context);
-			s = (table != null) ? table.GetStringValue(key, null) : null;
+			foreach (string c in new string[] { context, null })
+			{
+				Database table = Table(code, c);
+				string s = (table != null) ? table.GetStringValue(key, null) : null;
+				if (s != null)
+					return s;
+			}
 		}
-		return s;
+		return null;
 	}
 	
 	public static bool HasString(string key)

@@ -29,7 +29,11 @@ public class LocalizeText : MonoBehaviour
 	public StringFormatter.ParseString CustomParser
 	{
 		get { return customParser; }
-		set { customParser = value; }
+		set
+		{
+			customParser = value;
+			RebuildText();
+		}
 	}
 	
 	public void SetTextID(string id)

@@ -62,7 +62,24 @@ namespace UnityEngine
 				if (b.Live && b.m_Started) Send(b, "Update");
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.Live && b.m_Started) Send(b, "LateUpdate");
+			Render();
 			EndOfFrame();
+		}
+
+		// Each enabled camera renders: the scripts on its object get OnPreCull and OnPostRender.
+		static void Render()
+		{
+			foreach (Object o in Find(typeof(Camera), false))
+			{
+				Camera c = (Camera)o;
+				if (!c.enabled) continue;
+				foreach (string message in new string[] { "OnPreCull", "OnPostRender" })
+					foreach (Component comp in c.m_GameObject.m_Components.ToArray())
+					{
+						MonoBehaviour b = comp as MonoBehaviour;
+						if (b != null && b.Live) Send(b, message);
+					}
+			}
 		}
 
 		static void EndOfFrame()

@@ -174,6 +174,61 @@ namespace Game.Tests
 			Assert.NotNull(System.Array.Find((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Story(Clone)"));
 		}
 
+		[Fact]
+		public void TheSocialPageShowsThisPuzzlesBestScoresAndLeaderboardsShowTheirData()
+		{
+			Managers();
+			Complete(0);
+			GameDB.Instance.LevelScore = 1234;
+			Complete(1);
+			GameDB.Instance.LevelScore = 20000;
+			Map();
+			GameObject page = Build("Social", typeof(SocialPage));
+			SocialPage social = page.GetComponent<SocialPage>();
+			social.leaderboardTitle = Child(page, "Title", typeof(TextMesh), typeof(LocalizeText)).GetComponent<LocalizeText>();
+			social.stepStones = new LocalizeText[6];
+			social.levelScore = new CCText[6];
+			for (int i = 0; i < 6; i++)
+			{
+				social.stepStones[i] = Child(page, "Stone " + i, typeof(TextMesh), typeof(LocalizeText)).GetComponent<LocalizeText>();
+				social.stepStones[i].textID = "stonename";
+				social.levelScore[i] = Child(page, "Score " + i, typeof(TextMesh), typeof(CCText)).GetComponent<CCText>();
+			}
+			social.totalScore = Child(page, "Total", typeof(TextMesh), typeof(CCText)).GetComponent<CCText>();
+			social.tellFriend = Child(page, "Tell a Friend");
+			page.active = true;
+			Frames(2);
+			Assert.Equal("Koi Pond", social.leaderboardTitle.Text);
+			Assert.Equal("Step 3", social.stepStones[2].Text);
+			Assert.Equal("1,234", social.levelScore[0].Text);
+			Assert.Equal("20,000", social.levelScore[1].Text);
+			Assert.Equal("----", social.levelScore[2].Text);
+			Assert.Equal("21,234", social.totalScore.Text);
+			Assert.False(social.tellFriend.active);
+
+			GameObject panel = Build("Race Board", typeof(Leaderboards));
+			panel.GetComponent<Leaderboards>().mode = GameState.GamePlayMode.Race;
+			panel.GetComponent<Leaderboards>().title = Child(panel, "Title", typeof(TextMesh)).GetComponent<TextMesh>();
+			GameObject row = Child(Child(panel, "Rows"), "Row", typeof(TextMesh), typeof(LeaderboardFormat));
+			row.GetComponent<LeaderboardFormat>().val = row.GetComponent<TextMesh>();
+			panel.active = true;
+			Frames(1);
+			Assert.Equal("-----", row.GetComponent<TextMesh>().text);
+			Assert.Equal(Localize.GetString("Race"), panel.GetComponent<Leaderboards>().title.text);
+		}
+
+		[Fact]
+		public void InGodModeEveryStoneCanBeReached()
+		{
+			Managers();
+			GameDB.Instance.IsGod = true;
+			Map();
+			Assert.True(System.Array.TrueForAll(map.stones, s => s.isVisited));
+			Click(map.stones[20].gameObject);
+			Frames(60);
+			Assert.Equal(20, map.CurrentLevelIndex);
+		}
+
 		static int Stories()
 		{
 			return System.Array.FindAll((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Monkey Story(Clone)").Length;

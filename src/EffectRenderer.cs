@@ -60,6 +60,7 @@ public class EffectRenderer : SpriteRender
 		public PuzzlePieceTracer tracer;
 		public Vector3 from;
 		public Vector3 to;
+		public bool seen;
 		public bool begun;
 	}
 	
@@ -199,11 +200,13 @@ public class EffectRenderer : SpriteRender
 	
 	void Update()
 	{
-		// A tracer can begin once its Start has run, the frame after it was made.
+		// A tracer can begin once its Start has run: by the second Update that sees it.
 		foreach (Pulse pulse in pulses.ToArray())
 		{
 			if (!pulse.tracer)
 				pulses.Remove(pulse);
+			else if (!pulse.seen)
+				pulse.seen = true;
 			else if (!pulse.begun)
 			{
 				pulse.begun = true;

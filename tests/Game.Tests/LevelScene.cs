@@ -25,7 +25,19 @@ namespace Game.Tests
 			marbles.ballObject = marble;
 			marbles.forwardMarbleLayerRenderer = Child(renderer, "Forward Marbles", typeof(BallRendererAssistant)).GetComponent<BallRendererAssistant>();
 			renderer.active = true;
-			Build("Effects", typeof(EffectRenderer)).active = true;
+			GameObject effectsObject = Build("Effects", typeof(EffectRenderer));
+			EffectRenderer effects = effectsObject.GetComponent<EffectRenderer>();
+			effects.scoreChingPrefab = Prefab("Ching", typeof(TextMesh), typeof(MeshRenderer), typeof(CCText), typeof(ScoreChing));
+			effects.specialMarbleTrackerPrefab = Prefab("Special Marble", typeof(SpecialMarbleTracker));
+			GameObject pulse = Prefab("Pulse", typeof(PuzzlePieceTracer));
+			PuzzlePieceTracer tracer = pulse.GetComponent<PuzzlePieceTracer>();
+			tracer.splineObj = Child(pulse, "Path", typeof(BSplineObject)).GetComponent<BSplineObject>();
+			tracer.splineObj.buildMesh = false;
+			tracer.splineObj.controlPoints = new Vector3[] { Vector3.zero, Vector3.right };
+			tracer.pulseList = new BSplineTrailRender[2];
+			for (int i = 0; i < 2; i++) tracer.pulseList[i] = Child(pulse, "Trail", typeof(BSplineTrailRender)).GetComponent<BSplineTrailRender>();
+			effects.pulsePrefabs = new GameObject[] { pulse, pulse, pulse, pulse };
+			effectsObject.active = true;
 
 			GameObject levelObject = Build("Level", typeof(LevelState));
 			level = levelObject.GetComponent<LevelState>();

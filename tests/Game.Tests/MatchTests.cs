@@ -17,6 +17,7 @@ namespace Game.Tests
 			// a second match before the next drop counts double; two apart do not match
 			Row(BallRenderer.BallType.Ball2, 3, new Vector3(-4, -3, 0));
 			Assert.Equal(30 + 60, level.Score);
+			Assert.Contains((ScoreChing[])Object.FindObjectsOfType(typeof(ScoreChing)), c => c.GetComponent<CCText>().Text == "30x2");
 			BallDescriptor a = Marble(BallRenderer.BallType.Ball3, new Vector3(-4, -6, 0));
 			BallDescriptor b = Marble(BallRenderer.BallType.Ball3, new Vector3(-2.1f, -6, 0));
 			Touch(a, b);

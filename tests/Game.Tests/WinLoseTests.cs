@@ -40,6 +40,7 @@ namespace Game.Tests
 			level.PowerWheelTrueCharge = 2;
 			Frames(10, 1f);
 			Touch(puzzle[2], puzzle[1]);
+			Assert.Equal(3, Object.FindObjectsOfType(typeof(PuzzlePieceTracer)).Length);
 			// the matched marbles fade out, then the game sees none left
 			Frames(60);
 
@@ -57,6 +58,7 @@ namespace Game.Tests
 
 			// the piece flies to its place in the frame, and the scoresheet comes
 			Frames(300);
+			Assert.Empty(Object.FindObjectsOfType(typeof(PuzzlePieceTracer)));
 			Assert.True(piece.active);
 			Assert.Equal(new Vector3(5, 4, -5), piece.transform.position);
 			Scoresheet sheet = (Scoresheet)Object.FindObjectOfType(typeof(Scoresheet));

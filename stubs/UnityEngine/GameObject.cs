@@ -207,7 +207,7 @@ namespace UnityEngine
 			m_Parent = value;
 			if (value != null) value.m_Children.Add(this);
 		}
-		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
+		internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public int childCount { get { return m_Children.Count; } }

@@ -142,5 +142,34 @@ namespace Game.Tests
 			Assert.Equal(0, marbles.GetNumBallsOfType(BallRenderer.BallType.Fire));
 			Assert.Equal(grabber + 1, Grabber.Instance.Count);
 		}
+
+		[Fact]
+		public void ThePowerUpsAreOffInFreestyleWithoutAStoreAndAfterTheGame()
+		{
+			Managers();
+			GameDB.Instance.SetFreestylePlay(0);
+			Play("Koi", 0);
+			GameDB.Instance.SetFreestylePlay(0);
+			GameState.PowerupFire = 1;
+			ButtonFire fire = Button(typeof(ButtonFire), -5).GetComponent<ButtonFire>();
+			Assert.True(fire.IsActive);
+			RENVEVIATestStore.Instance.SetAvailable(false);
+			try
+			{
+				Frames(1);
+				Assert.False(fire.IsActive);
+			}
+			finally
+			{
+				RENVEVIATestStore.Instance.SetAvailable(true);
+			}
+
+			// the jar is empty: the freestyle game is over
+			Frames(11, 1f);
+			drop.IsGameRunning = true;
+			Frames(2);
+			Assert.True(drop.IsGameOver());
+			Assert.False(fire.IsActive);
+		}
 	}
 }

@@ -144,6 +144,16 @@ namespace Game.Tests
 			Click(restart);
 			Assert.Equal("simplebowl", Application.loadedLevelName);
 			Assert.False(drop);
+
+			// the map and main-menu buttons leave the level
+			foreach (System.Type leave in new[] { typeof(ButtonMap), typeof(ButtonMainMenu) })
+			{
+				GameObject button = Build(leave.Name, typeof(MeshCollider), leave);
+				button.active = true;
+				Frames(1);
+				Click(button);
+				Assert.Equal(leave == typeof(ButtonMap) ? "map 1" : "mainmenu", Application.loadedLevelName);
+			}
 		}
 
 		[Fact]

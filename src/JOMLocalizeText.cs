@@ -339,8 +339,7 @@ class JOMLocalizeText
         w.AddStringEntry("hourglassmissed", "Hourglass missed");
         w.AddStringEntry("firemissed", "Fire missed");
         w.AddStringEntry("bombmissed", "Cherry bomb missed");
-        // The key is spelled "lightningmssed", and lookups have to match that spelling.
-        w.AddStringEntry("lightningmssed", "Lightning missed");
+        w.AddStringEntry("lightningmissed", "Lightning missed");
 
         // Shown in full screen on platforms with an Escape key.
         w.AddStringEntry("escapefullscreen", "Press <Escape> to exit full screen mode");

@@ -9,8 +9,8 @@ public class MainMenu : MonoBehaviour
 	
 	void Update()
 	{
-		// Escape quits the application from the main menu.
-		if (Input.GetKeyUp(KeyCode.Escape))
+		// Escape quits the application from the main menu, unless it is closing a dialog.
+		if (Input.GetKeyUp(KeyCode.Escape) && !DialogController.IsDialogOpen)
 		{
 	    	Application.Quit();
 		}

@@ -22,7 +22,9 @@ namespace Game.Tests
 			GameObject menu = Build("Main Menu", typeof(MainMenu));
 			play = Button("Play", typeof(PlayButton), -4.5f);
 			options = Button("Options", typeof(PlayOptions), -1.5f);
-			options.GetComponent<PlayOptions>().optionsPrefab = Prefab("Options Dialog", typeof(DialogController));
+			GameObject optionsDialog = Prefab("Options Dialog", typeof(DialogController));
+			Child(optionsDialog, "Close", typeof(MeshCollider), typeof(ButtonCloseDialog)).GetComponent<ButtonCloseDialog>().controller = optionsDialog.GetComponent<DialogController>();
+			options.GetComponent<PlayOptions>().optionsPrefab = optionsDialog;
 			reset = Button("Reset", typeof(ButtonResetGameConfirm), 1.5f);
 			reset.transform.parent = menu.transform;
 			GameObject confirm = Prefab("Confirm Reset", typeof(DialogController));
@@ -72,8 +74,13 @@ namespace Game.Tests
 			MainMenu();
 			Click(options);
 			Assert.NotNull(Object.FindObjectOfType(typeof(DialogController)));
-			Object.Destroy(((DialogController)Object.FindObjectOfType(typeof(DialogController))).gameObject);
+			// Escape closes the dialog, and does not quit
+			EngineHost.SetKey(KeyCode.Escape, true);
 			Frames(1);
+			EngineHost.SetKey(KeyCode.Escape, false);
+			Frames(60);
+			Assert.Null(Object.FindObjectOfType(typeof(DialogController)));
+			Assert.False(EngineHost.QuitRequested);
 
 			Click(reset);
 			Assert.False(GameDB.Instance.ShowFirstStoryPage);

@@ -108,7 +108,7 @@ namespace Game.Tests
 			Assert.Equal(1, map.CurrentLevelIndex);
 			Assert.Equal(1, GameDB.Instance.CurrentLevelIndexAbsolute);
 			Assert.Equal("BombMissed", map.mapHintObject.GetComponentInChildren<LocalizeText>().textID);
-			Assert.Equal(Localize.GetString("bombmissed"), map.mapHintObject.GetComponentInChildren<LocalizeText>().Text);
+			Assert.Equal("Cherry bomb missed", map.mapHintObject.GetComponentInChildren<LocalizeText>().Text);
 
 			// a stone not reached yet does nothing
 			Click(map.stones[4].gameObject);
@@ -119,6 +119,21 @@ namespace Game.Tests
 			Assert.Equal("simplebowl", Application.loadedLevelName);
 			Assert.Equal(1, GameDB.Instance.NextLevelIndex);
 			Assert.Equal(1, GameDB.Instance.CurrentLevelIndex);
+		}
+
+		[Fact]
+		public void EachMissedPowerUpHasItsHint()
+		{
+			Managers();
+			for (int i = 0; i < 5; i++) Complete(i);
+			Map();
+			string[] hints = { null, "Cherry bomb missed", "Hourglass missed", "Fire missed", "Lightning missed" };
+			for (int i = 4; i >= 1; i--)
+			{
+				Click(map.stones[i].gameObject);
+				Frames(60);
+				Assert.Equal(hints[i], map.mapHintObject.GetComponentInChildren<LocalizeText>().Text);
+			}
 		}
 
 		[Fact]

@@ -31,9 +31,7 @@ namespace Game.Tests
 			Assert.Null(Object.FindObjectOfType(typeof(ShowAchievement)));
 
 			// the counts are kept for the next start
-			string folder = EngineHost.DataFolder;
-			EngineHost.Reset();
-			EngineHost.SetDataFolder(folder);
+			Quit();
 			Assert.Equal(21, Match4.Instance.Count);
 			Assert.True(Match4.Instance.IsAwarded);
 		}

@@ -10,23 +10,6 @@ namespace Game.Tests
 			return System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), s => s.clip.name == clip);
 		}
 
-		static Vector3 Screen(Vector3 world)
-		{
-			return ScreenPoint(Camera.mainCamera, world, UnityEngine.Screen.width, UnityEngine.Screen.height);
-		}
-
-		static void Drag(Vector3 from, Vector3 to)
-		{
-			EngineHost.SetMouse(Screen(from), false);
-			Frames(1);
-			EngineHost.SetMouse(Screen(from), true);
-			Frames(1);
-			EngineHost.SetMouse(Screen(to), true);
-			Frames(1);
-			EngineHost.SetMouse(Screen(to), false);
-			Frames(1);
-		}
-
 		[Fact]
 		public void TheOptionSlidersSetTheVolumesTheNextEffectPlaysAt()
 		{

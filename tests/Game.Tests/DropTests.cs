@@ -8,7 +8,7 @@ namespace Game.Tests
 		Vector3 Field(float u)
 		{
 			Vector3 world = playField.transform.position + new Vector3((u - 0.5f) * playField.transform.localScale.x, 0, 0);
-			return ScreenPoint(Camera.mainCamera, world, Screen.width, Screen.height);
+			return OnScreen(world);
 		}
 
 		[Fact]
@@ -43,10 +43,7 @@ namespace Game.Tests
 
 			// Space drops the next one while the mouse is over the field
 			Frames(120, 0.02f);
-			EngineHost.SetKey(KeyCode.Space, true);
-			Frames(1);
-			EngineHost.SetKey(KeyCode.Space, false);
-			Frames(1);
+			Key(KeyCode.Space);
 			Assert.Equal(2, level.DropCount);
 		}
 

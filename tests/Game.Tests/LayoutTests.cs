@@ -90,14 +90,7 @@ namespace Game.Tests
 			scroll.IsScrollEnabled = true;
 			area.active = content.active = true;
 			Frames(1);
-			Vector3 top = ScreenPoint(Camera.mainCamera, new Vector3(0, 3, 0), Screen.width, Screen.height);
-			Vector3 low = ScreenPoint(Camera.mainCamera, new Vector3(0, -2, 0), Screen.width, Screen.height);
-			EngineHost.SetMouse(low, true);
-			Frames(1);
-			EngineHost.SetMouse(top, true);
-			Frames(1);
-			EngineHost.SetMouse(top, false);
-			Frames(1);
+			Drag(new Vector3(0, -2, 0), new Vector3(0, 3, 0));
 			Assert.Equal(0.5f, scroll.T, 3);
 			Assert.Equal(new Vector3(0, 5, 0), content.transform.localPosition);
 		}

@@ -58,10 +58,7 @@ namespace Game.Tests
 			Assert.Equal("map 1", Application.loadedLevelName);
 
 			MainMenu();
-			EngineHost.SetKey(KeyCode.Escape, true);
-			Frames(1);
-			EngineHost.SetKey(KeyCode.Escape, false);
-			Frames(1);
+			Key(KeyCode.Escape);
 			Assert.True(EngineHost.QuitRequested);
 		}
 
@@ -75,9 +72,7 @@ namespace Game.Tests
 			Click(options);
 			Assert.NotNull(Object.FindObjectOfType(typeof(DialogController)));
 			// Escape closes the dialog, and does not quit
-			EngineHost.SetKey(KeyCode.Escape, true);
-			Frames(1);
-			EngineHost.SetKey(KeyCode.Escape, false);
+			Key(KeyCode.Escape);
 			Frames(60);
 			Assert.Null(Object.FindObjectOfType(typeof(DialogController)));
 			Assert.False(EngineHost.QuitRequested);

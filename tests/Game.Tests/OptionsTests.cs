@@ -8,14 +8,12 @@ namespace Game.Tests
 		static Vector3 At(GameObject go, float u)
 		{
 			Vector3 world = go.transform.position + new Vector3((u - 0.5f) * go.transform.localScale.x, 0, 0);
-			return ScreenPoint(Camera.mainCamera, world, Screen.width, Screen.height);
+			return OnScreen(world);
 		}
 
 		void Restart()
 		{
-			string folder = EngineHost.DataFolder;
-			EngineHost.Reset();
-			EngineHost.SetDataFolder(folder);
+			Quit();
 			FirstScene.Build();
 			for (int i = 0; i < 300 && Application.loadedLevelName != "mainmenu"; i++) Frames(1, 0.05f);
 		}
@@ -84,12 +82,7 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal(-9.81f, Physics.gravity.y, 3);
 
-			EngineHost.SetMouse(ScreenPoint(Camera.mainCamera, Vector3.zero, Screen.width, Screen.height), true);
-			Frames(1);
-			EngineHost.SetMouse(ScreenPoint(Camera.mainCamera, new Vector3(2, 0, 0), Screen.width, Screen.height), true);
-			Frames(1);
-			EngineHost.SetMouse(ScreenPoint(Camera.mainCamera, new Vector3(2, 0, 0), Screen.width, Screen.height), false);
-			Frames(1);
+			Drag(Vector3.zero, new Vector3(2, 0, 0));
 			Assert.Equal(-36f, Physics.gravity.y, 3);
 
 			Click(orientation);

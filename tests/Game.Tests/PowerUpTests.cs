@@ -24,7 +24,7 @@ namespace Game.Tests
 			Vector2 uv = new Vector2((p.x + drop.playAreaWidth) / (2 * drop.playAreaWidth), (p.y + 18) / 36);
 			Vector3 size = playField.transform.localScale;
 			Vector3 world = playField.transform.position + new Vector3((uv.x - 0.5f) * size.x, (uv.y - 0.5f) * size.y, 0);
-			Click(ScreenPoint(Camera.mainCamera, world, Screen.width, Screen.height));
+			Click(OnScreen(world));
 		}
 
 		[Fact]

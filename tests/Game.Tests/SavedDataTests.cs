@@ -11,10 +11,7 @@ namespace Game.Tests
 		/// <summary>Quits and starts again on the same data folder.</summary>
 		void Restart()
 		{
-			string folder = EngineHost.DataFolder;
-			EngineHost.Reset();
-			EngineHost.SetDataFolder(folder);
-			EngineHost.SetLevels(FirstScene.Levels);
+			Quit();
 			Managers();
 		}
 

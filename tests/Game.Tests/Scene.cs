@@ -73,7 +73,44 @@ namespace Game.Tests
 
 		protected static void Click(GameObject button)
 		{
-			Click(ScreenPoint(Camera.mainCamera, button.transform.position, Screen.width, Screen.height));
+			Click(OnScreen(button.transform.position));
+		}
+
+		/// <summary>Where a world point shows through the main camera.</summary>
+		protected static Vector3 OnScreen(Vector3 world)
+		{
+			return ScreenPoint(Camera.mainCamera, world, Screen.width, Screen.height);
+		}
+
+		/// <summary>The player presses at one world point, drags to another and lets go.</summary>
+		protected static void Drag(Vector3 from, Vector3 to)
+		{
+			EngineHost.SetMouse(OnScreen(from), false);
+			Frames(1);
+			EngineHost.SetMouse(OnScreen(from), true);
+			Frames(1);
+			EngineHost.SetMouse(OnScreen(to), true);
+			Frames(1);
+			EngineHost.SetMouse(OnScreen(to), false);
+			Frames(1);
+		}
+
+		/// <summary>The player presses and releases a key.</summary>
+		protected static void Key(KeyCode key)
+		{
+			EngineHost.SetKey(key, true);
+			Frames(1);
+			EngineHost.SetKey(key, false);
+			Frames(1);
+		}
+
+		/// <summary>The game quits; a new start finds the same saved data.</summary>
+		protected static void Quit()
+		{
+			string folder = EngineHost.DataFolder;
+			EngineHost.Reset();
+			EngineHost.SetDataFolder(folder);
+			EngineHost.SetLevels(FirstScene.Levels);
 		}
 
 		/// <summary>The persistent managers as the splash makes them: GameDB, GameState, the store and the GUI camera.</summary>

@@ -92,7 +92,7 @@ namespace Game.Tests
 			Camera window = area.virtualWindowCamera;
 			Vector3 v = ScreenPoint(window, button.transform.position, window.targetTexture.width, window.targetTexture.height);
 			Vector3 world = area.transform.TransformPoint(new Vector3(v.x / window.targetTexture.width - 0.5f, v.y / window.targetTexture.height - 0.5f, -0.5f));
-			Click(ScreenPoint(Camera.mainCamera, world, Screen.width, Screen.height));
+			Click(OnScreen(world));
 		}
 
 		[Fact]

@@ -114,16 +114,11 @@ namespace Game.Tests
 		{
 			Start("Koi", 0, 0);
 			Frames(100);
-			EngineHost.SetKey(KeyCode.Escape, true);
-			Frames(1);
-			EngineHost.SetKey(KeyCode.Escape, false);
-			Frames(1);
+			Key(KeyCode.Escape);
 			Assert.NotNull(drop.CurrentInGameMenu);
 			Assert.True(GameState.IsGamePaused);
 			Frames(50);
-			EngineHost.SetKey(KeyCode.Escape, true);
-			Frames(1);
-			EngineHost.SetKey(KeyCode.Escape, false);
+			Key(KeyCode.Escape);
 			Frames(50);
 			Assert.False(drop.CurrentInGameMenu);
 			Assert.False(GameState.IsGamePaused);

@@ -87,6 +87,7 @@ public static class Program
 	public static int Main()
 	{
 		EngineHost.SetDataFolder(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MarbleJar"));
+		Console.WriteLine("Saved progress: " + (PlayerPrefs.GetString("defaultProfile", null) != null ? "found in " : "none yet in ") + EngineHost.DataFolder);
 		FirstScene.Build();
 		for (int frame = 0; frame < 2000 && Application.loadedLevelName != "mainmenu"; frame++)
 			EngineHost.Step(1f / 30f);

@@ -244,6 +244,36 @@ namespace Game.Tests
 			Assert.Equal(20, map.CurrentLevelIndex);
 		}
 
+		[Fact]
+		public void AnUnlockAnsweredPaidInATestOpensTheMapBeyondStoneNineteen()
+		{
+			Managers();
+			GameDB.Instance.NextLevelIndex = 19;
+			Map();
+			GameObject buy = Build("Buy", typeof(MeshCollider), typeof(ButtonMapPurchase));
+			buy.transform.position = new Vector3(-3, -3, -20);
+			buy.active = true;
+			Frames(1);
+			RENVEVIATestStore.Instance.AnswerPaid(true);
+			try
+			{
+				Click(buy);
+				RENVEVIATestStore.Instance.SucceedTheCall();
+				Frames(2);
+			}
+			finally
+			{
+				RENVEVIATestStore.Instance.AnswerPaid(false);
+			}
+			Assert.True(GameState.IsPremium.Value);
+			Assert.False(Store.Instance.FindStoreItem("unlock").IsVisible);
+			Map();
+			Assert.False(map.upsellImage.active);
+			Click(playButton);
+			Frames(1);
+			Assert.Equal("simplebowl", Application.loadedLevelName);
+		}
+
 		static int Stories()
 		{
 			return System.Array.FindAll((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Monkey Story(Clone)").Length;

@@ -5,7 +5,8 @@ using UnityEngine;
 //
 // Brings its object in or out over animateTime seconds: zoom scales it from
 // nothing to its own scale, fade takes its alpha from 0 to 1. An object animated
-// out with deactivate is made inactive, children and all, when it is done.
+// out with deactivate is made inactive, children and all, when it is done. It
+// starts in; asking for the way it is already going does nothing.
 //
 //---------------------------------------------------------------------------------
 
@@ -19,6 +20,7 @@ public class AnimateZoomFade : MonoBehaviour
 	bool fade;
 	bool deactivate;
 	bool animating = false;
+	bool shown = true;
 	
 	void Awake()
 	{
@@ -27,16 +29,19 @@ public class AnimateZoomFade : MonoBehaviour
 	
 	public void AnimateIn(bool zoom, bool deactivate, bool fade)
 	{
-		Begin(Timers.TimeDirection.Forward, zoom, false, fade);
+		if (!shown)
+			Begin(Timers.TimeDirection.Forward, zoom, false, fade);
 	}
 	
 	public void AnimateOut(bool zoom, bool deactivate, bool fade)
 	{
-		Begin(Timers.TimeDirection.Reverse, zoom, deactivate, fade);
+		if (shown)
+			Begin(Timers.TimeDirection.Reverse, zoom, deactivate, fade);
 	}
 	
 	void Begin(Timers.TimeDirection direction, bool zoom, bool deactivate, bool fade)
 	{
+		shown = direction == Timers.TimeDirection.Forward;
 		this.zoom = zoom;
 		this.fade = fade;
 		this.deactivate = deactivate;

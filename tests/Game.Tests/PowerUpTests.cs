@@ -171,5 +171,38 @@ namespace Game.Tests
 			Assert.True(drop.IsGameOver());
 			Assert.False(fire.IsActive);
 		}
+
+		[Fact]
+		public void TheWheelShowsThePowerUpItWouldGrab()
+		{
+			Play("Koi", 0);
+			GameObject wheel = Build("Wheel Charge", typeof(MeshFilter), typeof(MeshRenderer), typeof(PowerWheelTextureCharge));
+			PowerWheelTextureCharge charge = wheel.GetComponent<PowerWheelTextureCharge>();
+			charge.bombObject = Child(wheel, "Bomb", typeof(MeshRenderer), typeof(AnimateZoomFade));
+			charge.fireObject = Child(wheel, "Fire", typeof(MeshRenderer), typeof(AnimateZoomFade));
+			charge.hourglassObject = Child(wheel, "Hourglass", typeof(MeshRenderer), typeof(AnimateZoomFade));
+			charge.lightningObject = Child(wheel, "Lightning", typeof(MeshRenderer), typeof(AnimateZoomFade));
+			charge.percentObject = Child(wheel, "Percent");
+			charge.percentText = Child(wheel, "Percent Text", typeof(TextMesh), typeof(CCText)).GetComponent<CCText>();
+			wheel.active = true;
+			Frames(60);
+			Assert.False(charge.bombObject.active);
+
+			// a bomb marble in the jar: its icon fades in, the others stay out
+			Marble(BallRenderer.BallType.Bomb, new Vector3(0, 0, 0));
+			Frames(10);
+			Assert.True(charge.bombObject.active);
+			Assert.InRange(charge.bombObject.renderer.material.color.a, 0.01f, 0.99f);
+			Frames(60);
+			Assert.Equal(1f, charge.bombObject.renderer.material.color.a, 3);
+			Assert.False(charge.fireObject.active);
+
+			// the charge shows as a percentage of eight when nothing is to grab
+			level.PowerWheelCharges = 4;
+			marbles.FreeBall(System.Array.Find(marbles.GetAllUsedBalls(), b => b.BallType == BallRenderer.BallType.Bomb));
+			Frames(60);
+			Assert.False(charge.bombObject.active);
+			Assert.True(charge.percentObject.active);
+		}
 	}
 }

@@ -182,14 +182,3 @@ public class LeaderboardItem : List.Element {
         return data.ToString();
     }
 }
-
-/// <summary>
-/// Local leaderboard manager.
-/// </summary>
-public class LocalLeaderboardManager : MonoBehaviour {
-    void Start () {
-    }
-    
-    void Update () {
-    }
-}

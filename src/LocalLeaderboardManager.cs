@@ -1,0 +1,11 @@
+using UnityEngine;
+/// <summary>
+/// Local leaderboard manager.
+/// </summary>
+public class LocalLeaderboardManager : MonoBehaviour {
+    void Start () {
+    }
+    
+    void Update () {
+    }
+}

@@ -1546,6 +1546,16 @@ public class GameState : MonoBehaviour
 	void OnApplicationPause(bool focus)
 	{
 	}
+	
+	// A reset or a cloud restore gives GameDB a new user section and reloads the main menu, so the
+	// power-up counts are bound to it again.
+	void OnLevelWasLoaded(int level)
+	{
+		numBombs 	= GameDB.Instance.GetDBInt("ReefShark", 0 );
+		numHourglass= GameDB.Instance.GetDBInt("WhaleShark", 0 );
+		numLightning= GameDB.Instance.GetDBInt("Moray", 0 );
+		numFire	 	= GameDB.Instance.GetDBInt("Stingray", 0 );
+	}
 			
 	void Start()
 	{

@@ -82,8 +82,14 @@ namespace Game.Tests
 			Frames(50);
 			Click(((ButtonResetGame)Object.FindObjectOfType(typeof(ButtonResetGame))).gameObject);
 			Assert.True(GameDB.Instance.ShowFirstStoryPage);
-			Assert.Equal(0, GameDB.Instance.GetDBInt("Stingray", 0).Value);
 			Assert.Equal("mainmenu", Application.loadedLevelName);
+			Frames(1);
+			Assert.Equal(0, GameState.PowerupFire);
+			GameState.PowerupFire = 1;
+			Frames(1);
+			Quit();
+			Managers();
+			Assert.Equal(1, GameState.PowerupFire);
 
 			MainMenu();
 			Click(exit);

@@ -182,20 +182,29 @@ namespace UnityEngine
 		public string text { get { return m_Text; } }
 	}
 
-	/// <summary>Reads the host's resources folder: a text file is a TextAsset; anything else (art, sound) is absent.</summary>
+	/// <summary>
+	/// Reads the host's resources folder: a text file is a TextAsset, an image a blank placeholder
+	/// texture of its name (images are not decoded); anything else (sound, materials) is absent.
+	/// </summary>
 	public static class Resources
 	{
 		static readonly string[] s_TextExtensions = { ".txt", ".bytes", ".xml", ".json", ".csv" };
+		static readonly string[] s_ImageExtensions = { ".png", ".jpg" };
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
-			foreach (string ext in s_TextExtensions)
-			{
-				string file = Path.Combine(EngineHost.ResourcesFolder, path + ext);
-				if (File.Exists(file)) { TextAsset t = new TextAsset(File.ReadAllText(file)); t.name = Path.GetFileName(path); return t; }
-			}
-			return null;
+			Object found = null;
+			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+				foreach (string ext in s_TextExtensions)
+				{
+					string file = Path.Combine(EngineHost.ResourcesFolder, path + ext);
+					if (found == null && File.Exists(file)) found = new TextAsset(File.ReadAllText(file));
+				}
+			if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)))
+				foreach (string ext in s_ImageExtensions)
+					if (found == null && File.Exists(Path.Combine(EngineHost.ResourcesFolder, path + ext))) found = new Texture2D(2, 2, TextureFormat.ARGB32, false);
+			if (found != null) found.name = Path.GetFileName(path);
+			return found;
 		}
 	}
 

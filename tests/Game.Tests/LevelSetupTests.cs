@@ -5,6 +5,17 @@ namespace Game.Tests
 {
 	public class LevelSetupTests : LevelScene
 	{
+		/// <summary>A piece of a dragon that picks its fire or ice texture.</summary>
+		static GameObject DragonPiece(bool eye, bool facing)
+		{
+			GameObject piece = Build("Dragon Piece", typeof(MeshRenderer), typeof(DragonSidePicker));
+			piece.renderer.sharedMaterial = new Material();
+			piece.GetComponent<DragonSidePicker>().eye = eye;
+			piece.GetComponent<DragonSidePicker>().facing = facing;
+			piece.active = true;
+			return piece;
+		}
+
 		static BallDescriptor[] InJar(BallRenderer marbles)
 		{
 			return System.Array.FindAll(marbles.GetAllUsedBalls(), b => b != null && b.State != BallRenderer.BallState.Free);
@@ -19,6 +30,10 @@ namespace Game.Tests
 			Assert.Single(System.Array.FindAll((GameObject[])Object.FindObjectsOfType(typeof(GameObject)), go => go.name == "Jar(Clone)"));
 
 			Dragons();
+			GameObject eye = DragonPiece(true, false), face = DragonPiece(false, true);
+			Frames(1);
+			Assert.Equal("DragonSideFire", eye.renderer.sharedMaterial.mainTexture.name);
+			Assert.Equal("DragonFrontFace", face.renderer.sharedMaterial.mainTexture.name);
 			Assert.Empty(InJar(marbles));
 			Frames(120, 0.02f);
 			BallDescriptor[] dropped = InJar(marbles);
@@ -61,6 +76,9 @@ namespace Game.Tests
 			Assert.True(dragons[0].gameObject.active);
 
 			Assert.Equal("Background 5(Clone)", chooser.currentBackground.name);
+			GameObject eye = DragonPiece(true, false);
+			Frames(1);
+			Assert.Equal("DragonSideFreezeEye", eye.renderer.sharedMaterial.mainTexture.name);
 			Assert.False(rain);
 			Assert.True(snow);
 			BallDescriptor[] dropped = InJar(marbles);

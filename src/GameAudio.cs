@@ -53,6 +53,7 @@ public static class GameAudio
 	static GameObject s_Owner;
 	static AudioSource[] s_Effects;
 	static AudioSource s_Ambient;
+	static AudioClip s_DefaultAmbient;
 	static AudioClip s_AmbientOverride;
 	
 	//----------------------------------------------------------------------------
@@ -66,7 +67,8 @@ public static class GameAudio
 		Object.DontDestroyOnLoad(s_Owner);
 		s_Effects = new AudioSource[System.Enum.GetValues(typeof(SoundEffect)).Length];
 		s_Ambient = s_Owner.AddComponent(typeof(AudioSource)) as AudioSource;
-		s_Ambient.clip = LoadClip("Ambient");
+		s_DefaultAmbient = LoadClip("Ambient");
+		s_Ambient.clip = s_DefaultAmbient;
 	}
 	
 	static AudioSource EffectSource(SoundEffect effect)
@@ -132,7 +134,7 @@ public static class GameAudio
 		s_AmbientOverride = clip;
 		Setup();
 		AudioSource ambient = s_Ambient;
-		ambient.clip = (clip != null) ? clip : LoadClip("Ambient");
+		ambient.clip = (clip != null) ? clip : s_DefaultAmbient;
 		ambient.volume = AudioManager.Instance.MusicVolume;
 		if (GameState.Instance.IsMusicEnabled())
 			ambient.Play();

@@ -56,27 +56,23 @@ namespace UnityEngine
 		// Instantiate ----------------------------------------------------------
 		public static Object Instantiate(Object original)
 		{
-			GameObject go = original as GameObject;
 			Component c = original as Component;
-			if (c != null) go = c.gameObject;
-			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			if (go == null) return (Object)original.MemberwiseClone();
-			GameObject copy = Clone(go, null, go.transform.position, go.transform.rotation);
-			if (c == null) return copy;
-			return copy.m_Components[go.m_Components.IndexOf(c)];
+			GameObject go = c != null ? c.gameObject : original as GameObject;
+			return go == null ? Instantiate(original, Vector3.zero, Quaternion.identity) : Instantiate(original, go.transform.position, go.transform.rotation);
 		}
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
+			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject go = original as GameObject;
 			Component c = original as Component;
 			if (c != null) go = c.gameObject;
-			if (go == null) return Instantiate(original);
-			GameObject copy = Clone(go, null, position, rotation);
+			if (go == null) return (Object)original.MemberwiseClone();
+			GameObject copy = Clone(go, position, rotation);
 			if (c == null) return copy;
 			return copy.m_Components[go.m_Components.IndexOf(c)];
 		}
 
-		static GameObject Clone(GameObject src, Transform parent, Vector3 position, Quaternion rotation)
+		static GameObject Clone(GameObject src, Vector3 position, Quaternion rotation)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject root = CloneTree(src, map);

@@ -298,7 +298,8 @@ public class GameDB : MonoBehaviour
 
 		get
 		{
-			if ( gameConfig != null )
+			// God is a pre-release aid: a release build ignores it.
+			if ( gameConfig != null && ApplicationState.Instance.IsPreRelease )
 			{
 				return gameConfig.GetBoolValue("God", false);
 			}

@@ -258,8 +258,9 @@ public class MapSelector : MonoBehaviour {
 		// check to see if we need to activate the upsell image
 		if (upsellImage) {
 			// Upsell or demo art shows only from stone 19 on, for non-premium freemium or demo
-			// builds; the demo image is used where the store has no in-app purchase.
-			if(currentIndex >= 19 && !GameState.IsPremium.Value &&
+			// builds; the demo image is used where the store has no in-app purchase. The stone is
+			// the one selected, not the one the pieces walk from.
+			if(GameDB.Instance.CurrentLevelIndexAbsolute >= 19 && !GameState.IsPremium.Value &&
 				(ApplicationState.Instance.IsFreemium || ApplicationState.Instance.IsDemoBuild)) {
 				if(Store.Instance.CanSupportFeature(Store.StoreCapabilities.IAP)) {
 					Utils.SetObjectActive(upsellImage, true, true);

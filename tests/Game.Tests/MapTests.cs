@@ -163,7 +163,6 @@ namespace Game.Tests
 		{
 			Managers();
 			GameDB.Instance.NextLevelIndex = 40;
-			GameState.IsPremium.Value = true;
 			Map();
 			Assert.Equal(Vector3.zero, map.map2.transform.localPosition);
 			Assert.Equal(100, map.map1.transform.localPosition.x);
@@ -233,15 +232,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void InGodModeEveryStoneCanBeReached()
+		public void GodOpensEveryStoneInAPreReleaseBuildOnly()
 		{
 			Managers();
 			GameDB.Instance.IsGod = true;
 			Map();
-			Assert.True(System.Array.TrueForAll(map.stones, s => s.isVisited));
-			Click(map.stones[20].gameObject);
-			Frames(60);
-			Assert.Equal(20, map.CurrentLevelIndex);
+			Click(map.stones[25].gameObject);
+			Assert.Equal(0, map.CurrentLevelIndex);
+
+			ApplicationState.Instance.IsPreRelease = true;
+			try
+			{
+				Map();
+				Assert.True(System.Array.TrueForAll(map.stones, s => s.isVisited));
+				Click(map.stones[20].gameObject);
+				Frames(60);
+				Assert.Equal(20, map.CurrentLevelIndex);
+			}
+			finally
+			{
+				ApplicationState.Instance.IsPreRelease = false;
+			}
 		}
 
 		[Fact]
@@ -298,8 +309,11 @@ namespace Game.Tests
 		public void FromStoneNineteenTheUnlockIsOfferedAndPlayIsOff()
 		{
 			Managers();
-			GameDB.Instance.NextLevelIndex = 19;
+			for (int i = 0; i < 19; i++) Complete(i);
+			GameState.Instance.MoveCharacterPieces = true;
 			Map();
+			Frames(120);
+			Assert.Equal(19, map.CurrentLevelIndex);
 			Assert.True(map.upsellImage.active);
 			Assert.False(map.demoImage.active);
 			Click(playButton);

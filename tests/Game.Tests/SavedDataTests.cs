@@ -60,7 +60,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GameOptionsResetTheMapAndSwitchGodMode()
+		public void GameOptionsResetTheMapButGodNeedsAPreReleaseBuild()
 		{
 			string current = Directory.GetCurrentDirectory();
 			try
@@ -72,9 +72,9 @@ namespace Game.Tests
 				Directory.CreateDirectory("assets");
 				File.WriteAllText("assets/GameOptions.txt", "ResetMap = true\nGod = true\n");
 				Restart();
-				Assert.True(GameDB.Instance.IsGod);
+				Assert.False(GameDB.Instance.IsGod);
 				Assert.Equal(0, GameDB.Instance.GetDBInt("Stingray", 0).Value);
-				Assert.Equal(1, GameState.PowerupFire);
+				Assert.Equal(0, GameState.PowerupFire);
 			}
 			finally
 			{

@@ -27,9 +27,18 @@ public static class FirstScene
 		return child;
 	}
 
+	/// <summary>A sound prefab: an AudioSource whose clip is absent, as all art is.</summary>
+	static GameObject Sound(string name)
+	{
+		GameObject sound = new GameObject(name);
+		EngineHost.MarkPrefab(sound);
+		sound.AddComponent<AudioSource>();
+		return sound;
+	}
+
 	/// <summary>
 	/// The prefab of the persistent managers: GameDB with its default database, GameState with its
-	/// notification dialog (closed by its OK button), the store, the render targets, and the main camera with the GuiManager
+	/// notification dialog (closed by its OK button) and its sound pools' prefabs, the store, the render targets, and the main camera with the GuiManager
 	/// (it does not see layer 10, the virtual windows' layer).
 	/// </summary>
 	public static GameObject ManagersPrefab()
@@ -52,6 +61,10 @@ public static class FirstScene
 		ok.AddComponent<MeshCollider>();
 		ok.AddComponent<ButtonCloseDialog>().controller = dialog;
 		state.notificationPrefab = notification;
+		state.positiveAudio = Sound("Positive Audio");
+		state.positiveAudio4 = Sound("Positive Audio4");
+		state.positiveAudio5 = Sound("Positive Audio5");
+		state.negativeAudio = Sound("Negative Audio");
 
 		GameObject camera = Child(managers, "Main Camera");
 		camera.transform.position = new Vector3(0, 0, -50);

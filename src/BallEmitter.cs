@@ -118,6 +118,7 @@ public class BallEmitter : MonoBehaviour
 		
 		maxVelocity = GameDB.Instance.MaxEmitterVelocity(maxVelocity);
 		Debug.Log("Max velocity: " + maxVelocity);
+		numBalls = GameDB.Instance.NumBalls;
 		dragonPos = dragonSlider.transform.localPosition;
 		dragonPos.y = dragonStartY;
 		dragonSlider.transform.localPosition = dragonPos;
@@ -166,7 +167,7 @@ public class BallEmitter : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The count and array set here are replaced by DropSomeBalls, which reads both from GameDB.
+	/// The next drop gives this count; DropSomeBalls then sets it back to GameDB.NumBalls.
 	/// </summary>
 	public void BeginNewDrop(int numBalls)
 	{
@@ -330,14 +331,14 @@ public class BallEmitter : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Amount is ignored; the ball count always comes from GameDB.NumBalls.
+	/// Drops Amount balls. The emitter's count goes back to GameDB.NumBalls, so a redrop asks for
+	/// half the level's count.
 	/// </summary>
 	public void DropSomeBalls(int Amount)
 	{	
 		numBalls = GameDB.Instance.NumBalls;
 		GameState.Instance.SetNumBallTypes(GameDB.Instance.NumBallTypes);
 		
-		Amount = numBalls;
 		marbleList = new BallDescriptor[numBalls];
 		dropCount = 0;
 

@@ -42,7 +42,7 @@ public class BallTracker
 	}
 	
 	BallDescriptor[] collisionList;
-	private const Int32 c_CollisonListSize = 10;
+	private const Int32 c_CollisonListSize = c_MaxBalls;
 	
 	private int totalCollisions = 0;
 	
@@ -157,8 +157,6 @@ public class BallTracker
 				if (balls[i].gameObject.active == false)
 					Debug.LogError("an inactive ball ended up with a collision" + balls[i].gameObject.name);
 				
-				// collisionList holds only 10 entries, so a group larger than that throws
-				// IndexOutOfRangeException.
 				collisionList[totalCollisions] = balls[i];
 				totalCollisions++;
 				

@@ -98,8 +98,8 @@ public class ButtonBomb : PushButton {
 	}
 	
 	/// <summary>
-	/// Only the first totalballs entries are scanned. FindFrozen is never passed to the
-	/// enumeration, so that count stays 0 after DoFireEffect.
+	/// Only the first totalballs entries are scanned: the balls FindFrozen collected, before the
+	/// explosion, in DoFireEffect.
 	/// </summary>
 	private void DoFrozenSearch(BallDescriptor ball) {
 		Vector3 center = ball.transform.position;
@@ -172,6 +172,7 @@ public class ButtonBomb : PushButton {
 		
 		Utils.InstantiateAsChild(largeFlame, explosionPoint, BallRenderer.Instance.gameObject);
 		
+		BallRenderer.Instance.EnumActiveBalls( new BallHeap.EnumBalls( FindFrozen ) );
 		BallRenderer.Instance.EnumActiveBalls( new BallHeap.EnumBalls( DoExplosion ) );
 		
 		MeltThisBall(ball);

@@ -145,10 +145,10 @@ public class ButtonFire : PushButton {
 		
 		Utils.InstantiateAsChild(largeFlame, explosionPoint, BallRenderer.Instance.gameObject);
 		
+		BallRenderer.Instance.EnumActiveBalls( new BallHeap.EnumBalls( FindFrozen ) );
 		BallRenderer.Instance.EnumActiveBalls( new BallHeap.EnumBalls( DoExplosion ) );
 		
 		
-		// totalballs is reset just above, so this logs 0.
 		Debug.Log("Lock search returned " + totalballs + " balls locked");
 		MeltThisBall(ball);
 		

@@ -579,10 +579,7 @@ public class DropController : MonoBehaviour {
 				bAdjusting = true;
 			}
 		
-			vPos.x =  Mathf.Clamp(vPos.x, -playAreaWidth, playAreaWidth);
-			// This overwrites the clamped value above, so the drop x is the pointer or key
-			// position (this.x), and only the key path limits it, to ±22.
-			vPos.x = x;
+			vPos.x =  Mathf.Clamp(x, -playAreaWidth, playAreaWidth);
 			ChooseNextBall();
 		    ValidateBalls();
 		

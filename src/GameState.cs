@@ -1323,10 +1323,10 @@ public class GameState : MonoBehaviour
 	public GameObject rewardTextPrefab;
 	private float timeSinceReward = 0.0f;			// time since last reward
 	
-	private AudioSource[] posAudio;
-	private AudioSource[] posAudio4;
-	private AudioSource[] posAudio5;
-	private AudioSource[] negAudio;
+	private AudioSource[] posAudio = new AudioSource[c_MaxPosAudio];
+	private AudioSource[] posAudio4 = new AudioSource[c_MaxPosAudio];
+	private AudioSource[] posAudio5 = new AudioSource[c_MaxPosAudio];
+	private AudioSource[] negAudio = new AudioSource[c_MaxNegAudio];
 	
 	private int nextPosAudio = 0;
 	private int nextPosAudio4 = 0;
@@ -1635,9 +1635,6 @@ public class GameState : MonoBehaviour
 			GameObject clone = Instantiate( positiveAudio ) as GameObject;
 			if( clone )
 			{
-				// posAudio, posAudio4, posAudio5 and negAudio are never allocated in the code
-				// shown, so they must already hold c_MaxPosAudio or c_MaxNegAudio slots before
-				// this runs.
 				posAudio[createdPositiveAudio] = clone.GetComponent(typeof(AudioSource)) as AudioSource;
 				clone.name = "Positive Audio " + createdPositiveAudio.ToString();
 				if( Application.isEditor )
@@ -1701,6 +1698,8 @@ public class GameState : MonoBehaviour
 	
 	void Update()
 	{
+		if( Preloading )
+			PreloadAssets();
 		if( deferredLoadLevel.Length > 0 && Time.realtimeSinceStartup >= deferredLoadTime )
 		{
 			// The level name is cleared after loading so the load fires only once.

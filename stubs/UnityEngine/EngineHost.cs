@@ -72,8 +72,6 @@ namespace UnityEngine
 			if (down) Input.s_Keys.Add(key); else Input.s_Keys.Remove(key);
 		}
 
-		public static void SetAxis(string axis, float value) { Input.s_Axes[axis] = value; }
-
 		/// <summary>Delivers OnCollisionEnter/OnCollisionExit (other's collision) or OnTriggerEnter (other's collider) to target.</summary>
 		public static void SendPhysicsMessage(GameObject target, string message, GameObject other)
 		{

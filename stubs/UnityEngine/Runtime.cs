@@ -26,7 +26,7 @@ namespace UnityEngine
 		internal static void Reset() { s_Time = s_Real = s_Delta = s_LevelLoadTime = 0f; timeScale = 1f; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, M = 109, P = 112, Menu = 319 }
+	public enum KeyCode { None = 0, Escape = 27, Space = 32, M = 109, P = 112, RightArrow = 275, LeftArrow = 276, Menu = 319 }
 
 	public static class Input
 	{
@@ -34,11 +34,15 @@ namespace UnityEngine
 		internal static bool s_Mouse, s_MouseThisFrame, s_MouseLastFrame;
 		internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_KeysThisFrame = new HashSet<KeyCode>(), s_KeysLastFrame = new HashSet<KeyCode>();
-		internal static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static bool GetKeyUp(KeyCode key) { return s_KeysLastFrame.Contains(key) && !s_KeysThisFrame.Contains(key); }
-		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
+		/// <summary>The player's default "Horizontal" axis: the right arrow key gives 1, the left -1.</summary>
+		public static float GetAxis(string axisName)
+		{
+			if (axisName != "Horizontal") return 0f;
+			return (s_KeysThisFrame.Contains(KeyCode.RightArrow) ? 1f : 0f) - (s_KeysThisFrame.Contains(KeyCode.LeftArrow) ? 1f : 0f);
+		}
 		public static bool GetMouseButton(int button) { return button == 0 && s_MouseThisFrame; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseThisFrame && !s_MouseLastFrame; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_MouseThisFrame && s_MouseLastFrame; }
@@ -57,7 +61,7 @@ namespace UnityEngine
 		{
 			s_MousePosition = Vector3.zero;
 			s_Mouse = s_MouseThisFrame = s_MouseLastFrame = false;
-			s_Keys.Clear(); s_KeysThisFrame.Clear(); s_KeysLastFrame.Clear(); s_Axes.Clear();
+			s_Keys.Clear(); s_KeysThisFrame.Clear(); s_KeysLastFrame.Clear();
 		}
 	}
 

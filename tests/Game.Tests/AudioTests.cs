@@ -7,7 +7,7 @@ namespace Game.Tests
 	{
 		static AudioSource Playing(string clip)
 		{
-			return System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), s => s.clip.name == clip);
+			return System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), s => s.clip && s.clip.name == clip);
 		}
 
 		[Fact]

@@ -45,12 +45,19 @@ namespace Game.Tests
 			Frames(120, 0.02f);
 			Key(KeyCode.Space);
 			Assert.Equal(2, level.DropCount);
+
+			// off the field the arrow keys aim, within the play area
+			EngineHost.SetMouse(Vector3.zero, false);
+			EngineHost.SetKey(KeyCode.RightArrow, true);
+			Frames(120, 0.02f);
+			Assert.Equal(drop.playAreaWidth, drop.dropBall.transform.position.x, 3);
 		}
 
 		[Fact]
 		public void AMarbleLostFromTheJarCostsTenPointsAndTimeInARace()
 		{
 			Play("Koi", 0);
+			Frames(20); // GameState fills its sound pools, a sound a frame
 			GameObject below = Build("Below the Jar", typeof(MeshCollider), typeof(BallDestroyer));
 			GameObject text = Prefab("Lost", typeof(TextMesh), typeof(CCText), typeof(ScoreChing));
 			below.GetComponent<BallDestroyer>().scoreDropText = text;
@@ -67,6 +74,7 @@ namespace Game.Tests
 			Assert.Equal(BallRenderer.BallState.Free, lost.State);
 			Assert.Equal(GameState.GamePlayMode.Race, GameState.Instance.GetPlayMode());
 			Assert.InRange(level.GameTime, 10f, 10.1f);
+			Assert.Contains((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.name.StartsWith("Negative Audio") && a.isPlaying);
 			Assert.Equal("-0:10", ((CCText)Object.FindObjectOfType(typeof(CCText))).Text);
 			// a special marble is put back in the jar
 			Assert.Equal(new Vector3(0, 20, 0), bomb.transform.position);

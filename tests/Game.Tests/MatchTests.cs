@@ -36,6 +36,10 @@ namespace Game.Tests
 			Assert.Equal(0, level.PowerWheelCharges);
 			Frames(200);
 			Assert.Equal(2, level.PowerWheelCharges);
+
+			// a group of more than ten goes too
+			BallDescriptor[] eleven = Row(BallRenderer.BallType.Ball2, 11, new Vector3(-10, -3, 0));
+			Assert.All(eleven, b => Assert.Equal(BallRenderer.BallState.Particle, b.State));
 		}
 
 		[Fact]
@@ -74,7 +78,7 @@ namespace Game.Tests
 
 			Row(BallRenderer.BallType.BallDrop, 3, new Vector3(-4, -9, 0));
 			Frames(300, 0.02f);
-			Assert.True(marbles.GetNumActiveBalls() > inJar);
+			Assert.Equal(inJar + 2 * (GameDB.Instance.NumBalls / 2), marbles.GetNumActiveBalls());
 			Assert.All(dragons, d => Assert.Equal(2, d.dropWave));
 		}
 	}

@@ -37,6 +37,12 @@ namespace Game.Tests
 			BallDescriptor locked = Marble(BallRenderer.BallType.Ball2, new Vector3(-1, 0, 0));
 			locked.State = BallRenderer.BallState.Locked2;
 			BallDescriptor far = Marble(BallRenderer.BallType.Ball2, new Vector3(8, 0, 0));
+			BallDescriptor[] chain = new BallDescriptor[4];
+			for (int i = 0; i < 4; i++)
+			{
+				chain[i] = Marble(BallRenderer.BallType.Ball3, new Vector3(-4, -2.5f * (i + 1), 0));
+				chain[i].State = BallRenderer.BallState.Locked;
+			}
 			int bombadier = Bombadier.Instance.Count;
 			GameObject bomb = Button(typeof(ButtonBomb), -5);
 
@@ -50,6 +56,11 @@ namespace Game.Tests
 			Assert.Equal(0, GameState.PowerupBombs);
 			Assert.Equal(bombadier + 1, Bombadier.Instance.Count);
 			Assert.Equal(1, level.ScoreMultiplier);
+
+			// the melt spreads, a step every explodeRate, from marble to marble within bombRange
+			Assert.Equal(BallRenderer.BallState.Locked, chain[3].State);
+			Frames(120);
+			Assert.Equal(BallRenderer.BallState.Active, chain[3].State);
 
 			// with none left the button is off
 			Frames(1);
@@ -66,12 +77,19 @@ namespace Game.Tests
 			frozen.State = BallRenderer.BallState.Frozen;
 			BallDescriptor far = Marble(BallRenderer.BallType.Ball2, new Vector3(8, 0, 0));
 			far.State = BallRenderer.BallState.Frozen;
+			BallDescriptor near = Marble(BallRenderer.BallType.Ball2, new Vector3(-4, -6, 0));
+			BallDescriptor next = Marble(BallRenderer.BallType.Ball2, new Vector3(-4, -8.5f, 0));
+			near.State = next.State = BallRenderer.BallState.Frozen;
 			GameObject fire = Button(typeof(ButtonFire), -5);
 			Click(fire);
 			Tap(target);
 			Assert.Equal(BallRenderer.BallState.Active, frozen.State);
 			Assert.Equal(BallRenderer.BallState.Frozen, far.State);
 			Assert.Equal(0, GameState.PowerupFire);
+			// the melt spreads to a frozen marble beside a thawed one
+			Frames(60);
+			Assert.Equal(BallRenderer.BallState.Active, next.State);
+			Assert.Equal(BallRenderer.BallState.Frozen, far.State);
 		}
 
 		[Fact]

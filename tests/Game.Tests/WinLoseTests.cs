@@ -79,10 +79,10 @@ namespace Game.Tests
 			drop.IsGameRunning = true;
 			Frames(225, 1f);
 			Assert.Equal(15f, level.GameTimeRemaining, 3);
-			AudioSource countdown = System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.clip.name == "TimeCountDown");
+			AudioSource countdown = System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.clip && a.clip.name == "TimeCountDown");
 			Assert.True(countdown == null || !countdown.isPlaying);
 			Frames(7, 1f);
-			countdown = System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.clip.name == "TimeCountDown");
+			countdown = System.Array.Find((AudioSource[])Object.FindObjectsOfType(typeof(AudioSource)), a => a.clip && a.clip.name == "TimeCountDown");
 			Assert.True(countdown.isPlaying);
 			Frames(10, 1f);
 			Assert.True(drop.IsGameOver());

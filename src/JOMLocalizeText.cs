@@ -355,6 +355,38 @@ class JOMLocalizeText
         w.AddStringEntry("releasecandidate2", "Release Candidate 2");
         w.AddStringEntry("versionnumber", "Version 1.0");
 
+        // Store notices: the titles, and the texts of the errors the store passes.
+        w.AddStringEntry("purchasefailed", "Purchase failed");
+        w.AddStringEntry("purchasecancelled", "Purchase cancelled");
+        w.AddStringEntry("paymentdeclined", "The payment was declined.");
+        w.AddStringEntry("paymentcancelled", "The payment was cancelled.");
+        w.AddStringEntry("free", "Free");
+        w.AddStringEntry("godmode", "God Mode");
+
+        // The power wheel's charge: %percent% is filled by its own parser, and the sign follows.
+        w.AddStringEntry("percent", "%percent%%");
+        w.AddStringEntry("percentsymbol", "%");
+        w.AddStringEntry("remaining", "Remaining");
+        w.AddStringEntry("currentresolution", "Current resolution");
+        w.AddStringEntry("newresolution", "New resolution");
+
+        // Leaderboard panel titles; a timed panel adds its length.
+        w.AddStringEntry("race", "Race");
+        w.AddStringEntry("timed", "Timed");
+        w.AddStringEntry("elimination", "Elimination");
+        w.AddStringEntry("3minutes", "3 Minutes");
+        w.AddStringEntry("5minutes", "5 Minutes");
+        w.AddStringEntry("10minutes", "10 Minutes");
+        w.AddStringEntry("15minutes", "15 Minutes");
+        w.AddStringEntry("20minutes", "20 Minutes");
+
+        // Trivia, by GameState's trivia id: the two lines of the trivia panel ("a" and "b") and the
+        // whole text for a TextFormatter. numtrivia is a number.
+        w.AddStringEntry("numtrivia", "1");
+        w.AddStringEntry("trivia0a", "Pigsy once commanded the heavenly navy of the Milky Way.");
+        w.AddStringEntry("trivia0b", "He was banished from Heaven for offending the Moon Goddess.");
+        w.AddStringEntry("trivia0", "Pigsy once commanded the heavenly navy of the Milky Way. He was banished from Heaven for offending the Moon Goddess.");
+
 
         // The French table holds only the font names and the drop prompt. Every other key exists
         // only in English.

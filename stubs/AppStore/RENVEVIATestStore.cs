@@ -109,7 +109,7 @@ public class RENVEVIATestStore
 	{
 		List<StoreItem> items = TakePending();
 		if (items.Count > 0)
-			items[0].NotifyCancelPurchase("PurchaseCancelled");
+			items[0].NotifyCancelPurchase("PaymentCancelled");
 	}
 	
 	List<StoreItem> TakePending()

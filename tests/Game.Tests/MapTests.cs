@@ -228,7 +228,7 @@ namespace Game.Tests
 			panel.active = true;
 			Frames(1);
 			Assert.Equal("-----", row.GetComponent<TextMesh>().text);
-			Assert.Equal(Localize.GetString("Race"), panel.GetComponent<Leaderboards>().title.text);
+			Assert.Equal("Race", panel.GetComponent<Leaderboards>().title.text);
 		}
 
 		[Fact]

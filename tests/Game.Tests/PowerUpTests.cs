@@ -203,8 +203,10 @@ namespace Game.Tests
 			charge.percentObject = Child(wheel, "Percent");
 			charge.percentText = Child(wheel, "Percent Text", typeof(TextMesh), typeof(CCText)).GetComponent<CCText>();
 			wheel.active = true;
+			level.PowerWheelCharges = 4;
 			Frames(60);
 			Assert.False(charge.bombObject.active);
+			Assert.Equal("50%", charge.percentText.Text);
 
 			// a bomb marble in the jar: its icon fades in, the others stay out
 			Marble(BallRenderer.BallType.Bomb, new Vector3(0, 0, 0));

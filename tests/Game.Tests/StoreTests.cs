@@ -129,7 +129,9 @@ namespace Game.Tests
 
 				Assert.False(GameState.IsPremium.Value);
 				NotificationDialogController notice = Object.FindObjectOfType(typeof(NotificationDialogController)) as NotificationDialogController;
-				Assert.Equal(answer == TestStoreButton.State.Cancel ? "PurchaseCancelled" : "PurchaseFailed", notice.titleText.textID);
+				bool cancel = answer == TestStoreButton.State.Cancel;
+				Assert.Equal(cancel ? "Purchase cancelled" : "Purchase failed", notice.titleText.Text);
+				Assert.Equal(cancel ? "The payment was cancelled." : "The payment was declined.", notice.description.Text);
 				Object.Destroy(notice.gameObject);
 				// the store closed for the purchase; open it again
 				Click(((ButtonOpenStore)Object.FindObjectOfType(typeof(ButtonOpenStore))).gameObject);

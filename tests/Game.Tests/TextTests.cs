@@ -89,14 +89,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TriviaIsHiddenWithoutAny()
+		public void ATriviaLineShowsItsPartOfTheTrivia()
 		{
 			Managers();
 			GameObject go = Build("Trivia", typeof(TextMesh), typeof(Trivia));
-			go.GetComponent<TextMesh>().text = "placeholder";
+			go.GetComponent<Trivia>().firstLine = false;
 			go.active = true;
 			Frames(1);
-			Assert.Equal("", go.GetComponent<TextMesh>().text);
+			Assert.Equal("He was banished from Heaven for offending the Moon Goddess.", go.GetComponent<TextMesh>().text);
 		}
 	}
 }

@@ -205,7 +205,9 @@ public class GameDB : MonoBehaviour
 			userDB = masterDB.CreateSubDB(c_UserData);
 		}
 
-		// Returning to the main menu makes screens rebuild from the restored data.
+		// The restored data is saved as any other change. Returning to the main menu makes screens
+		// rebuild from it.
+		dbDirty = true;
 		LevelLoader.LoadMainMenu();
 	}
 
@@ -407,6 +409,7 @@ public class GameDB : MonoBehaviour
 			if (userDB != null)
 			{
 				userDB.SetStringValue(c_StoryElement, value);
+				dbDirty = true;
 			}
 		}
 
@@ -457,6 +460,7 @@ public class GameDB : MonoBehaviour
 			if (userDB != null)
 			{
 				userDB.SetBoolValue(c_FirstShowStoryPage, value);
+				dbDirty = true;
 			}
 		}
 	}

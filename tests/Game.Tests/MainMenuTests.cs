@@ -53,6 +53,10 @@ namespace Game.Tests
 			Assert.Equal("map 1", Application.loadedLevelName);
 			Assert.False(GameDB.Instance.ShowFirstStoryPage);
 
+			// also after a new start
+			Frames(1);
+			Quit();
+			Managers();
 			MainMenu();
 			Click(play);
 			Assert.Equal("map 1", Application.loadedLevelName);

@@ -156,6 +156,10 @@ namespace Game.Tests
 
 			Map();
 			Assert.Equal(0, Stories());
+			Quit();
+			Managers();
+			Map();
+			Assert.Equal(0, Stories());
 		}
 
 		[Fact]

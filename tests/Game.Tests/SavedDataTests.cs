@@ -57,6 +57,8 @@ namespace Game.Tests
 			Assert.Equal(9, GameDB.Instance.NextLevelIndex);
 			Frames(1);
 			Assert.Equal("mainmenu", Application.loadedLevelName);
+			Restart();
+			Assert.Equal(9, GameDB.Instance.NextLevelIndex);
 		}
 
 		[Fact]

@@ -67,7 +67,7 @@ public static class FirstScene
 		state.negativeAudio = Sound("Negative Audio");
 
 		GameObject camera = Child(managers, "Main Camera");
-		camera.transform.position = new Vector3(0, 0, -50);
+		camera.transform.position = new Vector3(0, 0, -100);
 		camera.tag = "MainCamera";
 		Camera view = camera.AddComponent<Camera>();
 		view.orthographic = true;
@@ -76,7 +76,7 @@ public static class FirstScene
 		return managers;
 	}
 
-	/// <summary>The splash: JOMLoadGame with its progress bar and the managers' prefab to make.</summary>
+	/// <summary>The splash: JOMLoadGame with the renderer of its image, its progress bar and the managers' prefab to make.</summary>
 	public static JOMLoadGame Build()
 	{
 		EngineHost.ResourcesFolder = Path.Combine(Root, "src", "Resources");
@@ -84,6 +84,7 @@ public static class FirstScene
 
 		GameObject splash = new GameObject("Splash");
 		splash.active = false;
+		splash.AddComponent<MeshRenderer>(); // shows the splash image
 		JOMLoadGame loader = splash.AddComponent<JOMLoadGame>();
 		loader.prefabList = new GameObject[] { ManagersPrefab() };
 		GameObject bar = Child(splash, "Progress Bar");

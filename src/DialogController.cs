@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Only one dialog is tracked at a time: the most recently enabled one becomes the static instance,
-/// and disabling any dialog clears it.
+/// and disabling that dialog clears it.
 /// </summary>
 public class DialogController : MonoBehaviour
 {
@@ -103,7 +103,8 @@ public class DialogController : MonoBehaviour
 
     void OnDisable()
     {
-        s_DlgController = null;
+        if (s_DlgController == this)
+            s_DlgController = null;
     }
 
     // Use this for initialization

@@ -23,7 +23,7 @@ public class ResolutionSlider : SliderBar {
 	// Use this for initialization
 	void Start () {
 
-		array.SetArraySize((Screen.resolutions.Length + 1));
+		array.SetArraySize((Screen.resolutions.Length));
 
 
 
@@ -43,7 +43,7 @@ public class ResolutionSlider : SliderBar {
 			}
 		}
 
-		Percentage = selectResolution / (float)(Screen.resolutions.Length);
+		Percentage = selectResolution / (float)(Screen.resolutions.Length - 1);
 
 		// Snaps the slider and sets the text right away.
 		OnInputRelease (true);
@@ -63,8 +63,8 @@ public class ResolutionSlider : SliderBar {
 		int index;
 		float pct;
 		array.Interpolate(Percentage, out index, out pct);
-		// Snaps to the index position, e.g. 5 resolutions and index 2 give 0.4.
-		pct = index / (float)(Screen.resolutions.Length);
+		// Snaps to the index position, e.g. 5 resolutions and index 2 give 0.5.
+		pct = index / (float)(Screen.resolutions.Length - 1);
 		IsQuietUpdate = true;
 		Percentage = pct;
 		IsQuietUpdate = false;

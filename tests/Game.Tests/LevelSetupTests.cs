@@ -42,10 +42,10 @@ namespace Game.Tests
 			Assert.All(dropped, b => Assert.True(b.BallType == BallRenderer.BallType.Bomb || (int)b.BallType < GameDB.Instance.NumBallTypes));
 			Assert.All(dropped, b => Assert.Equal(BallRenderer.BallState.Active, b.State));
 
-			// the puzzle marbles come eight seconds on
+			// the puzzle marbles come eight seconds on: a group of three for each of the level's two pieces
 			Assert.Equal(0, marbles.GetNumBallsOfType(BallRenderer.BallType.Puzzle));
 			Frames(420, 0.02f);
-			Assert.Equal(3, marbles.GetNumBallsOfType(BallRenderer.BallType.Puzzle));
+			Assert.Equal(6, marbles.GetNumBallsOfType(BallRenderer.BallType.Puzzle));
 		}
 
 		[Fact]

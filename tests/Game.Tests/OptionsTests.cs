@@ -25,7 +25,8 @@ namespace Game.Tests
 			GameObject dialog = Build("Options");
 			GameObject slider = Child(dialog, "Resolution", typeof(MeshCollider), typeof(ResolutionSlider));
 			slider.transform.position = new Vector3(0, 2, 0);
-			slider.transform.localScale = new Vector3(6, 1, 1);
+			// its right end under the pixel column 768
+			slider.transform.localScale = new Vector3(2 * Camera.mainCamera.ScreenToWorldPoint(new Vector3(768, 0, 0)).x, 1, 1);
 			ResolutionSlider resolution = slider.GetComponent<ResolutionSlider>();
 			resolution.sliderButton = Child(slider, "Knob");
 			resolution.resolutionText = Child(slider, "Text", typeof(TextMesh), typeof(CCText)).GetComponent<CCText>();
@@ -36,17 +37,16 @@ namespace Game.Tests
 			Frames(1);
 			Assert.Equal("1024x768", resolution.resolutionText.Text);
 
-			// a press slid off the checkbox onto the slider changes nothing; drag to the top
-			// resolution; a click ticks the checkbox
+			// a press slid off the checkbox onto the slider changes nothing; a press at the
+			// slider's right end picks the top resolution; a click ticks the checkbox
 			EngineHost.SetMouse(At(full, 0.5f), true);
 			Frames(2);
 			EngineHost.SetMouse(At(slider, 0.5f), true);
 			Frames(1);
+			EngineHost.SetMouse(At(slider, 0.5f), false);
+			Frames(1);
 			Assert.False(resolution.windowedState.ClickState);
-			EngineHost.SetMouse(At(slider, 0.99f), true);
-			Frames(1);
-			EngineHost.SetMouse(At(slider, 0.99f), false);
-			Frames(1);
+			Click(new Vector3(768, OnScreen(slider.transform.position).y, 0));
 			Assert.Equal("1920x1080", resolution.resolutionText.Text);
 			Click(full);
 			Assert.True(resolution.windowedState.ClickState);

@@ -132,7 +132,11 @@ namespace Game.Tests
 				bool cancel = answer == TestStoreButton.State.Cancel;
 				Assert.Equal(cancel ? "Purchase cancelled" : "Purchase failed", notice.titleText.Text);
 				Assert.Equal(cancel ? "The payment was cancelled." : "The payment was declined.", notice.description.Text);
-				Object.Destroy(notice.gameObject);
+				// Escape on the main menu closes the notice, and does not quit
+				Key(KeyCode.Escape);
+				Frames(50);
+				Assert.False(EngineHost.QuitRequested);
+				Assert.False(notice);
 				// the store closed for the purchase; open it again
 				Click(((ButtonOpenStore)Object.FindObjectOfType(typeof(ButtonOpenStore))).gameObject);
 				Frames(50);

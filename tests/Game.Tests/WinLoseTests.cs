@@ -18,6 +18,20 @@ namespace Game.Tests
 			return System.Array.Find((LocalizeText[])Object.FindObjectsOfType(typeof(LocalizeText)), t => t.textID == id).Text;
 		}
 
+		/// <summary>The finished puzzle's scrolls, with the Map button they show when they are done.</summary>
+		static GameObject Scrolls()
+		{
+			GameObject scrolls = Prefab("Puzzle Scrolls", typeof(PuzzleScrollBuilder));
+			PuzzleScrollBuilder builder = scrolls.GetComponent<PuzzleScrollBuilder>();
+			builder.puzzleList = new GameObject[12];
+			for (int i = 0; i < 12; i++) builder.puzzleList[i] = Child(scrolls, "Scroll " + i, typeof(MeshRenderer), typeof(BSplineFollowObject));
+			builder.button = Child(scrolls, "Map", typeof(MeshCollider), typeof(ButtonMap)).GetComponent<ButtonMap>();
+			builder.finalScroll = Child(scrolls, "Final Scroll", typeof(MeshRenderer));
+			builder.goldenScrolls = Child(scrolls, "Golden Scrolls", typeof(MeshRenderer));
+			builder.fadeOutObject = Child(scrolls, "Fade Out", typeof(MeshRenderer));
+			return scrolls;
+		}
+
 		[Fact]
 		public void ThePuzzleMarblesFinishAPieceAndWinTheLevel()
 		{
@@ -67,6 +81,15 @@ namespace Game.Tests
 			Assert.Equal(Utils.FormatValue(30 + level.TimeBonus + 500, ","), Label("totalscore"));
 			Assert.Equal(Utils.FormatValue(level.TimeBonus, ","), Label("timebonus"));
 			Assert.Equal("500", Label("powerwheelbonus"));
+
+			// the finished puzzle's scrolls come forward, and their Map button leads to the map
+			sheet.finalButton.GetComponent<ButtonFinishPuzzle>().finishPuzzlePrefab = Scrolls();
+			Click(sheet.finalButton);
+			Frames(200);
+			PushButton map = ((PuzzleScrollBuilder)Object.FindObjectOfType(typeof(PuzzleScrollBuilder))).button;
+			Assert.True(map.gameObject.active);
+			Click(map.gameObject);
+			Assert.Equal("map 1", Application.loadedLevelName);
 		}
 
 		[Fact]
@@ -163,16 +186,8 @@ namespace Game.Tests
 				GameDB.Instance.LevelCompleted = true;
 			}
 			Start("Temple", 5, 71);
-			GameObject scrolls = Prefab("Puzzle Scrolls", typeof(PuzzleScrollBuilder));
-			PuzzleScrollBuilder builder = scrolls.GetComponent<PuzzleScrollBuilder>();
-			builder.puzzleList = new GameObject[12];
-			for (int i = 0; i < 12; i++) builder.puzzleList[i] = Child(scrolls, "Scroll " + i, typeof(MeshRenderer), typeof(BSplineFollowObject));
-			builder.button = Child(scrolls, "Map", typeof(ButtonMap)).GetComponent<ButtonMap>();
-			builder.finalScroll = Child(scrolls, "Final Scroll", typeof(MeshRenderer));
-			builder.goldenScrolls = Child(scrolls, "Golden Scrolls", typeof(MeshRenderer));
-			builder.fadeOutObject = Child(scrolls, "Fade Out", typeof(MeshRenderer));
 			ButtonFinishPuzzle finish = ((Scoresheet)drop.scoresheetPrefab.GetComponent(typeof(Scoresheet))).finalButton.GetComponent<ButtonFinishPuzzle>();
-			finish.finishPuzzlePrefab = scrolls;
+			finish.finishPuzzlePrefab = Scrolls();
 
 			BallDescriptor[] puzzle = { Marble(BallRenderer.BallType.Puzzle, new Vector3(-4, 0, 0)), Marble(BallRenderer.BallType.Puzzle, new Vector3(-2.1f, 0, 0)), Marble(BallRenderer.BallType.Puzzle, new Vector3(-0.2f, 0, 0)) };
 			Frames(11, 1f);

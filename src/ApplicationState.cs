@@ -2,8 +2,8 @@
 // ApplicationState
 //
 // The build's flags, fixed when the game is built: this is a freemium release, so
-// the full game is unlocked by purchase. Nothing in the game sets them; tests may,
-// to reach a branch.
+// the full game is unlocked by purchase. Nothing in the game sets them; tests may
+// set IsPreRelease, to reach a pre-release branch.
 //
 //---------------------------------------------------------------------------------
 
@@ -21,18 +21,13 @@ public class ApplicationState
 		}
 	}
 	
-	ApplicationState()
-	{
-		IsFreemium = true;
-	}
+	public bool IsFreemium { get { return true; } }
 	
-	public bool IsFreemium { get; internal set; }
+	public bool IsFreeToPlay { get { return false; } }
 	
-	public bool IsFreeToPlay { get; internal set; }
-	
-	public bool IsDemoBuild { get; internal set; }
+	public bool IsDemoBuild { get { return false; } }
 	
 	public bool IsPreRelease { get; internal set; }
 	
-	public bool IsGameFree { get; internal set; }
+	public bool IsGameFree { get { return false; } }
 }

@@ -1547,8 +1547,8 @@ public class GameState : MonoBehaviour
 	{
 	}
 	
-	// A reset or a cloud restore gives GameDB a new user section and reloads the main menu, so the
-	// power-up counts are bound to it again.
+	// Binds the power-up counts to GameDB's user section: from Start, and again after each load,
+	// since a reset or a cloud restore gives GameDB a new user section and reloads the main menu.
 	void OnLevelWasLoaded(int level)
 	{
 		numBombs 	= GameDB.Instance.GetDBInt("ReefShark", 0 );
@@ -1573,14 +1573,12 @@ public class GameState : MonoBehaviour
 		
 		useLaserPointer = new PersistentBool("Damsel", false);
 		lockOrientation = new PersistentBool("Tang", false);
+		// Applies the saved lock to the screen's rotation.
 		LockOrientation = LockOrientation;
 		
 		// New players begin with 500 coins, and each power-up count begins at 0.
 		numCoins	= new PersistentInt("FireAngel", 500);
-		numBombs 	= GameDB.Instance.GetDBInt("ReefShark", 0 );
-		numHourglass= GameDB.Instance.GetDBInt("WhaleShark", 0 );
-		numLightning= GameDB.Instance.GetDBInt("Moray", 0 );
-		numFire	 	= GameDB.Instance.GetDBInt("Stingray", 0 );
+		OnLevelWasLoaded(Application.loadedLevel);
 		
 		Match4.Create();
 		Match5.Create();

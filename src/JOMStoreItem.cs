@@ -30,17 +30,17 @@ public class JOMStoreItem : StoreItem
     { }
 
     /// <summary>
-    /// Unlock and unlimited time stay active until their saved game flag is set; the getter ignores
-    /// anything written through the setter.
+    /// For unlock and unlimited time, the getter returns the saved game flag and ignores anything
+    /// written through the setter.
     /// </summary>
     public override bool IsActive
     {
         get
         {
             if (ProductID == JOMStoreItem.c_UnlockGame)
-                return !GameState.IsPremium.Value;
+                return GameState.IsPremium.Value;
             else if (ProductID == JOMStoreItem.c_UnlimitedTime)
-                return !GameState.IsUnlimitedTime.Value;
+                return GameState.IsUnlimitedTime.Value;
             else
                 return base.IsActive;
         }

@@ -56,12 +56,11 @@ public class MarbleAtlas : SpriteRender
 	const int c_Columns = 8;
 	const int c_Rows = ((int)ID.None + c_Columns - 1) / c_Columns;
 	
-	static Rect AtlasRect(ID id)
+	// The cell of id on the whole texture, cut into c_Columns by c_Rows.
+	Rect AtlasRect(ID id)
 	{
-		int i = (int)id;
-		float w = 1.0f / c_Columns;
-		float h = 1.0f / c_Rows;
-		return new Rect((i % c_Columns) * w, 1.0f - (i / c_Columns + 1) * h, w, h);
+		Rect full = new Rect(0, 0, 1, 1);
+		return AnimatedAtlas((int)id, ref full, c_Columns, c_Rows);
 	}
 	
 	public bool DrawSprite(ID id, float x1, float y1, float x2, float y2)

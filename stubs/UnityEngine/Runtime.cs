@@ -70,9 +70,7 @@ namespace UnityEngine
 	public class AsyncOperation
 	{
 		internal float m_Progress;
-		internal bool m_Done;
 		public float progress { get { return m_Progress; } }
-		public bool isDone { get { return m_Done; } }
 	}
 
 	public static class Application

@@ -145,7 +145,7 @@ namespace UnityEngine
 				if (go.transform.m_Parent == null && !go.m_KeepOnLoad && go.InScene) DestroyNow(go);
 			Application.s_LoadedLevel = index;
 			Time.s_LevelLoadTime = Time.time;
-			if (s_PendingOp != null) { s_PendingOp.m_Progress = 1f; s_PendingOp.m_Done = true; s_PendingOp = null; }
+			if (s_PendingOp != null) { s_PendingOp.m_Progress = 1f; s_PendingOp = null; }
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.Live) Send(b, "OnLevelWasLoaded", index);
 		}

@@ -46,6 +46,11 @@ namespace Game.Tests
 			Assert.Equal(0.75f, GameState.Instance.GetFXVolume(), 3);
 			Click(exit);
 			Assert.Equal(0.75f, Playing("ButtonPress").volume, 3);
+
+			// and at the next start
+			Quit();
+			Managers();
+			Assert.Equal(0.75f, GameState.Instance.GetFXVolume(), 3);
 		}
 
 		[Fact]

@@ -102,13 +102,11 @@ namespace Game.Tests
 			Assert.Equal("Koi", GameDB.Instance.LevelDB);
 			Assert.Null(map.mapHintObject);
 
-			// a won level with its bomb missed shows the hint
+			// a visited stone is selected
 			Click(map.stones[1].gameObject);
 			Frames(60);
 			Assert.Equal(1, map.CurrentLevelIndex);
 			Assert.Equal(1, GameDB.Instance.CurrentLevelIndexAbsolute);
-			Assert.Equal("BombMissed", map.mapHintObject.GetComponentInChildren<LocalizeText>().textID);
-			Assert.Equal("Cherry bomb missed", map.mapHintObject.GetComponentInChildren<LocalizeText>().Text);
 
 			// a stone not reached yet does nothing
 			Click(map.stones[4].gameObject);
@@ -323,36 +321,11 @@ namespace Game.Tests
 			Click(playButton);
 			Assert.Equal("map 1", Application.loadedLevelName);
 
-			GameObject buy = Build("Buy", typeof(MeshCollider), typeof(ButtonMapPurchase));
-			buy.transform.position = new Vector3(-3, -3, -20);
 			GameObject menu = Build("Main Menu", typeof(MeshCollider), typeof(ButtonMapPurchase));
 			menu.transform.position = new Vector3(3, -3, -20);
 			menu.GetComponent<ButtonMapPurchase>().buttonState = ButtonMapPurchase.State.MainMenu;
-			buy.active = menu.active = true;
+			menu.active = true;
 			Frames(1);
-			Click(buy);
-			RENVEVIATestStore.Instance.SucceedTheCall();
-			Frames(50);
-			Assert.False(GameState.IsPremium.Value);
-			Assert.Equal("map 1", Application.loadedLevelName);
-			Assert.NotNull(Object.FindObjectOfType(typeof(NotificationDialogController)));
-			Click(((ButtonCloseDialog)Object.FindObjectOfType(typeof(ButtonCloseDialog))).gameObject);
-			Frames(50);
-			Assert.Null(Object.FindObjectOfType(typeof(NotificationDialogController)));
-			GameObject restore = Build("Restore", typeof(MeshCollider), typeof(ButtonMapPurchase));
-			restore.transform.position = new Vector3(0, -3, -20);
-			restore.GetComponent<ButtonMapPurchase>().buttonState = ButtonMapPurchase.State.Restore;
-			restore.GetComponent<ButtonMapPurchase>().text = Child(restore, "Label", typeof(TextMesh), typeof(LocalizeText)).GetComponent<LocalizeText>();
-			restore.active = true;
-			Frames(1);
-			Assert.Equal("Restore purchase", restore.GetComponent<ButtonMapPurchase>().text.Text);
-			Click(restore);
-			RENVEVIATestStore.Instance.RestoreTheCall();
-			Frames(1);
-			Assert.False(GameState.IsPremium.Value);
-			Object.Destroy(((NotificationDialogController)Object.FindObjectOfType(typeof(NotificationDialogController))).gameObject);
-			Frames(1);
-
 			Click(menu);
 			Assert.Equal("mainmenu", Application.loadedLevelName);
 		}

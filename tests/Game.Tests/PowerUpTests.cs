@@ -159,6 +159,7 @@ namespace Game.Tests
 			Assert.Equal(1, GameState.PowerupFire);
 			Assert.Equal(0, marbles.GetNumBallsOfType(BallRenderer.BallType.Fire));
 			Assert.Equal(grabber + 1, Grabber.Instance.Count);
+			Assert.Equal(powerUser + 2, PowerUser.Instance.Count);
 		}
 
 		[Fact]

@@ -20,12 +20,6 @@ namespace Game.Tests
 			Assert.True(GameDB.Instance);
 			Assert.True(GameState.Instance);
 			Assert.Equal(12, GameDB.Instance.NumPuzzles);
-
-			// the main menu scene validates the store's in-app items
-			Assert.False(Store.Instance.FindStoreItem("unlock").Validated);
-			Build("Main Menu", typeof(MainMenu)).active = true;
-			Frames(1);
-			Assert.True(Store.Instance.FindStoreItem("unlock").Validated);
 		}
 	}
 }

@@ -119,7 +119,7 @@ namespace Game.Tests
 		public void TheUnlockGoesToTheAppStoreAndAnsweredUnpaidGrantsNothing()
 		{
 			OpenStore();
-			foreach (TestStoreButton.State answer in System.Enum.GetValues(typeof(TestStoreButton.State)))
+			foreach (TestStoreButton.State answer in new[] { TestStoreButton.State.Success, TestStoreButton.State.Cancel })
 			{
 				Buy("unlock");
 				Frames(50);

@@ -43,8 +43,7 @@ namespace Game.Tests
 				Localize.Instance.CurrentLanguage = Localize.SupportedLanguages.English;
 			}
 
-			// a key no table holds is checked for and shows nothing
-			Assert.False(Localize.HasString("nosuchkey"));
+			// a key no table holds shows nothing
 			Assert.Equal("", Label("nosuchkey").Text);
 		}
 

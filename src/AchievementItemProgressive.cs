@@ -69,8 +69,8 @@ public class AchievementItemProgressive : AchievementItem
                 // award twice.
                 bool wasAwarded = (matches.Value != value && value >= maxCount);
                 
-                // Update the achievement manager
-                AchievementManager.Instance.UpdateProgress(Name, Progress);
+                // Update the achievement manager with the new count's progress
+                AchievementManager.Instance.UpdateProgress(Name, (float)value / (float)maxCount);
                 if (wasAwarded)
                     AchievementManager.Instance.AwardAchievement(Name);
                 

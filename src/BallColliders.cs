@@ -89,8 +89,8 @@ public class BallColliders : MonoBehaviour
         {
             for (int i = 0; i < totalObj; ++i)
             {
-                // Cleared slots keep their old ID.
-                if (objList[i].ballID == ballID)
+                // Cleared slots keep their old ID, so they are skipped.
+                if (objList[i].obj != null && objList[i].ballID == ballID)
                 {
                     try
                     {

@@ -250,9 +250,9 @@ public class BallEmitter : MonoBehaviour
 		int numTests = 0;
 		while(foundPp < numPuzzlePieces && numTests < 200 && dropCount > 0)
 		{
-			// Rejected picks continue before numTests is counted, so if no ball ever qualifies,
-			// this loop does not end.
+			// Every pick counts, so the loop ends after 200 draws even if no ball qualifies.
 			int ndx = (int)Random.Range(0, dropCount);
+			numTests++;
 			
 			// Only targets active balls.
 			if(marbleList[ndx].state != BallRenderer.BallState.Active) continue;
@@ -265,7 +265,6 @@ public class BallEmitter : MonoBehaviour
 
 			bool notFarEnough = false;
 			float minDist = float.MaxValue;
-			numTests++;
 			// Scan the current list to ensure the ball isn't TOO close.
 			for(int i = 0; i < dropCount; i++)
 			{

@@ -767,6 +767,7 @@ public class BallRenderer : MarbleAtlas
 		// One cap of 3 is shared by puzzle pieces and powerup gems, so at most three fly to the
 		// tray for each group.
 		int numPuzzleParticlesToSpawn = 0;
+		int numFreed = 0;
 		
 		for(int ii = 0; ii < tracker.NumCollisions; ii++ )
 		{
@@ -856,6 +857,7 @@ public class BallRenderer : MarbleAtlas
 				
 				
 				effectChingLocation += ball.transform.position;
+				numFreed++;
 				FreeBallFade( ball, end);
 				
 				if ( effectChingType == EffectRenderer.ChingEffect.None)
@@ -880,7 +882,7 @@ public class BallRenderer : MarbleAtlas
 		// The ching appears at the mean of the freed balls' positions, pulled forward to z of -15,
 		// and each ching raises the score multiplier by one.
 		if ( effectChingType != EffectRenderer.ChingEffect.None) {
-			effectChingLocation /= (float)tracker.NumCollisions;
+			effectChingLocation /= (float)Mathf.Max(numFreed, 1);
 			effectChingLocation.z = -15f;
 			effectChingBonus = 10 * tracker.NumCollisions;
 			EffectRenderer.Instance.CreateScoreChing( effectChingType, effectChingLocation, effectChingBonus);			

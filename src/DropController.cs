@@ -236,7 +236,9 @@ public class DropController : MonoBehaviour {
 
 	public void LoadInGameMenu()
 	{
-        CurrentInGameMenu = Utils.InstantiateAsChild(InGameMenu, Vector3.zero, gameCenterObject);
+		// One menu at a time: one that is still open, or closing, stays the current one.
+		if (!CurrentInGameMenu)
+			CurrentInGameMenu = Utils.InstantiateAsChild(InGameMenu, Vector3.zero, gameCenterObject);
 	}
 
 	public void CloseInGameMenu()
@@ -745,8 +747,9 @@ public class DropController : MonoBehaviour {
 
 
 	    }
-		catch
+		catch (System.Exception e)
 		{
+			Debug.LogError(e);
 			if (debugMesh)
 			{
 				debugMesh.text = "Someone threw an exception";

@@ -1037,7 +1037,7 @@ public class GameDB : MonoBehaviour
 		
 		SetupDatabase( userProfile );
 
-		if( currentPuzzleDB != null )
+		if( currentPuzzleDB == null )
 		{
 			SetPuzzle("Koi");
 			SetLevelDB( startLevelIndex );

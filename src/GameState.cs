@@ -579,7 +579,7 @@ public class GameState : MonoBehaviour
 		for( int i=0; i<c_MaxMatchCount; i++ )
 		{
 			if( numMatches[i] > 0 )
-				maxMatches = i;						// not maxMatches = max(maxMatches, i+1); -- because we are interested in the number of BALLS in a match, not number of matches!!
+				maxMatches = i + 3;					// slot i holds matches of i+3 balls -- because we are interested in the number of BALLS in a match, not number of matches!!
 		}
 		return maxMatches;
 	}

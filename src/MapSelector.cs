@@ -417,7 +417,7 @@ public class MapSelector : MonoBehaviour {
 				if(cIndex < startingLevel) continue;
 				if((cIndex - 1) >= stones.Length) {
 					Debug.Log("Done processing stones at index: "+(cIndex-1));
-					return;
+					break;
 				}
 				Debug.Log("Process puzzle: "+p+" ID: "+l+" index: "+cIndex+" starting level: "+startingLevel);
 

@@ -130,6 +130,7 @@ public class PowerWheelActivate : SpriteRender
 			
 			lastCharges = LevelState.Instance.PowerWheelCharges;
 			
+			colorRange.Source = Timers.TimeSource.RealTime;
 			colorRange.SetTimerDirection(Timers.TimeDirection.LoopPingPong);
 			colorRange.StartTimer();
 		}

@@ -19,6 +19,7 @@ namespace Game.Tests
 
 			Row(BallRenderer.BallType.Ball2, 4, new Vector3(-4, -3, 0));
 			Assert.True(Match4.Instance.IsAwarded);
+			Assert.Equal(1f, Match4.Instance.progress);
 			ShowAchievement shown = (ShowAchievement)Object.FindObjectOfType(typeof(ShowAchievement));
 			Assert.Equal("Match 4 Awarded", shown.text.Text);
 			Assert.Equal("1 of 13", StringFormatter.Instance.FormatString("%achievementcompleted% of %achievementtotal%"));

@@ -62,6 +62,7 @@ namespace Game.Tests
 			drop.nextDropPos.transform.position = new Vector3(6, -3, 0);
 			drop.gameCenterObject = dropObject;
 			drop.timeUpLosePrefab = Prefab("Time Up");
+			drop.tipBuyPowerPrefab = drop.tipUsePowerPrefab = drop.tipUseHourglassPrefab = drop.tipBuyHourglassPrefab = drop.tipBuyUnlimitedTimePrefab = Prefab("Tip");
 			drop.scoresheetPrefab = Prefab("Scoresheet", typeof(Scoresheet));
 			Scoresheet sheet = drop.scoresheetPrefab.GetComponent<Scoresheet>();
 			sheet.finalButton = Child(drop.scoresheetPrefab, "Finish Puzzle", typeof(MeshCollider), typeof(ButtonFinishPuzzle));

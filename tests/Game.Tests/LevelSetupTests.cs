@@ -49,6 +49,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithNoMarbleToTakeAPuzzlePieceTheLevelStartsAgain()
+		{
+			Play("Koi", 1);
+			Dragons();
+			Frames(120, 0.02f);
+			foreach (BallDescriptor ball in InJar(marbles)) ball.State = BallRenderer.BallState.Frozen;
+			Frames(420, 0.02f);
+			Assert.Equal("simplebowl", Application.loadedLevelName);
+			Assert.False(marbles);
+		}
+
+		[Fact]
 		public void FrozenAndLockedMarblesWeatherAndBackgroundFollowTheLevel()
 		{
 			Play("Peak", 4);

@@ -8,8 +8,8 @@ namespace Game.Tests
 		MapSelector map;
 		GameObject playButton;
 
-		/// <summary>The map scene: 72 stones, 36 on each half, the companions, the freestyle stones, Play and the upsell.</summary>
-		void Map()
+		/// <summary>The map scene: 72 stones (one a level), 36 on each half, the companions, the freestyle stones, Play and the upsell.</summary>
+		void Map(int count = 72)
 		{
 			Application.LoadLevel("map 1");
 			Frames(1);
@@ -17,11 +17,11 @@ namespace Game.Tests
 			map = root.GetComponent<MapSelector>();
 			map.map1 = Child(root, "Map 1");
 			map.map2 = Child(root, "Map 2");
-			map.stones = new SteppingStone[72];
-			map.monkeyPositions = new Vector3[72];
-			map.pigPositions = new Vector3[72];
-			map.sandyPositions = new Vector3[72];
-			for (int i = 0; i < 72; i++)
+			map.stones = new SteppingStone[count];
+			map.monkeyPositions = new Vector3[count];
+			map.pigPositions = new Vector3[count];
+			map.sandyPositions = new Vector3[count];
+			for (int i = 0; i < count; i++)
 			{
 				GameObject stone = Child(i < 36 ? map.map1 : map.map2, "Stone " + i, typeof(MeshCollider), typeof(SteppingStone));
 				stone.transform.localPosition = new Vector3(-5.5f + i % 12, 2 - 2 * (i % 36 / 12), 0);
@@ -91,7 +91,8 @@ namespace Game.Tests
 			Managers();
 			for (int i = 0; i < 3; i++) Complete(i);
 			Assert.Equal(3, GameDB.Instance.NextLevelIndex);
-			Map();
+			// a map with fewer stones than the database has levels
+			Map(70);
 
 			Assert.Equal(3, map.CurrentLevelIndex);
 			Assert.True(map.stones[3].isNext && map.stones[3].isVisited);

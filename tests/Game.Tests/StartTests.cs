@@ -20,6 +20,7 @@ namespace Game.Tests
 			Assert.True(GameDB.Instance);
 			Assert.True(GameState.Instance);
 			Assert.Equal(12, GameDB.Instance.NumPuzzles);
+			Assert.Equal(6, GameDB.Instance.GetNumLevelsInPuzzle);
 		}
 	}
 }

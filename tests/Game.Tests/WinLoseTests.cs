@@ -142,6 +142,8 @@ namespace Game.Tests
 			Assert.True(GameState.IsGamePaused);
 			Frames(50);
 			Key(KeyCode.Escape);
+			// Escape again while the menu slides out opens no second one
+			Key(KeyCode.Escape);
 			Frames(50);
 			Assert.False(drop.CurrentInGameMenu);
 			Assert.False(GameState.IsGamePaused);

@@ -5,9 +5,9 @@ public class GuiManager : MonoBehaviour {
     public static GuiManager s_mgr = null;
     public bool guiEnabled = true;
     /// <summary>
-    /// Bit value, not a layer index; SetupGuiGameObject assigns it directly as obj.layer.
+    /// Layer index (0-31), not a bit value; SetupGuiGameObject assigns it directly as obj.layer.
     /// </summary>
-    public int guiLayer = 256;
+    public int guiLayer = 8;
     public float uiDepth = -0.1f;
     
     public GuiObject lastGuiObject = null;

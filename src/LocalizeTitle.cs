@@ -13,9 +13,11 @@ public class LocalizeTitle : MonoBehaviour
 	public Texture		swedishTitle;
 	public Texture		dutchTitle;
 	
+	WWW www;	// the title being loaded, kept from frame to frame until it is done
+	
 	/// <summary>
-	/// Loads a title image from the branding folder the first time a language needs it. The request
-	/// is checked right away, so the English title is used unless it has already finished.
+	/// Loads a title image from the branding folder the first time a language needs it. Until the
+	/// request is done the field stays empty, so the English title is shown meanwhile.
 	/// </summary>
 	public void LoadTitle(string name, ref Texture tex)
 	{
@@ -26,7 +28,8 @@ public class LocalizeTitle : MonoBehaviour
 		
 		// File name pattern: e.g. Title_FR gives <branding path>/Branding/Title_FR.png.
 		string url = "file://" + GameState.BrandingPath() + "/Branding/" + name + ".png";
-		WWW www = new WWW(url);
+		if(www == null || www.url != url)
+			www = new WWW(url);
 		if( www.error != null) { Debug.Log("Error loading: " + www.error); }
 		if( www.isDone) 
 		{
@@ -40,10 +43,8 @@ public class LocalizeTitle : MonoBehaviour
 		if(www.isDone)
 		{
 			tex =  www.texture;
-		}		
-		else
-		{
-			tex = englishTitle;
+			www.Dispose();
+			www = null;
 		}
 	}
 	

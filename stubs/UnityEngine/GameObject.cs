@@ -22,7 +22,13 @@ namespace UnityEngine
 			Scene.s_Objects.Add(this);
 		}
 
-		public int layer { get; set; }
+		int m_Layer;
+		/// <summary>A layer index, 0 to 31; another value is refused with an error, as Unity does.</summary>
+		public int layer
+		{
+			get { return m_Layer; }
+			set { if (value < 0 || value > 31) Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]"); else m_Layer = value; }
+		}
 		public string tag { get; set; } = "Untagged";
 		public bool CompareTag(string tag) { return this.tag == tag; }
 		public Transform transform { get { return m_Transform; } }

@@ -215,16 +215,20 @@ namespace UnityEngine
 	{
 		string m_Error;
 		Texture2D m_Texture;
+		readonly float m_Start = Time.realtimeSinceStartup;
 		public WWW(string url)
 		{
+			this.url = url;
 			if (!url.StartsWith("file://")) { m_Error = "unsupported URL"; return; }
 			string path = url.Substring("file://".Length);
 			if (!File.Exists(path)) { m_Error = "Couldn't open file " + path; return; }
 			m_Texture = new Texture2D(2, 2, TextureFormat.ARGB32, false);
 		}
-		public bool isDone { get { return true; } }
-		public string error { get { return m_Error; } }
-		public Texture2D texture { get { return m_Texture; } }
+		public string url { get; private set; }
+		/// <summary>A load takes a frame at least: it is done from the next frame on.</summary>
+		public bool isDone { get { return Time.realtimeSinceStartup > m_Start; } }
+		public string error { get { return isDone ? m_Error : null; } }
+		public Texture2D texture { get { return isDone ? m_Texture : null; } }
 		public void Dispose() { }
 	}
 

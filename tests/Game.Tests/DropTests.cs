@@ -25,10 +25,12 @@ namespace Game.Tests
 			// Swap exchanges the marble to drop with the next one
 			BallDescriptor first = drop.dropBall, second = drop.nextBall;
 			GameObject swap = Build("Swap", typeof(MeshCollider), typeof(ButtonSwapMarbles));
-			swap.transform.position = new Vector3(-6, -4.5f, -20);
+			swap.transform.position = new Vector3(-3, 3, -20);
 			swap.active = true;
 			Frames(1);
+			// a click on a button over the play field drops nothing
 			Click(swap);
+			Assert.Equal(0, level.DropCount);
 			Assert.Same(second, drop.dropBall);
 			Assert.Same(first, drop.nextBall);
 

@@ -31,12 +31,24 @@ namespace Game.Tests
 			LocalizeText drop = Label("dropstart");
 			Frames(1);
 			Assert.Equal("Drop a marble to begin", drop.Text);
+			// the title shows English until its French image has loaded
+			System.IO.Directory.CreateDirectory(GameState.BrandingPath() + "/Branding");
+			System.IO.File.WriteAllBytes(GameState.BrandingPath() + "/Branding/Title_FR.png", new byte[0]);
+			GameObject titleObject = Build("Title", typeof(MeshRenderer), typeof(LocalizeTitle));
+			LocalizeTitle title = titleObject.GetComponent<LocalizeTitle>();
+			title.englishTitle = new Texture2D(2, 2, TextureFormat.ARGB32, false);
+			titleObject.active = true;
 			Localize.Instance.CurrentLanguage = Localize.SupportedLanguages.French;
 			try
 			{
 				Frames(1);
 				Assert.Equal("EN: Drop a marble to begin", drop.Text);
 				Assert.Equal("500", coins.Text);
+				Assert.Same(title.englishTitle, titleObject.renderer.material.mainTexture);
+				Frames(1);
+				Assert.NotNull(title.frenchTitle);
+				Assert.Same(title.frenchTitle, titleObject.renderer.material.mainTexture);
+				Assert.NotSame(title.englishTitle, title.frenchTitle);
 			}
 			finally
 			{

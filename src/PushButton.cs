@@ -75,6 +75,8 @@ public class PushButton : GuiObject {
             // Materials are only refreshed on a real change.
             if(Active == value) return;
             Active = value;
+            // A button turned off is no longer pressed or hovered.
+            if (!Active) pressed = hovering = false;
             MaterialChange();
         }
     }
@@ -132,8 +134,8 @@ public class PushButton : GuiObject {
     }
     
     /// <summary>
-    /// Inactive buttons ignore every input event, so hover and press flags can stay as they were
-    /// when the button was deactivated.
+    /// Inactive buttons ignore every input event; turning a button off clears its hover and press
+    /// flags.
     /// </summary>
     public override void OnInputEnter(ref RaycastHit hit) {
         if (!Active) return;
@@ -201,8 +203,8 @@ public class PushButton : GuiObject {
         if (respondToKey == KeyCode.None) {
             return;
         }
-        // The key fires the action on key up, and this happens even while the button is inactive.
-        if (Input.GetKeyUp(respondToKey)) {
+        // The key fires the action on key up, as a click does: only while the button is active.
+        if (Active && Input.GetKeyUp(respondToKey)) {
             DoButtonAction();
         }
     }

@@ -75,10 +75,10 @@ public class StringFormatter
 				if (j < sb.Length && sb[j] == '%')
 				{
 					// Skips pairs of % with nothing between them.
-					if (i+1 != j-i)
+					if (j != i+1)
 					{
-						// This substring runs from after the opening % through the closing %.
-						string subString = sb.ToString(i+1, j-i);
+						// The key includes both % delimiters, as in FormatString.
+						string subString = sb.ToString(i, j-i+1);
 						if (parseList.ResetEnumeration())
 						{
 							while (parseList.NextEnumeration())
@@ -91,8 +91,8 @@ public class StringFormatter
 								{
 									if (n == 0)
 										return shouldReplace;
-									else
-										break;
+									n--;
+									break;
 								}
 							}
 						}
@@ -138,7 +138,7 @@ public class StringFormatter
 							// Replaces every occurrence of the key in the buffer, not just this
 							// one.
 							sb.Replace(subString, shouldReplace);
-							i += shouldReplace.Length;
+							i += shouldReplace.Length - 1;
 							foundKey = true;
 						}
 					}
@@ -154,7 +154,8 @@ public class StringFormatter
 							if (shouldReplace != null)
 							{
 								sb.Replace(subString, shouldReplace);
-								i += shouldReplace.Length;
+								// The loop's ++i then stands on the first character after it.
+								i += shouldReplace.Length - 1;
 								foundKey = true;
 								break;
 							}

@@ -26,7 +26,7 @@ public class VirtualWindow : GuiObject
 		Vector3 position =cameraRedirect.transform.localToWorldMatrix.MultiplyPoint(textureCoord);
 		
 		// Push in closely
-		point.z = camera.transform.position.z;
+		point.z = cameraRedirect.transform.position.z;
 		
 		Debug.Log("VirtualWindow new position: " + point + " Camera view: " + position);
 		

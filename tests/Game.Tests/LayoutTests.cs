@@ -74,6 +74,29 @@ namespace Game.Tests
 			Click(a);
 			Assert.Equal("enter press action leave enter press ", a.GetComponent<Probe>().events);
 			Assert.False(a.GetComponent<Probe>().IsButtonPressed());
+			// nor on its key
+			a.GetComponent<Probe>().RespondToKeyPress = KeyCode.P;
+			Key(KeyCode.P);
+			Assert.Equal("enter press action leave enter press ", a.GetComponent<Probe>().events);
+		}
+
+		[Fact]
+		public void AVirtualWindowPassesTheClickToTheButtonItShows()
+		{
+			Managers();
+			GameObject view = new GameObject("Window Camera");
+			view.transform.position = new Vector3(100, 0, -10);
+			GameObject window = Build("Window", typeof(MeshCollider), typeof(VirtualWindow));
+			window.transform.localScale = new Vector3(4, 4, 1);
+			window.GetComponent<VirtualWindow>().cameraRedirect = view.AddComponent<Camera>();
+			// a button on the virtual windows' layer, which the main camera does not see
+			GameObject inside = Build("Inside", typeof(MeshCollider), typeof(Probe));
+			inside.transform.position = new Vector3(100.5f, 0.5f, 0);
+			inside.layer = 10;
+			window.active = inside.active = true;
+			Frames(1);
+			Click(window);
+			Assert.Equal("enter press action ", inside.GetComponent<Probe>().events);
 		}
 
 		[Fact]

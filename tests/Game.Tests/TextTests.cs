@@ -23,6 +23,7 @@ namespace Game.Tests
 			LocalizeText story = Label("newgame1");
 			Frames(1);
 			Assert.Equal("500", coins.GetComponent<TextMesh>().text);
+			Assert.Equal("500\n", StringFormatter.Instance.FormatString("%coins%%r%"));
 			Assert.Contains("west.", story.Text);
 			Assert.Contains("generation and inspired", story.Text);
 			Assert.Contains(".\n\nIt was a journey", story.Text);

@@ -273,6 +273,11 @@ public class AutoAlign : MonoBehaviour
         this.BuildActiveObjectList();
         UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
         UnityEngine.Vector3 vector = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref zero);
+        // With nothing to lay out there is no pivot offset.
+        if (this.activeObjects.Length == 0)
+        {
+            zero = UnityEngine.Vector3.zero;
+        }
         UnityEngine.Vector3 position = this.alignObject.transform.position;
         if (this.horizontalAnchor == AutoAlign.HAnchor.Center)
         {
@@ -381,11 +386,15 @@ public class AutoAlign : MonoBehaviour
     }
     
     /// <summary>
-    /// Unlike AlignItems this reads gameObjects without a null check and draws the measured size at
+    /// Like AlignItems this draws nothing without gameObjects; it draws the measured size at
     /// alignObject's position, ignoring anchors.
     /// </summary>
     private void OnDrawGizmosSelected()
     {
+        if (this.gameObjects == null)
+        {
+            return;
+        }
         if (this.alignObject == null)
         {
             this.alignObject = base.gameObject;

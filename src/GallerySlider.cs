@@ -19,6 +19,8 @@ public class GallerySlider : MonoBehaviour
 
         if (!animateGallery)
         {
+            // A snap ends any slide still running.
+            animate = false;
             Vector3 v = transform.position;
             // Slots sit at index times offsetSize. Index 3 with 51 puts x at 153.
             v.x = offsetSize * index;

@@ -37,7 +37,7 @@ public class LeaderboardFormat : MonoBehaviour
 				if (time2 != 0) {
 					val.text += "/" + Utils.FormatTime((int)time2, false, false) + "*";	
 				}
-			} else {
+			} else if (val) {
 				val.text = "-- : --"; // No time recorded
 			}
 			break;
@@ -47,7 +47,7 @@ public class LeaderboardFormat : MonoBehaviour
 
 			if (val && lowScore > 0) {
 				val.text = lowScore.ToString();
-			} else {
+			} else if (val) {
 				val.text = "-----"; // No score recorded
 			}
 			break;
@@ -56,7 +56,7 @@ public class LeaderboardFormat : MonoBehaviour
 			
 			if (val && score > 0) {
 				val.text = score.ToString();
-			} else {
+			} else if (val) {
 				val.text = "-----"; // No score recorded
 			}
 			break;

@@ -14,9 +14,8 @@ public class NotifyWindow : MonoBehaviour
 	
 	public void SetNotification(string text1, string text2, string text3, float time)
 	{
-		// Dividing by timeScale counts time as if at normal speed; a timeScale of zero divides by
-		// zero.
-		startTime = Time.timeSinceLevelLoad / Time.timeScale;
+		// Real time, as at normal speed whatever the time scale, also while the game is paused.
+		startTime = Time.realtimeSinceStartup;
 		// Until this is called, seconds stays at 1000 so the window lasts a long time.
 		seconds = time;
 		LocalizeText lt = (LocalizeText)textObj1.GetComponent(typeof(LocalizeText));
@@ -70,7 +69,7 @@ public class NotifyWindow : MonoBehaviour
 	void Update ()
 	{
 		// Close once the time has run out and tell GameState the window is gone.
-		if((Time.timeSinceLevelLoad / Time.timeScale) - startTime > seconds)
+		if(Time.realtimeSinceStartup - startTime > seconds)
 		{
 			GameObject.DestroyObject(this.gameObject);
 			GameState.Instance.CloseNotificationWindow();
@@ -78,6 +77,6 @@ public class NotifyWindow : MonoBehaviour
 		}
 
 		// Negative while the window is open, e.g. -2 when two seconds remain.
-		timeRemaining = (Time.timeSinceLevelLoad / Time.timeScale) - startTime - seconds;
+		timeRemaining = Time.realtimeSinceStartup - startTime - seconds;
 	}
 }

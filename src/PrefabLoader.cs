@@ -64,6 +64,8 @@ public class PrefabLoader : MonoBehaviour
 		
 		if(bIntegerForFirst)
 		{
+			// The object goes at the end of the frame; its Update must not run before then.
+			enabled = false;
 			GameObject.DestroyObject(gameObject);
 		}
 		else

@@ -32,10 +32,9 @@ public class ResolutionSlider : SliderBar {
 
 		for (int i = 0; i < Screen.resolutions.Length; i++)
 		{
-			// Closeness is the product of the width and height differences, so any dimension that
-			// matches exactly scores 0. A 1280x720 screen against 1280x1024 gives 0 times 304,
-			// which is 0.
-			float cur = Mathf.Abs(Screen.width - Screen.resolutions[i].width) * Mathf.Abs(Screen.height - Screen.resolutions[i].height);
+			// Closeness is the sum of the width and height differences, so only the current size
+			// itself scores 0.
+			float cur = Mathf.Abs(Screen.width - Screen.resolutions[i].width) + Mathf.Abs(Screen.height - Screen.resolutions[i].height);
 			if (cur < diff)
 			{
 				diff = cur;

@@ -260,11 +260,11 @@ public class ScreenManager
             ) {
                 return res;
             }
-            // Modes larger than the current screen in both dimensions are skipped.
+            // Modes larger than the desktop in both dimensions are skipped.
             if (
-                (resolutions[bestRes].width > Screen.width)
+                (resolutions[bestRes].width > Screen.currentResolution.width)
                  &&
-                (resolutions[bestRes].height > Screen.height)
+                (resolutions[bestRes].height > Screen.currentResolution.height)
             ) {
                 continue;
             }

@@ -64,7 +64,8 @@ public class ScreenResolution : MonoBehaviour {
 		newResolution.text = Localize.GetString("NewResolution") 
 			+ ": " + GetResText(resList[index]);
 		
-		return index / (float)(resList.Length - 1);
+		// A single resolution sits at 0.
+		return resList.Length > 1 ? index / (float)(resList.Length - 1) : 0f;
 	}
 	
 	public void ApplyScreenResolution()

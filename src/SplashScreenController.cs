@@ -119,6 +119,8 @@ public class SplashScreenController : MonoBehaviour
 		if (IsSplashDone)
 			return true;
 		
+		if (www != null)
+			www.Dispose();
 		www = null;
 		if (currentFilename < filenameList.Length)
 		{

@@ -34,7 +34,6 @@ public class TextParser
 			
 			if (cut >= 0)
 			{
-				numLines++;
 				if (cut+1 < s.Length)
 				{
 					s = s.Substring(cut+1);
@@ -43,6 +42,9 @@ public class TextParser
 				{
 					s = string.Empty;
 				}
+				// A cut at the last character leaves no further line.
+				if (s.Length > 0)
+					numLines++;
 			}
 			// If nothing found, then look forward;
 			else

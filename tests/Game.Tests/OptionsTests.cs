@@ -22,6 +22,9 @@ namespace Game.Tests
 		public void TheChosenResolutionAppliesWhenTheDialogClosesAndAtTheNextStart()
 		{
 			Managers();
+			// a window of no listed size
+			Screen.SetResolution(1280, 768, false);
+			Frames(1);
 			GameObject dialog = Build("Options");
 			GameObject slider = Child(dialog, "Resolution", typeof(MeshCollider), typeof(ResolutionSlider));
 			slider.transform.position = new Vector3(0, 2, 0);
@@ -35,7 +38,7 @@ namespace Game.Tests
 			resolution.windowedState = full.GetComponent<ButtonFullscreen>();
 			dialog.active = true;
 			Frames(1);
-			Assert.Equal("1024x768", resolution.resolutionText.Text);
+			Assert.Equal("1280x800", resolution.resolutionText.Text);
 
 			// a press slid off the checkbox onto the slider changes nothing; a press at the
 			// slider's right end picks the top resolution; a click ticks the checkbox
@@ -50,7 +53,7 @@ namespace Game.Tests
 			Assert.Equal("1920x1080", resolution.resolutionText.Text);
 			Click(full);
 			Assert.True(resolution.windowedState.ClickState);
-			Assert.Equal(1024, Screen.width);
+			Assert.Equal(1280, Screen.width);
 
 			Object.Destroy(dialog);
 			Frames(1);

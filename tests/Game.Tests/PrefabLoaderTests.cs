@@ -25,6 +25,7 @@ namespace Game.Tests
 			Object.Instantiate(loaderObject);
 			Frames(2);
 			Assert.Single(Object.FindObjectsOfType(typeof(PrefabLoader)));
+			Assert.Empty(Object.FindObjectsOfType(typeof(TextMesh)));
 			Assert.True(loader);
 			Assert.Equal("mainmenu", Application.loadedLevelName);
 		}

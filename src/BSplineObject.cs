@@ -94,7 +94,7 @@ public class BSplineObject : MonoBehaviour
 
     /// <summary>
     /// Throws if controlPoints is null. Each call discards the previous spline, so any interp array
-    /// or spline fetched earlier keeps describing the old curve.
+    /// or spline fetched earlier keeps describing the old curve; length is measured anew.
     /// </summary>
     public void Rebuild()
     {
@@ -107,6 +107,7 @@ public class BSplineObject : MonoBehaviour
         {
             spline.NormalizeSpline(normalizeResolution);
         }
+        length = spline.Length;
         rebuild = false;
     }
 
@@ -121,7 +122,10 @@ public class BSplineObject : MonoBehaviour
             return;
         }
 
+        // A rebuild asked for from outside still waits for Update, which also rebuilds the mesh.
+        bool pending = rebuild;
         Rebuild();
+        rebuild = pending;
 
         if (spline == null)
         {
@@ -243,8 +247,8 @@ public class InterpArray
         }
         set
         {
-            // The check runs against the old length before the new value is stored.
-            Utils.Assert((start + length < arraySize), "new length will exceed array boundaries");
+            // The new window must end within the array.
+            Utils.Assert((start + value <= arraySize), "new length will exceed array boundaries");
             length = value;
             UpdateStep();
         }
@@ -304,8 +308,8 @@ public class InterpVector3Array : Timers.Interval
             return index;
         }
 
-        // An index of 0 is returned both for the first segment and for the end position.
-        return 0;
+        // At the end position this is the last element's index.
+        return index;
     }
 
     public Vector3[] Array

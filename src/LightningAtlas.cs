@@ -48,8 +48,8 @@ public class LightningAtlas : SpriteRender
             return;
 
         initRect = true;
-        // Rect is built as (x, y, width, height), so the third and fourth values here are read as
-        // sizes, not far corners.
+        // Each rect below is listed by its corners (x1, y1, x2, y2); the loop after turns the far
+        // corner into the width and height that Rect holds.
         uvRect[(int)ID.LIGHTNINGORB13] = new Rect(0.1923828f, 0.7695313f, 0.3818359f, 0.9589844f);
         uvRect[(int)ID.LIGHTNINGORB11] = new Rect(0.1923828f, 0.5771484f, 0.3818359f, 0.7666016f);
         uvRect[(int)ID.LIGHTNINGORB15] = new Rect(0.1923828f, 0.3847656f, 0.3818359f, 0.5742188f);
@@ -70,6 +70,8 @@ public class LightningAtlas : SpriteRender
         uvRect[(int)ID.LIGHTNINGORB7] = new Rect(0.3847656f, 0f, 0.5742188f, 0.1894531f);
         uvRect[(int)ID.LIGHTNINGORB2] = new Rect(0.1923828f, 0f, 0.3818359f, 0.1894531f);
         uvRect[(int)ID.LIGHTNINGORB1] = new Rect(0f, 0f, 0.1894531f, 0.1894531f);
+        for (int i = 0; i < uvRect.Length; i++)
+            uvRect[i] = new Rect(uvRect[i].x, uvRect[i].y, uvRect[i].width - uvRect[i].x, uvRect[i].height - uvRect[i].y);
     }
 
     public LightningAtlas(float defaultZ)

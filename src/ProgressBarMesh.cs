@@ -58,15 +58,16 @@ public class ProgressBarMesh : SpriteRender {
             float rightPiece = (progress - middlePieceWidth - endPieceWidth) / endPieceWidth;
             if (rightPiece > 0) {
                 if (rightPiece > 1) rightPiece = 1;
-                // The right cap UV stays full width while its geometry grows.
-                Rect r2 = new Rect(1.0f -endPieceUVWidth, 0, endPieceUVWidth, 1.0f);
+                // The right cap UV grows with its geometry, as the left cap's does.
+                Rect r2 = new Rect(1.0f -endPieceUVWidth, 0, endPieceUVWidth * rightPiece, 1.0f);
                 float bw = 1.0f - endPieceWidth;
                 AddSprite(bw, -0.5f, bw + endPieceWidth * rightPiece, 0.5f, 0, ref r2);
             }
         }
         if (style == Style.Slider) {
-            // Slider shifts the UV window with progress instead of stretching geometry.
-            Rect r0 = new Rect(1.0f-progress, 0, 1.0f, 1.0f);
+            // Slider shifts the UV window with progress instead of stretching geometry: the
+            // last progress of the image, as wide as the bar.
+            Rect r0 = new Rect(1.0f-progress, 0, progress, 1.0f);
             AddSprite(0, -0.5f, progress, 0.5f, 0, ref r0);
         }
     }

@@ -51,7 +51,7 @@ public class PuzzlePieceTracer : MonoBehaviour
 		spline = splineObj.GetSpline();
 		
 		// Kick off the animation by kicking off the emitters.
-		currentEmission = 0;
+		currentEmission = 1;
 		// The first pulse goes out at once; Update sends the rest each time emitTimer finishes.
 		// This needs Start to have created the timers first.
 		emitTimer.StartTimer();
@@ -59,6 +59,7 @@ public class PuzzlePieceTracer : MonoBehaviour
 		{
 			pulseList[i].SetupMesh(spline);
 		}
+		pulseTimers[0].StartTimer();
 		pulseList[0].SendTrail();
 	}
 	

@@ -16,6 +16,8 @@ public class RenderTargetCamera : MonoBehaviour {
         }
         set {
             streamRender = value;
+            // As with IsDirty, a disabled camera would not reach OnPreCull to be turned back on.
+            if (camera) camera.enabled = true;
         }
     }
         

@@ -70,7 +70,7 @@ public class RenderTargetManager : MonoBehaviour
 
 	private void OnApplicationFocus(bool focus)
 	{
-		// Textures are released and cleared when focus is lost, so callers must recreate them on
+		// Textures are released, destroyed and cleared when focus is lost, so callers must recreate them on
 		// return.
 		if (focus == false)
 		{
@@ -80,6 +80,7 @@ public class RenderTargetManager : MonoBehaviour
 				if (rtTextures[i] != null)
 				{
 					rtTextures[i].Release();
+					DestroyObject(rtTextures[i]);
 					rtTextures[i] = null;
 				}
 			}

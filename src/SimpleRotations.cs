@@ -52,15 +52,13 @@ public class SimpleRotations : MonoBehaviour {
         CurrentRotation += Rotation * timestep;
         if (!local)
         {
-            // Multiplying on the left applies the spin about a world-space axis. The XAxis option
-            // uses forward and ZAxis uses left, so each turns about a different axis than its
-            // name.
+            // Multiplying on the left applies the spin about a world-space axis.
             if (RotationAxis == rotationaxis.YAxis)
                 transform.rotation = Quaternion.AngleAxis(CurrentRotation, Vector3.up) * startRotation;
             else if (RotationAxis == rotationaxis.XAxis)
-                transform.rotation = Quaternion.AngleAxis(CurrentRotation, Vector3.forward) * startRotation;
-            else if (RotationAxis == rotationaxis.ZAxis)
                 transform.rotation = Quaternion.AngleAxis(CurrentRotation, Vector3.left) * startRotation;
+            else if (RotationAxis == rotationaxis.ZAxis)
+                transform.rotation = Quaternion.AngleAxis(CurrentRotation, Vector3.forward) * startRotation;
             else if (RotationAxis == rotationaxis.Random)
                 transform.rotation = Quaternion.AngleAxis(CurrentRotation, randomVector) * startRotation;
         }
@@ -71,9 +69,9 @@ public class SimpleRotations : MonoBehaviour {
             if (RotationAxis == rotationaxis.YAxis)
                 transform.localRotation = Quaternion.AngleAxis(CurrentRotation, Vector3.up) * startRotation;
             else if (RotationAxis == rotationaxis.XAxis)
-                transform.localRotation = Quaternion.AngleAxis(CurrentRotation, Vector3.forward) * startRotation;
-            else if (RotationAxis == rotationaxis.ZAxis)
                 transform.localRotation = Quaternion.AngleAxis(CurrentRotation, Vector3.left) * startRotation;
+            else if (RotationAxis == rotationaxis.ZAxis)
+                transform.localRotation = Quaternion.AngleAxis(CurrentRotation, Vector3.forward) * startRotation;
             else if (RotationAxis == rotationaxis.Random)
                 transform.localRotation = Quaternion.AngleAxis(CurrentRotation, randomVector) * startRotation;
         }

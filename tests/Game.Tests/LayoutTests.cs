@@ -81,6 +81,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASpinTurnsAboutTheAxisItNames()
+		{
+			GameObject spinner = Build("Spinner", typeof(SimpleRotations));
+			spinner.GetComponent<SimpleRotations>().RotationAxis = SimpleRotations.rotationaxis.XAxis;
+			spinner.active = true;
+			Frames(10);
+			Vector3 axis = spinner.transform.rotation * Vector3.right;
+			Assert.Equal(1f, Mathf.Abs(axis.x), 3);
+			Assert.NotEqual(Vector3.up, spinner.transform.rotation * Vector3.up);
+		}
+
+		[Fact]
+		public void ASliderBarShowsAsMuchOfItsImageAsItsProgress()
+		{
+			GameObject bar = Build("Bar", typeof(ProgressBarMesh));
+			bar.GetComponent<ProgressBarMesh>().style = ProgressBarMesh.Style.Slider;
+			bar.active = true;
+			bar.GetComponent<ProgressBarMesh>().Progress = 0.25f;
+			Frames(1);
+			Vector2[] uv = bar.GetComponent<MeshFilter>().mesh.uv;
+			Assert.Equal(0.75f, uv[0].x, 4);
+			Assert.Equal(1f, uv[1].x, 4);
+		}
+
+		[Fact]
 		public void AVirtualWindowPassesTheClickToTheButtonItShows()
 		{
 			Managers();

@@ -103,7 +103,12 @@ namespace Game.Tests
 			Click(lightning);
 			Tap(blues[0]);
 			Assert.Equal(0, GameState.PowerupLightning);
-			Frames(150);
+			// the orb is drawn from its square cell of the atlas
+			Frames(10);
+			Vector2[] uv = ((LightningEffect)Object.FindObjectOfType(typeof(LightningEffect))).GetComponent<MeshFilter>().mesh.uv;
+			Assert.Equal(0.1894531f, uv[1].x - uv[0].x, 4);
+			Assert.Equal(0.1894531f, uv[2].y - uv[1].y, 4);
+			Frames(140);
 			Assert.All(blues, b => Assert.NotEqual(BallRenderer.BallState.Active, b.State));
 			Assert.Equal(BallRenderer.BallState.Active, other.State);
 			Assert.Equal(0, marbles.GetNumBallsOfType(BallRenderer.BallType.Ball3));

@@ -55,8 +55,11 @@ namespace Game.Tests
 			Frames(10, 1f);
 			Touch(puzzle[2], puzzle[1]);
 			Assert.Equal(3, Object.FindObjectsOfType(typeof(PuzzlePieceTracer)).Length);
+			// each tracer sends its second pulse one emit interval after its first, along its measured path
+			Frames(55);
+			Assert.All(Object.FindObjectsOfType(typeof(PuzzlePieceTracer)), o => Assert.True(((PuzzlePieceTracer)o).pulseList[1].running && ((PuzzlePieceTracer)o).splineObj.length > 0));
 			// the matched marbles fade out, then the game sees none left
-			Frames(60);
+			Frames(5);
 
 			// won: the level is marked, its companion joins, the next level is open, and it is saved
 			Assert.True(GameDB.Instance.LevelCompleted);

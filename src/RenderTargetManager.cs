@@ -70,8 +70,8 @@ public class RenderTargetManager : MonoBehaviour
 
 	private void OnApplicationFocus(bool focus)
 	{
-		// Textures are released, destroyed and cleared when focus is lost, so callers must recreate them on
-		// return.
+		// Textures are released, destroyed and cleared when focus is lost, so callers must
+		// recreate them on return.
 		if (focus == false)
 		{
 			// Lose focus

@@ -127,8 +127,8 @@ public class ButtonBomb : PushButton {
 	}
 	
 	/// <summary>
-	/// Applied to every active ball: any ball within 8 units is pushed out at speed 15 and unlocked
-	/// by one level.
+	/// Applied to every active ball: any ball within 8 units is pushed out at speed 15 and, but for
+	/// the tapped one (marked searched), unlocked by one level.
 	/// </summary>
 	private void DoExplosion(BallDescriptor ball) {
 		Vector3 ballpos = ball.gameObject.transform.position;
@@ -140,7 +140,7 @@ public class ButtonBomb : PushButton {
 			diff.Normalize();
 			ball.gameObject.rigidbody.velocity = diff * 15f;
 			
-			if (ball.IsLocked) {
+			if (ball.IsLocked && !ball.Searched) {
 				EffectRenderer.Instance.BeginExplosion(ball.transform.position, 20, EffectRenderer.ParticleType.GoldStar);
 				
 				if(ball.State == BallRenderer.BallState.Locked){
@@ -173,6 +173,8 @@ public class ButtonBomb : PushButton {
 		Utils.InstantiateAsChild(largeFlame, explosionPoint, BallRenderer.Instance.gameObject);
 		
 		BallRenderer.Instance.EnumActiveBalls( new BallHeap.EnumBalls( FindFrozen ) );
+		// The tapped ball loses its one lock level in MeltThisBall, not in the explosion too.
+		ball.Searched = true;
 		BallRenderer.Instance.EnumActiveBalls( new BallHeap.EnumBalls( DoExplosion ) );
 		
 		MeltThisBall(ball);

@@ -38,7 +38,7 @@ public class BallColliders : MonoBehaviour
         
     }
 
-    private void OnCollisionEnter(Collision obj)
+    private void OnCollisionEnter(Collision collision)
     {
         if (!startCalled)
             Start();
@@ -48,7 +48,7 @@ public class BallColliders : MonoBehaviour
             rigidbody.velocity = Vector3.zero;
         }
 
-        BallColliders ball = obj.gameObject.GetComponent(typeof(BallColliders)) as BallColliders;
+        BallColliders ball = collision.gameObject.GetComponent(typeof(BallColliders)) as BallColliders;
 
         if (ball == null)
             return;
@@ -63,7 +63,7 @@ public class BallColliders : MonoBehaviour
                 if (totalObj < i + 1)
                     totalObj = i + 1;
 
-                objList[i].obj = obj.gameObject;
+                objList[i].obj = collision.gameObject;
                 objList[i].ballID = ball.ballID;
                 break;
             }
@@ -135,11 +135,11 @@ public class BallColliders : MonoBehaviour
     /// Frees the slot; if it was the highest one, totalObj shrinks to one past the highest slot
     /// still in use.
     /// </summary>
-    private void OnCollisionExit(Collision obj)
+    private void OnCollisionExit(Collision collision)
     {
         for (int i = 0; i < totalObj; ++i)
         {
-            if (objList[i].obj == obj.gameObject)
+            if (objList[i].obj == collision.gameObject)
             {
                 objList[i].obj = null;
                 if (i + 1 == totalObj)

@@ -306,10 +306,10 @@ public class BallDescriptor : MonoBehaviour
 
         lastVelocityDir = norm;
 
-        Vector3 newPos = (Vector3)pos;
-        Vector3 lastPos = (Vector3)lastPosition;
+        Vector3 newPos = pos;
+        Vector3 lastPos = lastPosition;
 
-        Vector3 diff =(Vector3)(newPos - lastPos);
+        Vector3 diff = newPos - lastPos;
         float diffMag = diff.magnitude;
 
         // Moves under 0.015 do not advance the stored position, so small moves add up until they

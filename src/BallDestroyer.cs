@@ -59,8 +59,4 @@ public class BallDestroyer : MonoBehaviour
         }
 
     }
-
-    public BallDestroyer()
-        : base()
-    { }
 }

@@ -77,16 +77,16 @@ public class BallEmitter : MonoBehaviour
 	{
 		get 
 		{
-			Vector3 tst = transform.position;
+			Vector3 pos = transform.position;
 			if(position.TimerState == Timers.State.Down || position.TimerState == Timers.State.Up)
 			{
-				tst.y = Mathf.Lerp(upY, downY, position.T);
+				pos.y = Mathf.Lerp(upY, downY, position.T);
 				dragonPos.y = Mathf.Lerp(dragonStartY, dragonStopY, position.T);
 			} else 
 			{
-				tst.y = 30;
+				pos.y = 30;
 			}
-			return tst;
+			return pos;
 		}
 	
 	}
@@ -243,15 +243,14 @@ public class BallEmitter : MonoBehaviour
 	void PickPuzzlePieces(object obj)
 	{   
 		int numPuzzlePieces = 3;
-		// This is compared with the plain distance, not its square, so pieces must be at least 4.5
-		// units apart.
-		float minimumDistanceSquared = 4.5f;
+		// Pieces must be at least 4.5 units apart.
+		float minimumDistance = 4.5f;
 		int foundPp = 0;
 		int numTests = 0;
 		while(foundPp < numPuzzlePieces && numTests < 200 && dropCount > 0)
 		{
 			// Every pick counts, so the loop ends after 200 draws even if no ball qualifies.
-			int ndx = (int)Random.Range(0, dropCount);
+			int ndx = Random.Range(0, dropCount);
 			numTests++;
 			
 			// Only targets active balls.
@@ -274,7 +273,7 @@ public class BallEmitter : MonoBehaviour
 				Vector3 diff = marbleList[ndx].transform.position - marbleList[i].transform.position;
 				
 				minDist = Mathf.Min(diff.magnitude, minDist);
-				if(diff.magnitude < minimumDistanceSquared)
+				if(diff.magnitude < minimumDistance)
 				{
 					notFarEnough = true;
 					break;
@@ -353,7 +352,7 @@ public class BallEmitter : MonoBehaviour
 		for(int i = 0; i < Amount; i++)
 		{
 			// Ordinary types are the first NumBallTypes values of the enum.
-			ballList[i] = ((BallRenderer.BallType) Random.Range(0, (int) GameState.Instance.GetNumBallTypes()));
+			ballList[i] = ((BallRenderer.BallType) Random.Range(0, GameState.Instance.GetNumBallTypes()));
 		}
 		
 		// Each single-piece special goes to the side whose parity matches the start level; a count

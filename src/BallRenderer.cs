@@ -116,7 +116,7 @@ public class BallRenderer : MarbleAtlas
 		}
 	}
 
-	#region Mabye
+	#region Marble Mapper
 	/// <summary>
 	/// The tables are sized before Setup. One tracker is created for every type before None.
 	/// </summary>
@@ -450,12 +450,12 @@ public class BallRenderer : MarbleAtlas
 			// below 100.
 			bool[] found = new bool[100];
 			for (int i = 0; i < 15; ++i) {
-				int num = (int)ballMapper[i];
-				if (found[num]) {
+				int id = (int)ballMapper[i];
+				if (found[id]) {
 					Debug.LogError("Ball mapper contains duplicate " + ballMapper[i] + " on level " + level);
 				}
 
-				found[num] = true;
+				found[id] = true;
 			}
 		}
 	}
@@ -502,7 +502,7 @@ public class BallRenderer : MarbleAtlas
 	/// </summary>
 	private void HideBall(BallDescriptor ball)
 	{
-        ball.gameObject.layer = 9;
+        ball.gameObject.layer = DropController.c_NextBallLayer;
 		ball.gameObject.rigidbody.useGravity = false;
 		ball.gameObject.rigidbody.velocity = Vector3.zero;
 		ball.gameObject.transform.position = new Vector3(ball.BallIndex * 5.0f, 75.0f, 100.0f); //move balls farther apart so they don't bounce into each other when hidden
@@ -522,12 +522,12 @@ public class BallRenderer : MarbleAtlas
 		ball.gameObject.rigidbody.useGravity = true;
 		ball.gameObject.transform.position = vPos;
 		ball.gameObject.active = true;
-        ball.gameObject.layer = 0;
+        ball.gameObject.layer = c_DefaultLayer;
 	}
 	
 	public bool IsBallTypeValid(BallType ballType)
 	{
-		return (ballType >= 0) && ((int)ballType < (0 + GameState.Instance.GetNumBallTypes()));
+		return (ballType >= 0) && ((int)ballType < GameState.Instance.GetNumBallTypes());
 	}	
 	
 	public BallType GetBallType( int index )
@@ -631,7 +631,7 @@ public class BallRenderer : MarbleAtlas
 
 		ball.State = BallState.Particle;
 		ball.Direction = dir;
-        ball.gameObject.layer = 9;
+        ball.gameObject.layer = DropController.c_NextBallLayer;
 
 		HideBall(ball);	
 	}
@@ -644,7 +644,7 @@ public class BallRenderer : MarbleAtlas
 
 		EffectRenderer.Instance.StopTrackingMarble( ball);                   
 
-        ball.gameObject.layer = 9;
+        ball.gameObject.layer = DropController.c_NextBallLayer;
 		
 		ball.State = BallState.Free;
 		ball.Rotation = 0.0f;
@@ -882,7 +882,7 @@ public class BallRenderer : MarbleAtlas
 		// The ching appears at the mean of the freed balls' positions, pulled forward to z of -15,
 		// and each ching raises the score multiplier by one.
 		if ( effectChingType != EffectRenderer.ChingEffect.None) {
-			effectChingLocation /= (float)Mathf.Max(numFreed, 1);
+			effectChingLocation /= Mathf.Max(numFreed, 1);
 			effectChingLocation.z = -15f;
 			effectChingBonus = 10 * tracker.NumCollisions;
 			EffectRenderer.Instance.CreateScoreChing( effectChingType, effectChingLocation, effectChingBonus);			
@@ -899,7 +899,7 @@ public class BallRenderer : MarbleAtlas
 	//functions that add sprites to the ball renderer
 	public void AddBall(BallDescriptor ball, Vector3 pos, float rotation, float alpha)
 	{
-        if (ball.gameObject.layer == 9)
+        if (ball.gameObject.layer == DropController.c_NextBallLayer)
         {
             forwardMarbleLayerRenderer.DrawSpriteRotated(ball.AtlasID, pos, ball.MeshScale, rotation);
         }
@@ -937,7 +937,7 @@ public class BallRenderer : MarbleAtlas
 		}
 		
 		    Vector3 pos = ball.Position;
-        if (ball.gameObject.layer == 9)
+        if (ball.gameObject.layer == DropController.c_NextBallLayer)
         {
             forwardMarbleLayerRenderer.DrawSpriteRotated(ball.AtlasID, pos, size, ball.Rotation);
         }
@@ -964,7 +964,7 @@ public class BallRenderer : MarbleAtlas
 			
 		default:
 			if (ball.BallType != BallRenderer.BallType.Pebble) {
-                if (ball.gameObject.layer == 9)
+                if (ball.gameObject.layer == DropController.c_NextBallLayer)
 				{
 					forwardMarbleLayerRenderer.DrawSpriteRotated(marbleHighlightImage, pos, size, Mathf.PI);
 				}
@@ -1026,7 +1026,7 @@ public class BallRenderer : MarbleAtlas
 		// least 4 choices. Example: a highestIndex of 9 gives a range of 7, while 4 gives 3, which
 		// is under 4, so the full 4 is used. Random.Range excludes its upper end, so the last
 		// sorted position is never chosen here.
-		int range = (int)((float)highestIndex * 0.8f);
+		int range = (int)(highestIndex * 0.8f);
 		if (range < 4)
 			range = highestIndex;
 		
@@ -1175,13 +1175,13 @@ public class BallRenderer : MarbleAtlas
 	/// </summary>
 	private void Update()
 	{
-		int smallestScreenDim = Mathf.Max(Screen.width, Screen.height);
+		int largestScreenDim = Mathf.Max(Screen.width, Screen.height);
 		
 		// The highlight sprite is picked from the larger screen dimension: 1200 and up gets the
 		// 128 image, under 1024 gets the 64 image, and anything in between gets the 96 image.
-		if (smallestScreenDim >= 1200)
+		if (largestScreenDim >= 1200)
 			marbleHighlightImage = MarbleAtlas.ID.MARBLEHIGHLIGHT128;
-		else if (smallestScreenDim < 1024)
+		else if (largestScreenDim < 1024)
 			marbleHighlightImage = MarbleAtlas.ID.MARBLEHIGHLIGHT64;
 		else
 			marbleHighlightImage = MarbleAtlas.ID.MARBLEHIGHLIGHT96;
@@ -1233,8 +1233,7 @@ public class BallRenderer : MarbleAtlas
 		ClearSprites();
         forwardMarbleLayerRenderer.ClearSprites();
 		
-		bool isFreestyle = false;
-		isFreestyle = (GameState.Instance.GetPlayMode() == GameState.GamePlayMode.Freestyle) || (GameState.Instance.GetPlayMode() == GameState.GamePlayMode.Timed);
+		bool isFreestyle = (GameState.Instance.GetPlayMode() == GameState.GamePlayMode.Freestyle) || (GameState.Instance.GetPlayMode() == GameState.GamePlayMode.Timed);
 		
 		// In Freestyle and Timed modes, when fewer than 20 balls are counted, every emitter drops
 		// half its balls. Drops are spaced at least one second apart.

@@ -283,7 +283,7 @@ public class DropController : MonoBehaviour {
 				GameAudio.PlaySoundEffect(GameAudio.SoundEffect.NextMarbleSlide, .5f, AudioManager.AudioPriority.Normal);
 			}
 			if(nextBall) {
-				nextBall.gameObject.layer = 9;										// Our "nextBall" layer, since its been removed from the physics center of the universe
+				nextBall.gameObject.layer = c_NextBallLayer;										// Our "nextBall" layer, since its been removed from the physics center of the universe
 			}
 		}
 		// The next marble moves to the drop slot only when that slot is empty. Its scale goes to 0
@@ -355,7 +355,7 @@ public class DropController : MonoBehaviour {
 	
 	void InvalidateAllActiveBalls(BallDescriptor ball)
 	{
-		ball.gameObject.layer = 9;								// Our "nextBall" layer, since its been removed from the physics center of the universe
+		ball.gameObject.layer = c_NextBallLayer;								// Our "nextBall" layer, since its been removed from the physics center of the universe
 		
 	}
 

@@ -128,7 +128,7 @@ public class ButtonLightning : PushButton {
 		Vector3 center = ball.transform.position;
 		
 		int localBlastedBalls = blastedBalls;
-		int ieration = 0;
+		int iteration = 0;
 		float range = startSearchRange;
 		
 		do{
@@ -140,9 +140,9 @@ public class ButtonLightning : PushButton {
 				}
 			}
 			range += 1.0f;
-			++ieration;
+			++iteration;
 			
-		}while(blastedBalls == localBlastedBalls && blastedBalls < totalballs && ieration < 100);
+		}while(blastedBalls == localBlastedBalls && blastedBalls < totalballs && iteration < 100);
 	}	
 	
 	

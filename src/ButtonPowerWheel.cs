@@ -20,7 +20,6 @@ public class ButtonPowerWheel : PushButton {
         // to 0..total. For example, 30 balls and 6 charges give max(3, 6) + 2 = 8.
         int totalBalls = BallRenderer.Instance.GetNumActiveBalls();
         int numballstoget = 3;            
-		numballstoget = Mathf.Max(3, numballstoget);
         numballstoget = (int)Mathf.Max(numballstoget, totalBalls * 0.2f);
         numballstoget += LevelState.Instance.PowerWheelCharges - 4;
         numballstoget = Mathf.Clamp(numballstoget, 0, totalBalls);

@@ -550,9 +550,6 @@ public class DropController : MonoBehaviour {
 				}
 			}
 			
-			Vector3 gameObjPos = gameObject.transform.position;
-			bool bHit = bGoodHit;
-	
 			if (bGoodHit)
 			{
 				vPos.x = hitX;
@@ -625,8 +622,8 @@ public class DropController : MonoBehaviour {
                                 lowTimeCounter.Value++;
 							}
 							showTip.StartTimer();
-							// Only one low-time tip is shown while time stays low. Line 605 allows
-							// another tip once time is no longer low.
+							// Only one low-time tip is shown while time stays low; another is
+							// allowed once time is no longer low.
 							canShowTimeWarning = false;
 							dismissTimeWarning = false;
 						}
@@ -665,7 +662,7 @@ public class DropController : MonoBehaviour {
 					drop.z = 0; // Should always be this in 2d land
 					dropBall.transform.position = drop;
 
-					if(bHit && !MultiTouchEffect.Instance.IsEffectActive) {
+					if(bGoodHit && !MultiTouchEffect.Instance.IsEffectActive) {
                         bool bDrop = false;
                         // A drop is triggered by a press-to-release change or by the release
                         // event, and never while a menu or theme dialog is open.

@@ -82,10 +82,6 @@ public class GameDB : MonoBehaviour
 	{
 		get
 		{
-			if(s_DB == null)
-			{
-			}
-
 			return s_DB;
 		}
 	}
@@ -273,7 +269,7 @@ public class GameDB : MonoBehaviour
 	{
 		// Every save writes both the local PlayerPrefs copy and the cloud copy. They are
 		// serialized by separate ToString calls.
-		PlayerPrefs.SetString( userProfile, masterDB.ToString(MasterBlaster.Database.SaveFlags.Default) );
+		PlayerPrefs.SetString( userProfile, masterDB.ToString(Database.SaveFlags.Default) );
 		GameSaver.Instance.SaveData(masterDB.ToString(), GameSaver.State.Quiet);
 	}
 

@@ -284,9 +284,7 @@ public class GameState : MonoBehaviour
 	
 	public void NotificationDialog( string titleID, string description, GameObject parent )
 	{
-		GameObject notify;
-		
-		notify = Utils.InstantiateAsChild( notificationPrefab, Vector3.zero, parent );
+		GameObject notify = Utils.InstantiateAsChild( notificationPrefab, Vector3.zero, parent );
 		
 		NotificationDialogController controller = notify.GetComponent<NotificationDialogController>();
 		controller.SetNotification( titleID, description );
@@ -625,16 +623,16 @@ public class GameState : MonoBehaviour
 	
 	//----------------------------------------------------------------------------
 	
-	public void OpenNotificationWindow( string text1, string text2, string text3, float time )
+	public void OpenNotificationWindow( string line1, string line2, string line3, float time )
 	{
 		if( NotificationWindow )
 		{
-			// text3 must not be null. A non-empty third line picks the three-line prefab.
-			GameObject prefab = (text3.Length > 0) ? Notification3LineWindow : NotificationWindow;
+			// line3 must not be null. A non-empty third line picks the three-line prefab.
+			GameObject prefab = (line3.Length > 0) ? Notification3LineWindow : NotificationWindow;
 			currentNotifyWindow = Instantiate( prefab ) as GameObject;
 			NotifyWindow controller = currentNotifyWindow.GetComponent(typeof(NotifyWindow)) as NotifyWindow;
 			if( controller )
-				controller.SetNotification( text1, text2, text3, time );
+				controller.SetNotification( line1, line2, line3, time );
 		}
 	}
 	
@@ -806,12 +804,12 @@ public class GameState : MonoBehaviour
 	
 	public float GetCurrentGameTime()
 	{
-		float sumation = 0;
+		float penalty = 0;
 		
 		if( playMode == GamePlayMode.Elimination || playMode == GamePlayMode.Race )
-			sumation = (GetNumDumps() * 10);
+			penalty = (GetNumDumps() * 10);
 		
-		return currentTime + sumation;
+		return currentTime + penalty;
 	}
 	
 	//----------------------------------------------------------------------------
@@ -1164,7 +1162,7 @@ public class GameState : MonoBehaviour
 		
 		// Slots rotate round-robin through c_MaxPosAudio sources, so repeated plays overlap
 		// instead of cutting each other off.
-		if( (bool)(posAudio[nextPosAudio]) )
+		if( posAudio[nextPosAudio] )
 		{
 			posAudio[nextPosAudio].volume = GetFXVolume();
 			posAudio[nextPosAudio].Play();
@@ -1190,7 +1188,7 @@ public class GameState : MonoBehaviour
 			return;
 		}
 		Utils.Log("Play Pos 4" );
-		if( (bool)(posAudio4[nextPosAudio4]) )
+		if( posAudio4[nextPosAudio4] )
 		{
 			posAudio4[nextPosAudio4].volume = GetFXVolume();
 			posAudio4[nextPosAudio4].Play();
@@ -1215,7 +1213,7 @@ public class GameState : MonoBehaviour
 			Utils.LogError( "No positive Audio Sources available" );
 			return;
 		}
-		if( (bool)(posAudio5[nextPosAudio5]) )
+		if( posAudio5[nextPosAudio5] )
 		{
 			posAudio5[nextPosAudio5].volume = GetFXVolume();
 			posAudio5[nextPosAudio5].Play();
@@ -1241,7 +1239,7 @@ public class GameState : MonoBehaviour
 		}
 		
 		// A missing negative source is skipped without logging, unlike the positive pools.
-		if( (bool)(negAudio[nextNegAudio]) )
+		if( negAudio[nextNegAudio] )
 		{
 			negAudio[nextNegAudio].volume = GetFXVolume();
 			negAudio[nextNegAudio].Play();
@@ -1540,10 +1538,10 @@ public class GameState : MonoBehaviour
 		
 		// A missing FirstPlay key counts as a first play. ClearFirstTimePlayingBit writes 0 to end
 		// that.
-		firstGamePlay = ( PlayerPrefs.GetInt( c_FirstPlay, 1 ) == 1 ) ? true : false;
+		firstGamePlay = ( PlayerPrefs.GetInt( c_FirstPlay, 1 ) == 1 );
 	}
 			
-	void OnApplicationPause(bool focus)
+	void OnApplicationPause(bool paused)
 	{
 	}
 	

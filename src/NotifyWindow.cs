@@ -12,7 +12,7 @@ public class NotifyWindow : MonoBehaviour
 	private float		seconds = 1000.0f;
 	
 	
-	public void SetNotification(string text1, string text2, string text3, float time)
+	public void SetNotification(string line1, string line2, string line3, float time)
 	{
 		// Real time, as at normal speed whatever the time scale, also while the game is paused.
 		startTime = Time.realtimeSinceStartup;
@@ -22,28 +22,28 @@ public class NotifyWindow : MonoBehaviour
 		
 		if(lt)
 		{
-			lt.SetTextID(text1, "Notify");	
+			lt.SetTextID(line1, "Notify");	
 		}
 		else
 		{
-			TextMesh no = (TextMesh)textObj1.GetComponent(typeof(TextMesh));
-			if(no)
+			TextMesh textMesh = (TextMesh)textObj1.GetComponent(typeof(TextMesh));
+			if(textMesh)
 			{
-				no.text = text1;
+				textMesh.text = line1;
 			}
 		}
 		
 		lt = (LocalizeText)textObj2.GetComponent(typeof(LocalizeText));
 		if(lt)
 		{
-			lt.SetTextID(text2, "Notify");	
+			lt.SetTextID(line2, "Notify");	
 		}
 		else
 		{
-			TextMesh no = (TextMesh)textObj2.GetComponent(typeof(TextMesh));
-			if(no)
+			TextMesh textMesh = (TextMesh)textObj2.GetComponent(typeof(TextMesh));
+			if(textMesh)
 			{
-				no.text = text2;
+				textMesh.text = line2;
 			}
 		}
 
@@ -54,14 +54,14 @@ public class NotifyWindow : MonoBehaviour
 		lt = (LocalizeText)textObj3.GetComponent(typeof(LocalizeText));
 		if(lt)
 		{
-			lt.SetTextID(text3, "Notify");	
+			lt.SetTextID(line3, "Notify");	
 		}
 		else
 		{
-			TextMesh no = (TextMesh)textObj3.GetComponent(typeof(TextMesh));
-			if(no)
+			TextMesh textMesh = (TextMesh)textObj3.GetComponent(typeof(TextMesh));
+			if(textMesh)
 			{
-				no.text = text3;
+				textMesh.text = line3;
 			}
 		}
 	}

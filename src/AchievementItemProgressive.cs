@@ -47,7 +47,7 @@ public class AchievementItemProgressive : AchievementItem
         {
             // No clamp here, so a count above max gives more than 1, and a max of zero divides by
             // zero.
-            get { return ((float)matches.Value / (float)maxCount); }
+            get { return ((float)matches.Value / maxCount); }
         }
     
     // Has this achievement been awarded
@@ -70,7 +70,7 @@ public class AchievementItemProgressive : AchievementItem
                 bool wasAwarded = (matches.Value != value && value >= maxCount);
                 
                 // Update the achievement manager with the new count's progress
-                AchievementManager.Instance.UpdateProgress(Name, (float)value / (float)maxCount);
+                AchievementManager.Instance.UpdateProgress(Name, (float)value / maxCount);
                 if (wasAwarded)
                     AchievementManager.Instance.AwardAchievement(Name);
                 

@@ -221,7 +221,7 @@ public class LevelState : MonoBehaviour
 		get
 		{
 			// Four of 4 charges gives 1.0; 6 charges is still clamped to 1.0.
-			return Mathf.Clamp01((float)powerWheelCharges / (float)maxPowerWheelCharges);			
+			return Mathf.Clamp01((float)powerWheelCharges / maxPowerWheelCharges);			
 		}
 	}
 	
@@ -307,7 +307,7 @@ public class LevelState : MonoBehaviour
 			return 0;
 		
 		// Truncates: 2 matches out of 3 drops gives 66.
-		return (int)(100.0f * ((float)matchCount / (float)dropCount));
+		return (int)(100.0f * ((float)matchCount / dropCount));
 	}
 	
 	// how many points from the power wheel?
@@ -383,8 +383,7 @@ public class LevelState : MonoBehaviour
 			// Uses the GameDB duration, not levelDuration, so hourglass changes to levelDuration
 			// do not change the bonus; 10 points per whole second, never negative.
 			int bonus = (int)Mathf.Max(GameDB.Instance.LevelDuration - gameTime, 0);
-			int secondsToPoints = bonus * 10;
-			return secondsToPoints;
+			return bonus * 10;
 		}		
 	}
 

@@ -28,8 +28,8 @@ public class MarbleSwitcher : MonoBehaviour
 		Object[] switchers = Object.FindObjectsOfType(typeof(MarbleThemePicker));
 		foreach(Object obj in switchers)
 		{
-			MarbleThemePicker mt = obj as MarbleThemePicker;
-			mt.theme = newTheme;
+			MarbleThemePicker picker = obj as MarbleThemePicker;
+			picker.theme = newTheme;
 		}
 		
 		currentTheme = newTheme;

@@ -8,22 +8,22 @@ public class ObjectRequiresStore : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		bool flag = false;
-		if (this.usesCaps != null)
+		bool supported = false;
+		if (usesCaps != null)
 		{
-			for (int i = 0; i < this.usesCaps.Length; i++)
+			for (int i = 0; i < usesCaps.Length; i++)
 			{
-				if (Store.Instance.CanSupportFeature(this.usesCaps[i]))
+				if (Store.Instance.CanSupportFeature(usesCaps[i]))
 				{
-					flag = true;
+					supported = true;
 					break;
 				}
 			}
 		}
-		// A null or empty usesCaps array leaves flag false, so the object is always removed.
-		if (!flag)
+		// A null or empty usesCaps array leaves supported false, so the object is always removed.
+		if (!supported)
 		{
-			UnityEngine.Object.DestroyObject(base.gameObject);
+			DestroyObject(gameObject);
 		}
 	}
 

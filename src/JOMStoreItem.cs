@@ -37,9 +37,9 @@ public class JOMStoreItem : StoreItem
     {
         get
         {
-            if (ProductID == c_UnlockGame)
+            if (ProductID == JOMStoreItem.c_UnlockGame)
                 return GameState.IsPremium.Value;
-            else if (ProductID == c_UnlimitedTime)
+            else if (ProductID == JOMStoreItem.c_UnlimitedTime)
                 return GameState.IsUnlimitedTime.Value;
             else
                 return base.IsActive;
@@ -60,15 +60,15 @@ public class JOMStoreItem : StoreItem
 
         get
         {
-            if (ProductID == c_UnlockGame && GameState.IsPremium.Value == true)
+            if (ProductID == JOMStoreItem.c_UnlockGame && GameState.IsPremium.Value == true)
                 return false;
-            else if (ProductID == c_UnlimitedTime && GameState.IsUnlimitedTime.Value == true)
+            else if (ProductID == JOMStoreItem.c_UnlimitedTime && GameState.IsUnlimitedTime.Value == true)
                 return false;
-            else if (ProductID == c_HourglassProductID && GameState.IsUnlimitedTime.Value == true)
+            else if (ProductID == JOMStoreItem.c_HourglassProductID && GameState.IsUnlimitedTime.Value == true)
                 return false;
-            else if (ProductID == c_PowerwheelProductID && DropController.Instance == null)
+            else if (ProductID == JOMStoreItem.c_PowerwheelProductID && DropController.Instance == null)
                 return false;
-            else if (ProductID == c_ToggleGod && ApplicationState.Instance.IsPreRelease == false)
+            else if (ProductID == JOMStoreItem.c_ToggleGod && ApplicationState.Instance.IsPreRelease == false)
                 return false;
             else
                 return base.IsVisible;

@@ -2,15 +2,15 @@ using UnityEngine;
 
 public class PowerWheelGlow : MonoBehaviour
 {
-    private Timers.Interval i;
+    private Timers.Interval glowTimer;
     public float rate = 0.75f;
     Vector3 scale = Vector3.one;
 
     private void Start()
     {
-        i = new Timers.Interval(rate);
-        i.SetTimerDirection(Timers.TimeDirection.LoopForward);
-        i.StartTimer();
+        glowTimer = new Timers.Interval(rate);
+        glowTimer.SetTimerDirection(Timers.TimeDirection.LoopForward);
+        glowTimer.StartTimer();
     }
 
     /// <summary>
@@ -20,7 +20,7 @@ public class PowerWheelGlow : MonoBehaviour
     /// </summary>
     void Update()
     {
-        float percentage = i.T;
+        float percentage = glowTimer.T;
 
         if (percentage < LevelState.Instance.PowerWheelPercentage)
         {

@@ -43,7 +43,7 @@ public class PowerWheelTextureCharge : MonoBehaviour
 	// used to seperate our texture and data sizes
 	void RebuildMesh(int segments, float radius, float uvRadius)
 	{
-		float step = (Mathf.PI * 2.0f) / (float)segments;
+		float step = (Mathf.PI * 2.0f) / segments;
 		
 		// create arrays to build the mesh with
 		vertices = new Vector3[segments + 2];
@@ -226,7 +226,7 @@ public class PowerWheelTextureCharge : MonoBehaviour
 		if (key == "%percent%")
 		{
 			// Shown out of a fixed 8, not maxPowerWheelCharges: 4 charges shows 50.
-			int percent = (int)((float)(LevelState.Instance.PowerWheelCharges) / 8.0f * 100.0f);
+			int percent = (int)(LevelState.Instance.PowerWheelCharges / 8.0f * 100.0f);
 			percent = Mathf.Clamp(percent, 0, 100);
 			return percent.ToString();
 		}
@@ -267,7 +267,7 @@ public class PowerWheelTextureCharge : MonoBehaviour
 			AnimatePercent(false);
             
 			RebuildMesh(
-							(int)Mathf.Lerp((float)meshMinSegments, (float)meshMaxSegments, currentPercent),
+							(int)Mathf.Lerp(meshMinSegments, meshMaxSegments, currentPercent),
 							Mathf.Lerp(0.0f, meshRadiusMax, currentPercent),
 							Mathf.Lerp(uvRadiusMin, uvRadiusMax, currentPercent)
 						);

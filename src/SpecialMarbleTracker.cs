@@ -35,10 +35,10 @@ public class SpecialMarbleTracker : MonoBehaviour
 
     void UpdateMarblePosition()
     {
-        Vector3 loc1 = trackMarble.Position;
+        Vector3 pos = trackMarble.Position;
         // One unit along -z, in front of the marble, as the lightning orbs are.
-        loc1.z--;
-        gameObject.transform.localPosition = loc1;
+        pos.z--;
+        gameObject.transform.localPosition = pos;
 
         if (rotateMarble)
             gameObject.transform.rotation = Quaternion.AngleAxis(Mathf.Rad2Deg * trackMarble.Rotation, Vector3.forward);

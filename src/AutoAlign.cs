@@ -95,26 +95,26 @@ public class AutoAlign : MonoBehaviour
         {
             return;
         }
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < this.gameObjects.Length; i++)
         {
             if (this.gameObjects[i] != null && this.gameObjects[i].active && this.gameObjects[i].renderer != null)
             {
-                num++;
+                count++;
             }
         }
-        if (this.activeObjects != null && this.activeObjects.Length == num)
+        if (this.activeObjects != null && this.activeObjects.Length == count)
         {
             return;
         }
-        this.activeObjects = new UnityEngine.GameObject[num];
-        int num2 = 0;
+        this.activeObjects = new UnityEngine.GameObject[count];
+        int index = 0;
         for (int j = 0; j < this.gameObjects.Length; j++)
         {
             if (this.gameObjects[j] != null && this.gameObjects[j].active && this.gameObjects[j].renderer != null)
             {
-                this.activeObjects[num2] = this.gameObjects[j];
-                num2++;
+                this.activeObjects[index] = this.gameObjects[j];
+                index++;
             }
         }
     }
@@ -138,8 +138,8 @@ public class AutoAlign : MonoBehaviour
         {
             for (int i = 0; i < obj.transform.childCount; i++)
             {
-                UnityEngine.GameObject gameObject = obj.transform.GetChild(i).gameObject;
-                UnityEngine.Bounds objectSize = this.GetObjectSize(gameObject, children);
+                UnityEngine.GameObject child = obj.transform.GetChild(i).gameObject;
+                UnityEngine.Bounds objectSize = this.GetObjectSize(child, children);
                 result.Encapsulate(objectSize);
             }
         }
@@ -152,11 +152,11 @@ public class AutoAlign : MonoBehaviour
     /// </summary>
     private UnityEngine.Vector3 LayoutObjects(UnityEngine.Vector3 pos, bool placeObjects, ref UnityEngine.Vector3 offset)
     {
-        float num = pos.x;
-        float num2 = pos.y;
-        UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
-        int num3 = 0;
-        float num4 = 0f;
+        float x = pos.x;
+        float y = pos.y;
+        UnityEngine.Vector3 size = UnityEngine.Vector3.zero;
+        int itemsInRow = 0;
+        float rowHeight = 0f;
         // Starts at MinValue so the Max calls in the vertical modes take the first object's value.
         offset.x = float.MinValue;
         offset.y = float.MinValue;
@@ -164,7 +164,7 @@ public class AutoAlign : MonoBehaviour
         {
             if (placeObjects)
             {
-                this.activeObjects[i].transform.position = new UnityEngine.Vector3(num, num2, pos.z);
+                this.activeObjects[i].transform.position = new UnityEngine.Vector3(x, y, pos.z);
             }
             UnityEngine.Vector3 position = this.activeObjects[i].transform.position;
             UnityEngine.Bounds objectSize = this.GetObjectSize(this.activeObjects[i], true);
@@ -186,43 +186,43 @@ public class AutoAlign : MonoBehaviour
                 }
                 // Cursor advances by the full width of the object; with FixedWidth no gap is
                 // added, so items sit edge to edge.
-                num += objectSize.size.x;
-                num3++;
-                num4 = Mathf.Max(num4, objectSize.size.y);
+                x += objectSize.size.x;
+                itemsInRow++;
+                rowHeight = Mathf.Max(rowHeight, objectSize.size.y);
                 if (this.align == AutoAlign.Alignment.Horizontal)
                 {
-                    zero.y = num4;
+                    size.y = rowHeight;
                 }
-                zero.x = Mathf.Max(zero.x, num);
+                size.x = Mathf.Max(size.x, x);
                 if (this.space == AutoAlign.Spacing.FixedSpacing)
                 {
-                    num += this.spaceX;
+                    x += this.spaceX;
                 }
                 // After numItemsWide items the row wraps: x returns to the start and y steps down
                 // by the tallest item so far. Example: numItemsWide 3, heights 1, spaceY 0.5 gives
                 // rows at y 0, -1.5, -3.
-                if (this.align == AutoAlign.Alignment.BoxDown && num3 >= this.numItemsWide)
+                if (this.align == AutoAlign.Alignment.BoxDown && itemsInRow >= this.numItemsWide)
                 {
-                    num3 = 0;
-                    num = pos.x;
+                    itemsInRow = 0;
+                    x = pos.x;
                     // The row height is never reset after a wrap, so later rows step by the
                     // tallest item seen in any earlier row.
-                    num2 -= num4;
-                    zero.y = Mathf.Max(zero.y, Mathf.Abs(num2));
+                    y -= rowHeight;
+                    size.y = Mathf.Max(size.y, Mathf.Abs(y));
                     if (this.space == AutoAlign.Spacing.FixedSpacing)
                     {
-                        num2 -= this.spaceY;
+                        y -= this.spaceY;
                     }
                 }
-                if (this.align == AutoAlign.Alignment.BoxUp && num3 >= this.numItemsWide)
+                if (this.align == AutoAlign.Alignment.BoxUp && itemsInRow >= this.numItemsWide)
                 {
-                    num3 = 0;
-                    num = pos.x;
-                    num2 += num4;
-                    zero.y = Mathf.Max(zero.y, num2);
+                    itemsInRow = 0;
+                    x = pos.x;
+                    y += rowHeight;
+                    size.y = Mathf.Max(size.y, y);
                     if (this.space == AutoAlign.Spacing.FixedSpacing)
                     {
-                        num2 += this.spaceY;
+                        y += this.spaceY;
                     }
                 }
             }
@@ -230,30 +230,30 @@ public class AutoAlign : MonoBehaviour
             // items, unlike row modes.
             if (this.align == AutoAlign.Alignment.VerticalUp)
             {
-                num2 += objectSize.size.y;
-                zero.y = Mathf.Max(zero.y, num2);
-                zero.x = Mathf.Max(zero.x, objectSize.size.x);
+                y += objectSize.size.y;
+                size.y = Mathf.Max(size.y, y);
+                size.x = Mathf.Max(size.x, objectSize.size.x);
                 offset.x = Mathf.Max(offset.x, position.x - objectSize.min.x);
                 offset.y = Mathf.Max(offset.y, position.y - objectSize.min.y);
                 if (this.space == AutoAlign.Spacing.FixedSpacing)
                 {
-                    num2 += this.spaceY;
+                    y += this.spaceY;
                 }
             }
             if (this.align == AutoAlign.Alignment.VerticalDown)
             {
-                num2 -= objectSize.size.y;
-                zero.y = Mathf.Max(zero.y, Mathf.Abs(num2));
-                zero.x = Mathf.Max(zero.x, objectSize.size.x);
+                y -= objectSize.size.y;
+                size.y = Mathf.Max(size.y, Mathf.Abs(y));
+                size.x = Mathf.Max(size.x, objectSize.size.x);
                 offset.x = Mathf.Max(offset.x, position.x - objectSize.min.x);
                 offset.y = Mathf.Max(offset.y, objectSize.min.y - position.y);
                 if (this.space == AutoAlign.Spacing.FixedSpacing)
                 {
-                    num2 -= this.spaceY;
+                    y -= this.spaceY;
                 }
             }
         }
-        return zero;
+        return size;
     }
     
     /// <summary>
@@ -271,23 +271,23 @@ public class AutoAlign : MonoBehaviour
             this.alignObject = base.gameObject;
         }
         this.BuildActiveObjectList();
-        UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
-        UnityEngine.Vector3 vector = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref zero);
+        UnityEngine.Vector3 offset = UnityEngine.Vector3.zero;
+        UnityEngine.Vector3 size = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref offset);
         // With nothing to lay out there is no pivot offset.
         if (this.activeObjects.Length == 0)
         {
-            zero = UnityEngine.Vector3.zero;
+            offset = UnityEngine.Vector3.zero;
         }
         UnityEngine.Vector3 position = this.alignObject.transform.position;
         if (this.horizontalAnchor == AutoAlign.HAnchor.Center)
         {
             // Example: a total width of 6 with Center anchor starts the row 3 units left of
             // alignObject.
-            position.x -= vector.x / 2f;
+            position.x -= size.x / 2f;
         }
         if (this.horizontalAnchor == AutoAlign.HAnchor.Right)
         {
-            position.x -= vector.x;
+            position.x -= size.x;
         }
         if (this.verticalAnchor == AutoAlign.VAnchor.Bottom)
         {
@@ -299,29 +299,29 @@ public class AutoAlign : MonoBehaviour
             }
             else
             {
-                position.y += vector.y;
+                position.y += size.y;
             }
         }
         if (this.verticalAnchor == AutoAlign.VAnchor.Center)
         {
             if (this.align == AutoAlign.Alignment.BoxUp || this.align == AutoAlign.Alignment.VerticalUp)
             {
-                position.y -= vector.y / 2f;
+                position.y -= size.y / 2f;
             }
             else
             {
-                position.y += vector.y / 2f;
+                position.y += size.y / 2f;
             }
         }
         if (this.verticalAnchor == AutoAlign.VAnchor.Top && (this.align == AutoAlign.Alignment.BoxUp || this.align == AutoAlign.Alignment.VerticalUp))
         {
-            position.y -= vector.y;
+            position.y -= size.y;
         }
         // Adds the pivot offset so that object edges, not pivots, land on the anchor.
-        position += zero;
-        vector = this.LayoutObjects(position, true, ref zero);
+        position += offset;
+        size = this.LayoutObjects(position, true, ref offset);
         // Centre is the start position, not the middle of the laid-out area.
-        this.layoutBounds = new UnityEngine.Bounds(position, vector);
+        this.layoutBounds = new UnityEngine.Bounds(position, size);
     }
     
     /// <summary>
@@ -342,23 +342,23 @@ public class AutoAlign : MonoBehaviour
     /// <summary>
     /// Null entries are dropped, so gaps in objList do not leave empty slots in the layout.
     /// </summary>
-    public void AlignDyanmicObjects(ref UnityEngine.GameObject[] objList)
+    public void AlignDynamicObjects(ref UnityEngine.GameObject[] objList)
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < objList.Length; i++)
         {
             if (objList[i] != null)
             {
-                num++;
+                count++;
             }
         }
-        this.gameObjects = new UnityEngine.GameObject[num];
-        int num2 = 0;
+        this.gameObjects = new UnityEngine.GameObject[count];
+        int index = 0;
         for (int j = 0; j < objList.Length; j++)
         {
             if (objList[j] != null)
             {
-                this.gameObjects[num2++] = objList[j];
+                this.gameObjects[index++] = objList[j];
             }
         }
         this.AlignItems();
@@ -408,8 +408,8 @@ public class AutoAlign : MonoBehaviour
                 UnityEngine.Gizmos.DrawWireCube(objectSize.center, objectSize.size);
             }
         }
-        UnityEngine.Vector3 zero = UnityEngine.Vector3.zero;
-        UnityEngine.Vector3 vector = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref zero);
-        UnityEngine.Gizmos.DrawWireCube(this.alignObject.transform.position, vector);
+        UnityEngine.Vector3 offset = UnityEngine.Vector3.zero;
+        UnityEngine.Vector3 size = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref offset);
+        UnityEngine.Gizmos.DrawWireCube(this.alignObject.transform.position, size);
     }
 }

@@ -74,7 +74,7 @@ public class DialogController : MonoBehaviour
     {
         // Starts the outro; the object is destroyed once the timer finishes. Modal ownership is
         // released right away, so other GUI objects get input during the outro.
-        current = DialogController.state.slideOut;
+        current = state.slideOut;
         timer.StartTimer();
         if (GuiManager.Instance != null)
             GuiManager.Instance.SetModalOwner(null);
@@ -87,7 +87,7 @@ public class DialogController : MonoBehaviour
     {
         // The callback runs once, just before the object is destroyed.
         closedCallback = callback;
-        current = DialogController.state.slideOut;
+        current = state.slideOut;
         timer.StartTimer();
         if (GuiManager.Instance != null)
             GuiManager.Instance.SetModalOwner(null);

@@ -88,8 +88,7 @@ public class GuiManager : MonoBehaviour {
             
             if (hits.Length > 0 && hitLayer) {
                 // we perform an extended hit test against objects that have a GuiObject component so that they can override the hit and pass back more relevant info.
-                GuiObject guiObj = null;
-                guiObj = hit.collider.gameObject.GetComponent(typeof(GuiObject)) as GuiObject;
+                GuiObject guiObj = hit.collider.gameObject.GetComponent(typeof(GuiObject)) as GuiObject;
                 // Lets a GuiObject replace the hit before the collider is read.
                 if (guiObj) guiObj.Recast(ref hit);
                 

@@ -119,7 +119,7 @@ public class LeaderboardManager {
     /// before listeners run.
     /// </summary>
     public void  RefreshLeaderboard(Leaderboard leaderboard){
-        Utils.Assert(!(leaderboard == null), "Invalid leaderboard passed to RefreshLeaderboard");
+        Utils.Assert(leaderboard != null, "Invalid leaderboard passed to RefreshLeaderboard");
         
         if (mapper != null) {
             leaderboard.PlatformID = mapper.MapString(leaderboard.Name);

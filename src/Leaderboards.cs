@@ -16,14 +16,14 @@ public class Leaderboards : MonoBehaviour
     {
         // Only LeaderboardFormat objects whose grandparent is this panel are updated, so panels
         // for other modes keep their own values.
-        LeaderboardFormat[] poo = (LeaderboardFormat[])FindObjectsOfType(typeof(LeaderboardFormat));
-        foreach(LeaderboardFormat mee in poo)
+        LeaderboardFormat[] formats = (LeaderboardFormat[])FindObjectsOfType(typeof(LeaderboardFormat));
+        foreach(LeaderboardFormat format in formats)
         {
-            if (mee.gameObject.transform.parent.parent == transform)
-                mee.UpdateValues(mode, gameTime);
+            if (format.gameObject.transform.parent.parent == transform)
+                format.UpdateValues(mode, gameTime);
         }
         // Title is optional; with none assigned only the formats are updated.
-        if ( (bool) title)
+        if (title)
         {
             switch(mode)
             {

@@ -150,11 +150,11 @@ public class MapSelector : MonoBehaviour {
 				moveCanoe.Array = canoePos;
 				// Every track runs for walkRate seconds per stone, so all companions arrive
 				// together; MovePieces samples them all at the monk's T.
-				moveMonk.StartTimer(walkRate * (float)diff);
-				moveMonkey.StartTimer(walkRate * (float)diff);
-				moveSandy.StartTimer(walkRate * (float)diff);
-				movePig.StartTimer(walkRate * (float)diff);
-				moveCanoe.StartTimer(walkRate * (float)diff);
+				moveMonk.StartTimer(walkRate * diff);
+				moveMonkey.StartTimer(walkRate * diff);
+				moveSandy.StartTimer(walkRate * diff);
+				movePig.StartTimer(walkRate * diff);
+				moveCanoe.StartTimer(walkRate * diff);
 
 				movingAvatars = true;
 			}
@@ -290,8 +290,8 @@ public class MapSelector : MonoBehaviour {
 			}
 		}
 
-		MapStoryline sl = this.gameObject.GetComponent<MapStoryline>();
-		sl.ShowStoryElement();
+		MapStoryline storyline = this.gameObject.GetComponent<MapStoryline>();
+		storyline.ShowStoryElement();
 
 		if(isFreestyle) {
 			SetFreestylePlay(freestyleIndex);
@@ -595,21 +595,21 @@ public class MapSelector : MonoBehaviour {
 					}
 					hintPos.x = Mathf.Clamp(hintPos.x, -13f, 13f);
 					mapHintObject = Utils.InstantiateAsChild(mapHintPrefab, hintPos, this.gameObject);
-					LocalizeText labelTextID = mapHintObject.GetComponentInChildren<LocalizeText>();
-					if(labelTextID) {
+					LocalizeText label = mapHintObject.GetComponentInChildren<LocalizeText>();
+					if(label) {
 						// Each check overrides the one before, so with several kinds missed the
 						// last match wins: lightning, then bomb, fire, hourglass.
 						if(GameDB.Instance.NumHourglassPieces > 0) {
-							labelTextID.SetTextID("HourglassMissed", string.Empty);
+							label.SetTextID("HourglassMissed", string.Empty);
 						}
 						if(GameDB.Instance.NumFirePieces > 0) {
-							labelTextID.SetTextID("FireMissed", string.Empty);
+							label.SetTextID("FireMissed", string.Empty);
 						}
 						if(GameDB.Instance.NumBombPieces > 0) {
-							labelTextID.SetTextID("BombMissed", string.Empty);
+							label.SetTextID("BombMissed", string.Empty);
 						}
 						if(GameDB.Instance.NumLightningPieces > 0) {
-							labelTextID.SetTextID("LightningMissed", string.Empty);
+							label.SetTextID("LightningMissed", string.Empty);
 						}
 					}
 				}      	

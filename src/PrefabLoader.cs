@@ -46,7 +46,7 @@ public class PrefabLoader : MonoBehaviour
 		
 		// Find other preload objects
 		Object[] preloaders = FindSceneObjectsOfType(typeof(PrefabLoader));
-		bool bIntegerForFirst = false;
+		bool bAnotherLoader = false;
 		foreach(Object obj in preloaders)
 		{
 			PrefabLoader loader = obj as PrefabLoader;
@@ -58,11 +58,11 @@ public class PrefabLoader : MonoBehaviour
 				continue;
 			
 			// Another loader already exists, so this one removes itself and keeps the first alive.
-			bIntegerForFirst = true;
+			bAnotherLoader = true;
 		}
 		
 		
-		if(bIntegerForFirst)
+		if(bAnotherLoader)
 		{
 			// The object goes at the end of the frame; its Update must not run before then.
 			enabled = false;

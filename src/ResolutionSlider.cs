@@ -5,7 +5,7 @@ public class ResolutionSlider : SliderBar {
 	public CCText resolutionText = null;
 	public StateButton windowedState = null;
 	
-	InterpArray array = new InterpArray();
+	InterpArray interpolator = new InterpArray();
 
 	/// <summary>
 	/// On disable, the snapped resolution is applied, with the windowed button's ClickState as the
@@ -15,7 +15,7 @@ public class ResolutionSlider : SliderBar {
 	{
 		int index;
 		float pct;
-		array.Interpolate (Percentage, out index, out pct);
+		interpolator.Interpolate (Percentage, out index, out pct);
 		pct = index / (float)(Screen.resolutions.Length - 1);
 		ScreenManager.SetResolution (Screen.resolutions[index].width, Screen.resolutions[index].height, windowedState.ClickState);
 	}
@@ -23,7 +23,7 @@ public class ResolutionSlider : SliderBar {
 	// Use this for initialization
 	void Start () {
 
-		array.SetArraySize((Screen.resolutions.Length));
+		interpolator.SetArraySize((Screen.resolutions.Length));
 
 
 
@@ -61,7 +61,7 @@ public class ResolutionSlider : SliderBar {
 	{
 		int index;
 		float pct;
-		array.Interpolate(Percentage, out index, out pct);
+		interpolator.Interpolate(Percentage, out index, out pct);
 		// Snaps to the index position, e.g. 5 resolutions and index 2 give 0.5.
 		pct = index / (float)(Screen.resolutions.Length - 1);
 		IsQuietUpdate = true;
@@ -80,7 +80,7 @@ public class ResolutionSlider : SliderBar {
     {
 		int index;
 		float pct;
-		array.Interpolate(update, out index, out pct);
+		interpolator.Interpolate(update, out index, out pct);
 		
 		UpdateResolutionText (index);
 			

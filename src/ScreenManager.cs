@@ -248,34 +248,33 @@ public class ScreenManager
     public static Resolution FindNearestValidResolution(Resolution res) {
         Resolution[] resolutions = Screen.resolutions;
         int bestRes = 0;
-        int lastRes = 0;
-        for (bestRes = 0; bestRes < resolutions.Length; bestRes++) {
-            if (!IsValidResolution(resolutions[bestRes])) {
+        for (int i = 0; i < resolutions.Length; i++) {
+            if (!IsValidResolution(resolutions[i])) {
                 continue;
             }
             if (
-                (resolutions[bestRes].width == Screen.width)
+                (resolutions[i].width == Screen.width)
                  &&
-                (resolutions[bestRes].height == Screen.height)
+                (resolutions[i].height == Screen.height)
             ) {
                 return res;
             }
             // Modes larger than the desktop in both dimensions are skipped.
             if (
-                (resolutions[bestRes].width > Screen.currentResolution.width)
+                (resolutions[i].width > Screen.currentResolution.width)
                  &&
-                (resolutions[bestRes].height > Screen.currentResolution.height)
+                (resolutions[i].height > Screen.currentResolution.height)
             ) {
                 continue;
             }
             if (
-                (resolutions[bestRes].width <= res.width)
+                (resolutions[i].width <= res.width)
                  &&
-                (resolutions[bestRes].height <= res.height)
+                (resolutions[i].height <= res.height)
             ) {
-                lastRes = bestRes;
+                bestRes = i;
             }
         }
-        return resolutions[lastRes];
+        return resolutions[bestRes];
     }
 }

@@ -63,7 +63,7 @@ public class ScrollArea : GuiObject
 		Ray ray = virtualWindowCamera.ScreenPointToRay(off);
 		RaycastHit[] hits =  Physics.RaycastAll(ray);
 		
-		GuiObject go = null;
+		GuiObject hitObject = null;
 		foreach (RaycastHit camerahit in hits)
 		{
 			int lmask = 1 << camerahit.collider.gameObject.layer;
@@ -71,16 +71,16 @@ public class ScrollArea : GuiObject
 			if ((lmask & virtualWindowCamera.cullingMask) != lmask)
 				continue;
 			
-			go = camerahit.collider.gameObject.GetComponent(typeof(GuiObject)) as GuiObject;
+			hitObject = camerahit.collider.gameObject.GetComponent(typeof(GuiObject)) as GuiObject;
 			
-			if (go == null)
+			if (hitObject == null)
 				continue;
 			
 			break;
 		}
 		
 		// If there is a different (or no) object clicked over
-		if (go != overObject)
+		if (hitObject != overObject)
 		{
 			// Leave the old one
 			if (overObject && !eatInput)
@@ -89,16 +89,16 @@ public class ScrollArea : GuiObject
 			}
 			
 			// Enter the new one
-			if (go && !eatInput)
+			if (hitObject && !eatInput)
 			{
-				go.OnInputEnter(ref hit);
+				hitObject.OnInputEnter(ref hit);
 			}
 			
 			// A new hovered object means a press can no longer count as a click on the same
 			// object.
 			sameObject = false;
 			// Make the current one the old one
-			overObject = go;
+			overObject = hitObject;
 		}
 		
 		base.Recast (ref hit);
@@ -313,9 +313,6 @@ public class ScrollArea : GuiObject
 			go.AddComponent<ScrollActor>();
 		}
 		virtualWindowCamera = go.camera;
-		if (virtualWindowCamera != null)
-		{
-		}
 		
 		CreateRenderTarget(go.camera);
 		

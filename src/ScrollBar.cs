@@ -98,29 +98,29 @@ public class ScrollBar : MonoBehaviour
 
             if (Dragging)
             {
-                Vector3 m = Utils.MouseWorldPos;
+                Vector3 mouse = Utils.MouseWorldPos;
                 // MouseMin and MouseMax must differ, or this divides by zero and T becomes
                 // infinite or NaN.
-                float d = (MouseMax - MouseMin);
+                float range = (MouseMax - MouseMin);
                 if (dir == Direction.Vertical)
-                    T = (m.y - MouseMin) / d;
+                    T = (mouse.y - MouseMin) / range;
                 else
-                    T = (m.x - MouseMin) / d;
+                    T = (mouse.x - MouseMin) / range;
             }
         }
         else
         {
             Dragging = false;
         }
-        Vector3 bsp = ScrollButton.transform.localPosition;
+        Vector3 knobPos = ScrollButton.transform.localPosition;
         if (T < 0.0f) T = 0.0f;
         if (T > 1.0f) T = 1.0f;
         // With Scale 0.04, T 0 gives -0.02 and T 1 gives 0.02; the vertical axis is negated so T 0
         // sits at the top.
         if (dir == Direction.Vertical)
-            bsp.y = -(T * Scale - Scale / 2);
+            knobPos.y = -(T * Scale - Scale / 2);
         else
-            bsp.x = T * Scale - Scale / 2;
+            knobPos.x = T * Scale - Scale / 2;
 
         // The knob position was computed before this, so a subscriber's adjustment shows only on
         // the next frame.
@@ -152,18 +152,18 @@ public class ScrollBar : MonoBehaviour
         if (Visible)
         {
             transform.localPosition = position;
-            bsp.z = -1.0f;
+            knobPos.z = -1.0f;
         }
         else
         {
             // Hiding moves the bar far up and the knob far back instead of disabling it, so Update
             // keeps running.
             transform.localPosition = Vector3.up * 100.0f;
-            bsp.z = -100.0f;
+            knobPos.z = -100.0f;
         }
         if (ScrollButton)
         {
-            ScrollButton.transform.localPosition = bsp;
+            ScrollButton.transform.localPosition = knobPos;
         }
     }
 }

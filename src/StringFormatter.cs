@@ -83,14 +83,14 @@ public class StringFormatter
 						{
 							while (parseList.NextEnumeration())
 							{
-								StringOwner s2 = parseList.GetCurrentEnumeration() as StringOwner;
-								if (s2 == null)
+								StringOwner owner = parseList.GetCurrentEnumeration() as StringOwner;
+								if (owner == null)
 									continue;
-								string shouldReplace = s2.parser(ref subString);
-								if (shouldReplace != null)
+								string replacement = owner.parser(ref subString);
+								if (replacement != null)
 								{
 									if (n == 0)
-										return shouldReplace;
+										return replacement;
 									n--;
 									break;
 								}
@@ -132,13 +132,13 @@ public class StringFormatter
 					bool foundKey = false;
 					if (customParser != null)
 					{
-						string shouldReplace = customParser(ref subString);
-						if (shouldReplace != null)
+						string replacement = customParser(ref subString);
+						if (replacement != null)
 						{
 							// Replaces every occurrence of the key in the buffer, not just this
 							// one.
-							sb.Replace(subString, shouldReplace);
-							i += shouldReplace.Length - 1;
+							sb.Replace(subString, replacement);
+							i += replacement.Length - 1;
 							foundKey = true;
 						}
 					}
@@ -147,15 +147,15 @@ public class StringFormatter
 					{
 						while (parseList.NextEnumeration())
 						{
-							StringOwner s2 = parseList.GetCurrentEnumeration() as StringOwner;
-							if (s2 == null)
+							StringOwner owner = parseList.GetCurrentEnumeration() as StringOwner;
+							if (owner == null)
 								continue;
-							string shouldReplace = s2.parser(ref subString);
-							if (shouldReplace != null)
+							string replacement = owner.parser(ref subString);
+							if (replacement != null)
 							{
-								sb.Replace(subString, shouldReplace);
+								sb.Replace(subString, replacement);
 								// The loop's ++i then stands on the first character after it.
-								i += shouldReplace.Length - 1;
+								i += replacement.Length - 1;
 								foundKey = true;
 								break;
 							}

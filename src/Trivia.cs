@@ -37,11 +37,11 @@ public class Trivia : MonoBehaviour {
 		// firstLine.
 		string tag = "Trivia" + id + (titleLine ? "Title" : (firstLine ? "a" : "b"));
 		
-		string localizeTag = Localize.GetString(tag);
+		string localizedText = Localize.GetString(tag);
 		
 		// The title tag is looked up, but title lines stay blank.
 		if (!titleLine)
-			txt.text = localizeTag;
+			txt.text = localizedText;
 		else
 			txt.text = string.Empty;
 	}

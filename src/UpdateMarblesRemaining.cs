@@ -18,8 +18,8 @@ public class UpdateMarblesRemaining : MonoBehaviour
         TextMesh tm = GetComponent(typeof(TextMesh)) as TextMesh;
 
         tm.text = Localize.GetString("Remaining");
-        int numrem = BallRenderer.Instance.GetNumActiveBalls();
-        tm.text = tm.text + ": " + numrem.ToString();
+        int numRemaining = BallRenderer.Instance.GetNumActiveBalls();
+        tm.text = tm.text + ": " + numRemaining.ToString();
     }
 
 	// Update is called once per frame

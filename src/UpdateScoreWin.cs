@@ -26,10 +26,10 @@ public class UpdateScoreWin : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        bool forceUdpate = false;
+        bool forceUpdate = false;
         if (GameState.Instance.GetPlayMode() == GameState.GamePlayMode.Race)
-            forceUdpate = true;
-        if (Localize.Instance.CurrentLanguage != currentLanguage || forceUdpate)
+            forceUpdate = true;
+        if (Localize.Instance.CurrentLanguage != currentLanguage || forceUpdate)
         {
             FormatString();
             currentLanguage = Localize.Instance.CurrentLanguage;

@@ -7,7 +7,7 @@ public class DestroyObjectTimed : MonoBehaviour
 	{
 		// Destroy with a delay schedules removal duration seconds after Start; startTime is not
 		// used here.
-		UnityEngine.Object.Destroy(base.gameObject, this.duration);
+		Destroy(gameObject, duration);
 	}
 
 	private void Update()

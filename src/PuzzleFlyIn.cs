@@ -55,8 +55,7 @@ public class PuzzleFlyIn : BSplineObject
     /// </summary>
     private void SetupAnimation()
     {
-        MeshFilter component = GetComponent<MeshFilter>();
-        Mesh mesh = component.mesh;
+        Mesh mesh = GetComponent<MeshFilter>().mesh;
 
         // record
         baseScale = gameObject.transform.localScale;

@@ -55,16 +55,14 @@ public class PuzzlePieceTexture : MonoBehaviour
 				continue;
 			
 			// Get the color bits from the texture piece.
-			Color32[] bits2 = texturePieces[i].GetPixels32();
+			Color32[] pieceBits = texturePieces[i].GetPixels32();
 
-			bool pieceDone = false;
-			if(GameDB.Instance.IsPuzzlePieceDone(i))
-				pieceDone = true;
+			bool pieceDone = GameDB.Instance.IsPuzzlePieceDone(i);
 			
 			// A piece pixel with zero alpha is outside the piece and leaves the frame untouched.
 			for(int j = 0; j < bits.Length; j++)
 			{
-				if(bits2[j].a == 0)
+				if(pieceBits[j].a == 0)
 					continue;
 				
 				if(pieceDone)
@@ -73,11 +71,11 @@ public class PuzzlePieceTexture : MonoBehaviour
 				}
 				
 				// Multiply the frame by the piece.
-				bits[j].r = (byte)(bits[j].r * bits2[j].r >> 8);
+				bits[j].r = (byte)(bits[j].r * pieceBits[j].r >> 8);
 				// Multiplying two bytes and shifting right by 8 scales roughly to 0..255, e.g. 200
 				// * 128 >> 8 = 100.
-				bits[j].g = (byte)(bits[j].g * bits2[j].g >> 8);
-				bits[j].b = (byte)(bits[j].b * bits2[j].b >> 8);
+				bits[j].g = (byte)(bits[j].g * pieceBits[j].g >> 8);
+				bits[j].b = (byte)(bits[j].b * pieceBits[j].b >> 8);
 			}
 		}
 		

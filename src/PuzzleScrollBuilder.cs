@@ -62,7 +62,7 @@ public class PuzzleScrollBuilder : MonoBehaviour {
 			
 			GameDB.Instance.SetPuzzle(puzzleName);
 			
-			bool isSiteComplete = false;
+			bool isSiteIncomplete = false;
 			
 			// if we haven't unlocked all the pieces for this puzzle, deactivate the scroll around it
 			for (int j = 0; j < GameDB.Instance.GetNumLevelsInPuzzle; j++)
@@ -71,10 +71,10 @@ public class PuzzleScrollBuilder : MonoBehaviour {
 				
 				// True when any level of this puzzle is not completed and god mode is off. A true
 				// value hides that puzzle's scroll.
-				isSiteComplete |= (!GameDB.Instance.LevelCompleted && !GameDB.Instance.IsGod);
+				isSiteIncomplete |= (!GameDB.Instance.LevelCompleted && !GameDB.Instance.IsGod);
 			}
 			
-			if (isSiteComplete)
+			if (isSiteIncomplete)
 			{
 				puzzleList[i].gameObject.active = false;
 				allComplete = false;

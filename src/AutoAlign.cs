@@ -36,19 +36,19 @@ public class AutoAlign : MonoBehaviour
         Center = 2,
     }
     
-    public AutoAlign.Alignment align;
+    public Alignment align;
     
-    public UnityEngine.GameObject[] gameObjects;
+    public GameObject[] gameObjects;
     
-    public UnityEngine.GameObject[] activeObjects;
+    public GameObject[] activeObjects;
     
-    public UnityEngine.GameObject alignObject;
+    public GameObject alignObject;
     
-    public AutoAlign.Spacing space = AutoAlign.Spacing.FixedSpacing;
+    public Spacing space = Spacing.FixedSpacing;
     
-    public AutoAlign.HAnchor horizontalAnchor = AutoAlign.HAnchor.Center;
+    public HAnchor horizontalAnchor = HAnchor.Center;
     
-    public AutoAlign.VAnchor verticalAnchor = AutoAlign.VAnchor.Center;
+    public VAnchor verticalAnchor = VAnchor.Center;
     
     public float width = 1f;
     
@@ -60,25 +60,25 @@ public class AutoAlign : MonoBehaviour
     
     public int numItemsWide = 3;
     
-    private UnityEngine.Bounds layoutBounds = new UnityEngine.Bounds(UnityEngine.Vector3.zero, UnityEngine.Vector3.zero);
+    private Bounds layoutBounds = new Bounds(Vector3.zero, Vector3.zero);
     
-    public UnityEngine.Bounds LayoutBounds
+    public Bounds LayoutBounds
     {
         get
         {
-            return this.layoutBounds;
+            return layoutBounds;
         }
     }
     
-    public UnityEngine.GameObject AlignmentObject
+    public GameObject AlignmentObject
     {
         get
         {
-            return this.alignObject;
+            return alignObject;
         }
         set
         {
-            this.alignObject = value;
+            alignObject = value;
         }
     }
     
@@ -90,30 +90,30 @@ public class AutoAlign : MonoBehaviour
     {
         // Clearing first means the length check below can never match, so the array is rebuilt on
         // every call.
-        this.activeObjects = null;
-        if (this.gameObjects == null)
+        activeObjects = null;
+        if (gameObjects == null)
         {
             return;
         }
         int count = 0;
-        for (int i = 0; i < this.gameObjects.Length; i++)
+        for (int i = 0; i < gameObjects.Length; i++)
         {
-            if (this.gameObjects[i] != null && this.gameObjects[i].active && this.gameObjects[i].renderer != null)
+            if (gameObjects[i] != null && gameObjects[i].active && gameObjects[i].renderer != null)
             {
                 count++;
             }
         }
-        if (this.activeObjects != null && this.activeObjects.Length == count)
+        if (activeObjects != null && activeObjects.Length == count)
         {
             return;
         }
-        this.activeObjects = new UnityEngine.GameObject[count];
+        activeObjects = new GameObject[count];
         int index = 0;
-        for (int j = 0; j < this.gameObjects.Length; j++)
+        for (int j = 0; j < gameObjects.Length; j++)
         {
-            if (this.gameObjects[j] != null && this.gameObjects[j].active && this.gameObjects[j].renderer != null)
+            if (gameObjects[j] != null && gameObjects[j].active && gameObjects[j].renderer != null)
             {
-                this.activeObjects[index] = this.gameObjects[j];
+                activeObjects[index] = gameObjects[j];
                 index++;
             }
         }
@@ -123,23 +123,23 @@ public class AutoAlign : MonoBehaviour
     /// Bounds of the renderer plus, when children is true, every descendant; objects tagged NoAlign
     /// or lacking a renderer count as a zero-size point at their position.
     /// </summary>
-    private UnityEngine.Bounds GetObjectSize(UnityEngine.GameObject obj, bool children)
+    private Bounds GetObjectSize(GameObject obj, bool children)
     {
-        UnityEngine.Bounds result;
+        Bounds result;
         if (obj.renderer != null && !obj.CompareTag("NoAlign"))
         {
             result = obj.renderer.bounds;
         }
         else
         {
-            result = new UnityEngine.Bounds(obj.transform.position, UnityEngine.Vector3.zero);
+            result = new Bounds(obj.transform.position, Vector3.zero);
         }
         if (children)
         {
             for (int i = 0; i < obj.transform.childCount; i++)
             {
-                UnityEngine.GameObject child = obj.transform.GetChild(i).gameObject;
-                UnityEngine.Bounds objectSize = this.GetObjectSize(child, children);
+                GameObject child = obj.transform.GetChild(i).gameObject;
+                Bounds objectSize = GetObjectSize(child, children);
                 result.Encapsulate(objectSize);
             }
         }
@@ -150,32 +150,32 @@ public class AutoAlign : MonoBehaviour
     /// One pass serves both measuring and placing: with placeObjects false it only sums sizes, with
     /// true it also moves each object to the running cursor.
     /// </summary>
-    private UnityEngine.Vector3 LayoutObjects(UnityEngine.Vector3 pos, bool placeObjects, ref UnityEngine.Vector3 offset)
+    private Vector3 LayoutObjects(Vector3 pos, bool placeObjects, ref Vector3 offset)
     {
         float x = pos.x;
         float y = pos.y;
-        UnityEngine.Vector3 size = UnityEngine.Vector3.zero;
+        Vector3 size = Vector3.zero;
         int itemsInRow = 0;
         float rowHeight = 0f;
         // Starts at MinValue so the Max calls in the vertical modes take the first object's value.
         offset.x = float.MinValue;
         offset.y = float.MinValue;
-        for (int i = 0; i < this.activeObjects.Length; i++)
+        for (int i = 0; i < activeObjects.Length; i++)
         {
             if (placeObjects)
             {
-                this.activeObjects[i].transform.position = new UnityEngine.Vector3(x, y, pos.z);
+                activeObjects[i].transform.position = new Vector3(x, y, pos.z);
             }
-            UnityEngine.Vector3 position = this.activeObjects[i].transform.position;
-            UnityEngine.Bounds objectSize = this.GetObjectSize(this.activeObjects[i], true);
-            if (this.align == AutoAlign.Alignment.Horizontal || this.align == AutoAlign.Alignment.BoxUp || this.align == AutoAlign.Alignment.BoxDown)
+            Vector3 position = activeObjects[i].transform.position;
+            Bounds objectSize = GetObjectSize(activeObjects[i], true);
+            if (align == Alignment.Horizontal || align == Alignment.BoxUp || align == Alignment.BoxDown)
             {
                 // For row and box layouts the offset comes only from the first object, the gap
                 // between its pivot and its left and bottom or top edge.
                 if (i == 0)
                 {
                     offset.x = position.x - objectSize.min.x;
-                    if (this.align == AutoAlign.Alignment.BoxUp)
+                    if (align == Alignment.BoxUp)
                     {
                         offset.y = position.y - objectSize.min.y;
                     }
@@ -189,19 +189,19 @@ public class AutoAlign : MonoBehaviour
                 x += objectSize.size.x;
                 itemsInRow++;
                 rowHeight = Mathf.Max(rowHeight, objectSize.size.y);
-                if (this.align == AutoAlign.Alignment.Horizontal)
+                if (align == Alignment.Horizontal)
                 {
                     size.y = rowHeight;
                 }
                 size.x = Mathf.Max(size.x, x);
-                if (this.space == AutoAlign.Spacing.FixedSpacing)
+                if (space == Spacing.FixedSpacing)
                 {
-                    x += this.spaceX;
+                    x += spaceX;
                 }
                 // After numItemsWide items the row wraps: x returns to the start and y steps down
                 // by the tallest item so far. Example: numItemsWide 3, heights 1, spaceY 0.5 gives
                 // rows at y 0, -1.5, -3.
-                if (this.align == AutoAlign.Alignment.BoxDown && itemsInRow >= this.numItemsWide)
+                if (align == Alignment.BoxDown && itemsInRow >= numItemsWide)
                 {
                     itemsInRow = 0;
                     x = pos.x;
@@ -209,47 +209,47 @@ public class AutoAlign : MonoBehaviour
                     // tallest item seen in any earlier row.
                     y -= rowHeight;
                     size.y = Mathf.Max(size.y, Mathf.Abs(y));
-                    if (this.space == AutoAlign.Spacing.FixedSpacing)
+                    if (space == Spacing.FixedSpacing)
                     {
-                        y -= this.spaceY;
+                        y -= spaceY;
                     }
                 }
-                if (this.align == AutoAlign.Alignment.BoxUp && itemsInRow >= this.numItemsWide)
+                if (align == Alignment.BoxUp && itemsInRow >= numItemsWide)
                 {
                     itemsInRow = 0;
                     x = pos.x;
                     y += rowHeight;
                     size.y = Mathf.Max(size.y, y);
-                    if (this.space == AutoAlign.Spacing.FixedSpacing)
+                    if (space == Spacing.FixedSpacing)
                     {
-                        y += this.spaceY;
+                        y += spaceY;
                     }
                 }
             }
             // Vertical modes widen to the widest item and take the largest pivot offset over all
             // items, unlike row modes.
-            if (this.align == AutoAlign.Alignment.VerticalUp)
+            if (align == Alignment.VerticalUp)
             {
                 y += objectSize.size.y;
                 size.y = Mathf.Max(size.y, y);
                 size.x = Mathf.Max(size.x, objectSize.size.x);
                 offset.x = Mathf.Max(offset.x, position.x - objectSize.min.x);
                 offset.y = Mathf.Max(offset.y, position.y - objectSize.min.y);
-                if (this.space == AutoAlign.Spacing.FixedSpacing)
+                if (space == Spacing.FixedSpacing)
                 {
-                    y += this.spaceY;
+                    y += spaceY;
                 }
             }
-            if (this.align == AutoAlign.Alignment.VerticalDown)
+            if (align == Alignment.VerticalDown)
             {
                 y -= objectSize.size.y;
                 size.y = Mathf.Max(size.y, Mathf.Abs(y));
                 size.x = Mathf.Max(size.x, objectSize.size.x);
                 offset.x = Mathf.Max(offset.x, position.x - objectSize.min.x);
                 offset.y = Mathf.Max(offset.y, objectSize.min.y - position.y);
-                if (this.space == AutoAlign.Spacing.FixedSpacing)
+                if (space == Spacing.FixedSpacing)
                 {
-                    y -= this.spaceY;
+                    y -= spaceY;
                 }
             }
         }
@@ -262,38 +262,38 @@ public class AutoAlign : MonoBehaviour
     /// </summary>
     public void AlignItems()
     {
-        if (this.gameObjects == null)
+        if (gameObjects == null)
         {
             return;
         }
-        if (this.alignObject == null)
+        if (alignObject == null)
         {
-            this.alignObject = base.gameObject;
+            alignObject = gameObject;
         }
-        this.BuildActiveObjectList();
-        UnityEngine.Vector3 offset = UnityEngine.Vector3.zero;
-        UnityEngine.Vector3 size = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref offset);
+        BuildActiveObjectList();
+        Vector3 offset = Vector3.zero;
+        Vector3 size = LayoutObjects(Vector3.zero, false, ref offset);
         // With nothing to lay out there is no pivot offset.
-        if (this.activeObjects.Length == 0)
+        if (activeObjects.Length == 0)
         {
-            offset = UnityEngine.Vector3.zero;
+            offset = Vector3.zero;
         }
-        UnityEngine.Vector3 position = this.alignObject.transform.position;
-        if (this.horizontalAnchor == AutoAlign.HAnchor.Center)
+        Vector3 position = alignObject.transform.position;
+        if (horizontalAnchor == HAnchor.Center)
         {
             // Example: a total width of 6 with Center anchor starts the row 3 units left of
             // alignObject.
             position.x -= size.x / 2f;
         }
-        if (this.horizontalAnchor == AutoAlign.HAnchor.Right)
+        if (horizontalAnchor == HAnchor.Right)
         {
             position.x -= size.x;
         }
-        if (this.verticalAnchor == AutoAlign.VAnchor.Bottom)
+        if (verticalAnchor == VAnchor.Bottom)
         {
             // Upward layouts already grow from the start point, so a Bottom anchor needs no shift;
             // downward ones start higher by the full height.
-            if (this.align == AutoAlign.Alignment.BoxUp || this.align == AutoAlign.Alignment.VerticalUp)
+            if (align == Alignment.BoxUp || align == Alignment.VerticalUp)
             {
                 position.y = position.y;
             }
@@ -302,9 +302,9 @@ public class AutoAlign : MonoBehaviour
                 position.y += size.y;
             }
         }
-        if (this.verticalAnchor == AutoAlign.VAnchor.Center)
+        if (verticalAnchor == VAnchor.Center)
         {
-            if (this.align == AutoAlign.Alignment.BoxUp || this.align == AutoAlign.Alignment.VerticalUp)
+            if (align == Alignment.BoxUp || align == Alignment.VerticalUp)
             {
                 position.y -= size.y / 2f;
             }
@@ -313,15 +313,15 @@ public class AutoAlign : MonoBehaviour
                 position.y += size.y / 2f;
             }
         }
-        if (this.verticalAnchor == AutoAlign.VAnchor.Top && (this.align == AutoAlign.Alignment.BoxUp || this.align == AutoAlign.Alignment.VerticalUp))
+        if (verticalAnchor == VAnchor.Top && (align == Alignment.BoxUp || align == Alignment.VerticalUp))
         {
             position.y -= size.y;
         }
         // Adds the pivot offset so that object edges, not pivots, land on the anchor.
         position += offset;
-        size = this.LayoutObjects(position, true, ref offset);
+        size = LayoutObjects(position, true, ref offset);
         // Centre is the start position, not the middle of the laid-out area.
-        this.layoutBounds = new UnityEngine.Bounds(position, size);
+        layoutBounds = new Bounds(position, size);
     }
     
     /// <summary>
@@ -330,19 +330,19 @@ public class AutoAlign : MonoBehaviour
     /// </summary>
     public void AlignChildren()
     {
-        this.gameObjects = new UnityEngine.GameObject[this.alignObject.transform.GetChildCount()];
-        for (int i = 0; i < this.alignObject.transform.GetChildCount(); i++)
+        gameObjects = new GameObject[alignObject.transform.GetChildCount()];
+        for (int i = 0; i < alignObject.transform.GetChildCount(); i++)
         {
-            this.gameObjects[i] = this.alignObject.transform.GetChild(i).gameObject;
+            gameObjects[i] = alignObject.transform.GetChild(i).gameObject;
         }
-        this.AlignItems();
-        base.gameObject.active = true;
+        AlignItems();
+        gameObject.active = true;
     }
     
     /// <summary>
     /// Null entries are dropped, so gaps in objList do not leave empty slots in the layout.
     /// </summary>
-    public void AlignDynamicObjects(ref UnityEngine.GameObject[] objList)
+    public void AlignDynamicObjects(ref GameObject[] objList)
     {
         int count = 0;
         for (int i = 0; i < objList.Length; i++)
@@ -352,37 +352,37 @@ public class AutoAlign : MonoBehaviour
                 count++;
             }
         }
-        this.gameObjects = new UnityEngine.GameObject[count];
+        gameObjects = new GameObject[count];
         int index = 0;
         for (int j = 0; j < objList.Length; j++)
         {
             if (objList[j] != null)
             {
-                this.gameObjects[index++] = objList[j];
+                gameObjects[index++] = objList[j];
             }
         }
-        this.AlignItems();
-        base.gameObject.active = true;
+        AlignItems();
+        gameObject.active = true;
     }
     
     public void StopDynamicAlignment()
     {
-        this.gameObjects = null;
-        this.activeObjects = null;
+        gameObjects = null;
+        activeObjects = null;
     }
     
     private void Start()
     {
-        if (this.alignObject == null)
+        if (alignObject == null)
         {
-            this.alignObject = base.gameObject;
+            alignObject = gameObject;
         }
-        this.AlignItems();
+        AlignItems();
     }
     
     private void Update()
     {
-        this.AlignItems();
+        AlignItems();
     }
     
     /// <summary>
@@ -391,25 +391,25 @@ public class AutoAlign : MonoBehaviour
     /// </summary>
     private void OnDrawGizmosSelected()
     {
-        if (this.gameObjects == null)
+        if (gameObjects == null)
         {
             return;
         }
-        if (this.alignObject == null)
+        if (alignObject == null)
         {
-            this.alignObject = base.gameObject;
+            alignObject = gameObject;
         }
-        UnityEngine.Gizmos.DrawWireCube(this.alignObject.transform.position, new UnityEngine.Vector3(this.width, this.height * 2f, 1f));
-        for (int i = 0; i < this.gameObjects.Length; i++)
+        Gizmos.DrawWireCube(alignObject.transform.position, new Vector3(width, height * 2f, 1f));
+        for (int i = 0; i < gameObjects.Length; i++)
         {
-            if (!(this.gameObjects[i] == null) && this.gameObjects[i].active && !(this.gameObjects[i].renderer == null))
+            if (!(gameObjects[i] == null) && gameObjects[i].active && !(gameObjects[i].renderer == null))
             {
-                UnityEngine.Bounds objectSize = this.GetObjectSize(this.gameObjects[i], true);
-                UnityEngine.Gizmos.DrawWireCube(objectSize.center, objectSize.size);
+                Bounds objectSize = GetObjectSize(gameObjects[i], true);
+                Gizmos.DrawWireCube(objectSize.center, objectSize.size);
             }
         }
-        UnityEngine.Vector3 offset = UnityEngine.Vector3.zero;
-        UnityEngine.Vector3 size = this.LayoutObjects(UnityEngine.Vector3.zero, false, ref offset);
-        UnityEngine.Gizmos.DrawWireCube(this.alignObject.transform.position, size);
+        Vector3 offset = Vector3.zero;
+        Vector3 size = LayoutObjects(Vector3.zero, false, ref offset);
+        Gizmos.DrawWireCube(alignObject.transform.position, size);
     }
 }

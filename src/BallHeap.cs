@@ -25,10 +25,10 @@ public class BallHeap : Heap
         }
 
         var ball = gob.GetComponent(typeof (BallDescriptor)) as BallDescriptor;
-        ball.BallIndex = this.index;
-        this.index++;
+        ball.BallIndex = index;
+        index++;
         // The name uses index after the increment, so it is one higher than BallIndex.
-        gob.name = "Inactive ball: " + this.index;
+        gob.name = "Inactive ball: " + index;
         gob.active = false;
         return ball;
     }
@@ -44,7 +44,7 @@ public class BallHeap : Heap
 
     public int GetNumUsedBalls()
     {
-        return this.UsedList.Count;
+        return UsedList.Count;
     }
 
     public BallDescriptor[] UsedBallList
@@ -53,7 +53,7 @@ public class BallHeap : Heap
         {
             // Entries that aren't heap elements leave null slots, so the array length always
             // equals the used count.
-            List.Element[] items = this.UsedList.GetElementArray();
+            List.Element[] items = UsedList.GetElementArray();
 
             var arr = new BallDescriptor[items.Length];
             for (int i = 0; i < items.Length; i++)
@@ -69,10 +69,10 @@ public class BallHeap : Heap
     public void EnumerateUsedBalls(EnumBalls callback)
     {
         // Skips entries with no ball, so the callback only sees live descriptors.
-        if (!this.UsedList.ResetEnumeration()) return;
-        while (this.UsedList.NextEnumeration())
+        if (!UsedList.ResetEnumeration()) return;
+        while (UsedList.NextEnumeration())
         {
-            Heap.HeapElement element = this.UsedList.GetCurrentEnumeration() as Heap.HeapElement;
+            Heap.HeapElement element = UsedList.GetCurrentEnumeration() as Heap.HeapElement;
             if (element == null)
                 continue;
             BallDescriptor ball = element.data as BallDescriptor;

@@ -27,16 +27,16 @@ public class ChooseBackground : MonoBehaviour {
 	
 	void Start () {
 		int index = GameDB.Instance.GetPuzzleImageIndex;
-		this.SelectBackground (index);
+		SelectBackground (index);
 	}
 
 	/// <summary>
 	/// Setting isBackgroundOverride shows backgroundOverride on the next frame, once only.
 	/// </summary>
 	void Update () {
-		if(this.isBackgroundOverride == true) {
-			this.SelectBackground(this.backgroundOverride);
-			this.isBackgroundOverride = false;
+		if(isBackgroundOverride == true) {
+			SelectBackground(backgroundOverride);
+			isBackgroundOverride = false;
 		}
 	}
 }

@@ -9,66 +9,66 @@ public class DragonSidePicker : MonoBehaviour {
 	public float rateMult = 2f;
 	
 	public void ShowFire () {
-		this.rampUp = true;
+		rampUp = true;
 	}
 	
 	void Start () {
-		if(!this.facing) {
-			if(this.eye) {
+		if(!facing) {
+			if(eye) {
 				if(GameDB.Instance.HasSnow) {
 					// sharedMaterial changes the texture for every renderer using this material,
 					// not only this one.
-					this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonSideFreezeEye") as Texture;
+					renderer.sharedMaterial.mainTexture = Resources.Load("DragonSideFreezeEye") as Texture;
 				}
 				else {
-					this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonSideFire") as Texture;
+					renderer.sharedMaterial.mainTexture = Resources.Load("DragonSideFire") as Texture;
 				}
 			}
 			else {
 				if(GameDB.Instance.HasSnow) {
-					this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonSideFreeze") as Texture;
+					renderer.sharedMaterial.mainTexture = Resources.Load("DragonSideFreeze") as Texture;
 				}
 				else {
-					this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonSide") as Texture;
+					renderer.sharedMaterial.mainTexture = Resources.Load("DragonSide") as Texture;
 				}
 			}
 		}
 		else {
 			// Facing pieces pick a texture by eye, jaw and snow; side pieces use only eye and
 			// snow.
-			if(this.eye) {
+			if(eye) {
 				if(GameDB.Instance.HasSnow){
-					if(this.jaw) {
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIceJawEye") as Texture;
+					if(jaw) {
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIceJawEye") as Texture;
 					}
 					else{
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIceEye") as Texture;
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIceEye") as Texture;
 					}
 				}
 				else {
-					if(this.jaw) {
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceFireJaw") as Texture;
+					if(jaw) {
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceFireJaw") as Texture;
 					}
 					else{
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceFire") as Texture;
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceFire") as Texture;
 					}
 				}
 			}
 			else {
 				if(GameDB.Instance.HasSnow){
-					if(this.jaw){
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIceJaw") as Texture;
+					if(jaw){
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIceJaw") as Texture;
 					}
 					else{
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIce") as Texture;
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFaceIce") as Texture;
 					}
 				}
 				else {
-					if(this.jaw){
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFrontJaw") as Texture;
+					if(jaw){
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFrontJaw") as Texture;
 					}
 					else{
-						this.renderer.sharedMaterial.mainTexture = Resources.Load("DragonFrontFace") as Texture;
+						renderer.sharedMaterial.mainTexture = Resources.Load("DragonFrontFace") as Texture;
 					}
 				}
 			}
@@ -79,22 +79,22 @@ public class DragonSidePicker : MonoBehaviour {
 	/// back to 0.
 	/// </summary>
 	void Update () {
-		if(!this.eye) return;
+		if(!eye) return;
 		// Using renderer.material creates a per-renderer copy, so the fade does not touch the
 		// shared texture material.
-		Color tmpColor = this.renderer.material.color;
-		if(this.rampUp) {
+		Color tmpColor = renderer.material.color;
+		if(rampUp) {
 			if(tmpColor.a < 1f){
 				// With rateMult 2, a full fade in or out takes about half a second.
-				tmpColor.a = Mathf.Clamp01(tmpColor.a + Time.deltaTime*this.rateMult);
+				tmpColor.a = Mathf.Clamp01(tmpColor.a + Time.deltaTime*rateMult);
 			}
 			else {
-				this.rampUp = false;
+				rampUp = false;
 			}
 		}
-		if(!this.rampUp && tmpColor.a > 0f){
-			tmpColor.a = Mathf.Clamp01(tmpColor.a - Time.deltaTime*this.rateMult);
+		if(!rampUp && tmpColor.a > 0f){
+			tmpColor.a = Mathf.Clamp01(tmpColor.a - Time.deltaTime*rateMult);
 		}
-		this.renderer.material.color = tmpColor;
+		renderer.material.color = tmpColor;
 	}
 }

@@ -402,7 +402,7 @@ public class AutoAlign : MonoBehaviour
         Gizmos.DrawWireCube(alignObject.transform.position, new Vector3(width, height * 2f, 1f));
         for (int i = 0; i < gameObjects.Length; i++)
         {
-            if (!(gameObjects[i] == null) && gameObjects[i].active && !(gameObjects[i].renderer == null))
+            if (gameObjects[i] != null && gameObjects[i].active && gameObjects[i].renderer != null)
             {
                 Bounds objectSize = GetObjectSize(gameObjects[i], true);
                 Gizmos.DrawWireCube(objectSize.center, objectSize.size);
